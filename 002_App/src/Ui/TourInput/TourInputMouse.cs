@@ -1,0 +1,43 @@
+using UiKit.TourInput;
+using UiKit.Utils;
+using UiKit.VR;
+using UniRx;
+using UnityEngine;
+using UnityEngine.InputSystem;
+using UnityEngine.SceneManagement;
+using Zenject;
+
+namespace App.Ui.TourInput
+{
+    /// <summary>
+    /// Restricts the mouse hold inputs according to the current display mode.
+    /// </summary>
+    public class TourInputMouse : MonoBehaviour
+    {
+        [SerializeField] private InputActionReference actionRotationTour;
+        [SerializeField] private InputActionReference actionMoveTour;
+        [SerializeField] private InputActionReference mousePositionReference;
+        [SerializeField] private InputActionReference mouseWheelReference;
+
+        [Inject] private IDisplayModeRepository changeModeInteractor;
+
+        [SerializeField] private TourInputHold leftMouse;
+        [SerializeField] private TourInputHold rightMouse;
+
+        private void Start()
+        {
+            // The subscription is not disposed, so it lives as long as the repository's
+            // observable.
+            changeModeInteractor.DisplayModeAsObservable().Subscribe(ChangeMode);
+        }
+
+        private void ChangeMode(DisplayMode displayMode)
+        {
+            // VR mode limits both buttons to the WithoutVR permission; every other mode allows
+            // everything.
+            TourInputHold.Permission permission = (displayMode == DisplayMode.VR)?TourInputHold.Permission.WithoutVR:TourInputHold.Permission.All;
+            leftMouse.SetPermission(permission);
+            rightMouse.SetPermission(permission);
+        }
+    }
+}
