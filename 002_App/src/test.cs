@@ -1,9 +1,7 @@
 using Cysharp.Threading.Tasks;
 using UniRx;
 using UnityEngine;
-using UnityEngine.Experimental.XR;
 using UnityEngine.InputSystem;
-using UnityEngine.SpatialTracking;
 using UnityEngine.XR;
 using UnityEngine.XR.Management;
 

@@ -58,7 +58,8 @@ namespace Domain.Entities
             public enum ErrorMessage
             {
                 BadInternet,
-                GetMetaError
+                GetMetaError,
+                TourOnMobile
             }
             
             public readonly int TourId;

@@ -15,7 +15,7 @@ namespace App.Gateways
     /// </summary>
     public class DisplayModeRepository : IDisplayModeRepository, IHasHeadset
     {
-        private readonly BehaviorSubject<DisplayMode> displayMode = new BehaviorSubject<DisplayMode>(DisplayMode.Monitor);
+        private readonly BehaviorSubject<DisplayMode> displayMode = new BehaviorSubject<DisplayMode>(DisplayMode.TvMode);
         private readonly BehaviorSubject<bool> hasHeadset = new BehaviorSubject<bool>(false);
         
         public IObservable<DisplayMode> DisplayModeAsObservable()
@@ -47,15 +47,15 @@ namespace App.Gateways
             if (Get() == set)
                 return;
 
-            if (set == DisplayMode.Monitor)
+            if (set == DisplayMode.TvMode)
             {
                 StopXR();
-                displayMode.OnNext(DisplayMode.Monitor);
+                displayMode.OnNext(DisplayMode.TvMode);
             }
-            else if (set == DisplayMode.Headset)
+            else if (set == DisplayMode.VrMode)
             {
                 if (await StartXR())
-                    displayMode.OnNext(DisplayMode.Headset);
+                    displayMode.OnNext(DisplayMode.VrMode);
             }
         }
 
@@ -63,7 +63,7 @@ namespace App.Gateways
         {
             // While XR is already running in headset mode, probing would stop it, so the answer is
             // true without a probe.
-            if (Get() == DisplayMode.Headset)
+            if (Get() == DisplayMode.VrMode)
             {
                 hasHeadset.OnNext(true);
                 return;

@@ -143,7 +143,7 @@ namespace App.Presentation
                         // Cleared before Execute so a later NothingIsHappening does not launch the
                         // same tour a second time.
                         launchTourIntent = null;
-                        launchTour.Execute(id, Configuration.Value<int>(Cfg.MaterialResolution), cancelLaunchTour.Token, startPoint);
+                        launchTour.Execute(id, Configuration.Value<int>(Cfg.TargetCubemapFaceResolution), cancelLaunchTour.Token, startPoint);
                     }
                     else
                     {

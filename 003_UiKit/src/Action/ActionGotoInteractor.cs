@@ -34,7 +34,7 @@ namespace UiKit.Action {
             if (tourObject == null) return;
             
             // In VR the rotation goes through ResetRightAxis before use.
-            var q = displayModeRepository.Get() == DisplayMode.Vr ? Core.TourModules.RegularModule.RegularModule.ResetRightAxis(action.q) : action.q;
+            var q = displayModeRepository.Get() == DisplayMode.VrMode ? Core.TourModules.RegularModule.RegularModule.ResetRightAxis(action.q) : action.q;
             
             // An absolute skybox wins over an offset; duration arrives in milliseconds and
             // TimePoint takes seconds, e.g. 1500 becomes 1.5.

@@ -1,5 +1,5 @@
 using System;
-using Domain.Entities.Configuration;
+using static Domain.Entities.Configuration;
 using UiKit.Base;
 
 namespace UiKit.Jurisdiction

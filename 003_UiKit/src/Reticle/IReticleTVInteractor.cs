@@ -8,7 +8,8 @@ namespace UiKit.Reticle
     public enum ReticleType
     {
         regular,
-        cross
+        cross,
+        WaitingForContent
     }
 
     /// <summary>

@@ -22,7 +22,7 @@ namespace UiKit.TourInput
             base.TourLaunchStatusPlaying(p);
             // The flag is read only when a tour starts playing, so a configuration change takes
             // effect on the next launch.
-            shouldCalculateAzimuth = Configuration.Value<bool>(Cfg.EnableAzimuth);
+            shouldCalculateAzimuth = Configuration.Value<bool>(Cfg.UseAzimuth);
         }
 
         void Update()

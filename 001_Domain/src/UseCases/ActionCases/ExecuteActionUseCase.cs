@@ -13,8 +13,8 @@ namespace Domain.UseCases.ActionCases
   {
     private Dictionary<string, Core.TourModules.ActionModule.Action> actions;
 
-    public IObservable<(Core.TourModules.ActionModule.Action, Vector3)> ExecuteAsObservable() => executeSubject;
-    private readonly Subject<(Core.TourModules.ActionModule.Action, Vector3)> executeSubject = new();
+    public IObservable<(Core.TourModules.ActionModule.Action action, Vector3 position)> ExecuteAsObservable() => executeSubject;
+    private readonly Subject<(Core.TourModules.ActionModule.Action action, Vector3 position)> executeSubject = new();
 
     public ExecuteActionUseCase(IActionController actionController)
     {

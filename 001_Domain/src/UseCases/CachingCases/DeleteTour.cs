@@ -59,9 +59,8 @@ namespace Domain.UseCases.CachingCases
           linker.UnlinkAll(tourId);
           foreach (var rec in linkedRecords)
           {
-            // A record with at most one remaining link is treated as owned by this tour and its
-            // file is deleted.
-            if (linker.LinkCount(rec.Id) <= 1)
+            // A record that no other tour links any more is deleted with its file.
+            if (linker.LinkCount(rec.Id) == 0)
             {
               File.Delete(Path.Combine(AppPath.Cache, rec.Destination));
               cacheDatabase.Remove(rec.Id);

@@ -109,7 +109,7 @@ namespace App.Gateways.TourLauncher
             
             // In headset mode the start rotation is reset, on the given start point or otherwise
             // in meta, so the headset sets the view direction.
-            if (displayModeRepository.Get() == DisplayMode.Headset)
+            if (displayModeRepository.Get() == DisplayMode.VrMode)
             {
                 if (startPoint != null)
                     startPoint.ResetRotation();
@@ -250,14 +250,14 @@ namespace App.Gateways.TourLauncher
 
             // With teleport off, the distance is float.MaxValue, so any distance is within the
             // teleport limit.
-            regularModule.TeleportationDistance = Configuration.Value<bool>(Cfg.TeleportEnabled) ? Configuration.Value<float>(Cfg.TeleportDistance) : float.MaxValue;
+            regularModule.TeleportationDistance = Configuration.Value<bool>(Cfg.Teleport) ? Configuration.Value<float>(Cfg.TeleportDistance) : float.MaxValue;
 
             // Every move takes 1.5 s, whatever the distance.
             regularModule.MoveDurationFromDistanceInSec = d => 1.5f;
 
             // A teleport distance of zero or less means movement is by teleport only. With stereo
             // the geometry is hidden all the time; otherwise it is shown only while moving.
-            if ( Configuration.Value<bool>(Cfg.TeleportEnabled) && regularModule.TeleportationDistance <= 0 )
+            if ( Configuration.Value<bool>(Cfg.Teleport) && regularModule.TeleportationDistance <= 0 )
             {
                 if (HasBinocular(meta))
                 {

@@ -3,7 +3,6 @@ using Domain.UseCases.CoreCases;
 using UiKit.AnimationView;
 using UiKit.Base;
 using UiKit.Fade;
-using UiKit.History;
 using UiKit.Loading;
 using UiKit.Navigator;
 using UiKit.SettingsConnected;

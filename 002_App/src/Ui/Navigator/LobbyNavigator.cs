@@ -4,7 +4,6 @@ using UiKit.Auth;
 using UiKit.Base;
 using UiKit.Block;
 using UiKit.Fade;
-using UiKit.History;
 using UiKit.Jurisdiction;
 using UiKit.LaunchById;
 using UiKit.Logout;
@@ -13,6 +12,7 @@ using UiKit.SettingsConnected;
 using UiKit.OpenDownloadManager;
 using UiKit.Folder;
 using UiKit.VR;
+using UniRx;
 using UnityEngine;
 using Zenject;
 using App.Ui.ButtonsBar;
@@ -55,6 +55,7 @@ namespace App.Ui.Navigator
             // The tour estates canvas is bound to the desktop camera on show; ChangeMode has the
             // VR camera branch.
             tourEstateCanvas.gameObject.GetComponent<Canvas>().worldCamera = cameraMarker.Camera;
+            displayModeRepository.DisplayModeAsObservable().Subscribe(ChangeMode).AddTo(this);
             // Panels are placed on different canvases, so drawing order depends on those canvases
             // and not on call order.
             uiController.ShowPanel<TabEstatesView>(this.transform);
@@ -72,7 +73,7 @@ namespace App.Ui.Navigator
         public void LaunchTour(int tourId)
         {
             // An id-only launch always uses the configured texture resolution.
-            launchTour.Execute(tourId, Domain.Entities.Configuration.Value<int>(Domain.Entities.Cfg.TexturesResolution), cancelLaunchTour.Token, null);
+            launchTour.Execute(tourId, Domain.Entities.Configuration.Value<int>(Domain.Entities.Cfg.TargetCubemapFaceResolution), cancelLaunchTour.Token, null);
         }
         public void LaunchTour(Domain.Entities.TourBadge tour)
         {
@@ -83,7 +84,7 @@ namespace App.Ui.Navigator
             {
                 case Domain.Entities.TourPersistenceStatus.Offline x: resolution = x.TexturesResolution; break;
                 case Domain.Entities.TourPersistenceStatus.Deprecated x: resolution = x.TexturesResolution; break;
-                default: resolution = Domain.Entities.Configuration.Value<int>(Domain.Entities.Cfg.TexturesResolution); break;
+                default: resolution = Domain.Entities.Configuration.Value<int>(Domain.Entities.Cfg.TargetCubemapFaceResolution); break;
             }
             launchTour.Execute(tour.Id, resolution, cancelLaunchTour.Token, null);
         }
@@ -164,7 +165,7 @@ namespace App.Ui.Navigator
         /// </summary>
         private void ChangeMode(DisplayMode displayMode)
         {
-            tourEstateCanvas.gameObject.GetComponent<Canvas>().worldCamera = displayMode == DisplayMode.VR ? cameraMarker.VRCamera : cameraMarker.Camera;
+            tourEstateCanvas.gameObject.GetComponent<Canvas>().worldCamera = displayMode == DisplayMode.VrMode ? cameraMarker.VRCamera : cameraMarker.Camera;
         }
 
         public void SwitchWindows<Show>() where Show : BaseView

@@ -3,17 +3,15 @@ using Domain.Entities;
 using Domain.UseCases.CoreCases;
 using UiKit.Base;
 using UiKit.Fade;
-using UiKit.Illustration;
-using UiKit.ImageGallery;
 using UiKit.Minimap;
 using UiKit.Navigator;
 using UiKit.Overlay;
-using UiKit.Panorama360;
-using UiKit.Plan3DItemOpen;
 using UiKit.Reticle;
 using UiKit.SettingsConnected;
+using UiKit.Utils;
 using UiKit.ViewController;
 using UiKit.VR;
+using UniRx;
 using UnityEngine;
 using Zenject;
 
@@ -38,6 +36,7 @@ namespace App.Ui.Navigator
         public override async void Show()
         {
             overlayCanvas.gameObject.GetComponent<Canvas>().worldCamera = cameraMarker.Camera;
+            displayModeRepository.DisplayModeAsObservable().Subscribe(ChangeMode).AddTo(this);
 
             // Awaited so that its finishObject can serve as the shadow's parent.
             var buttonsBarView = await uiController.ShowPanel<ButtonsBar.ButtonsBarView>(panelCanvas);
@@ -82,7 +81,7 @@ namespace App.Ui.Navigator
         /// </summary>
         private void ChangeMode(DisplayMode displayMode)
         {
-            overlayCanvas.gameObject.GetComponent<Canvas>().worldCamera = displayMode == DisplayMode.VR ? cameraMarker.VRCamera : cameraMarker.Camera;
+            overlayCanvas.gameObject.GetComponent<Canvas>().worldCamera = displayMode == DisplayMode.VrMode ? cameraMarker.VRCamera : cameraMarker.Camera;
         }
         public void ShowMinimap()
         {

@@ -1,12 +1,8 @@
 using System;
 using Core.TourBuilder;
-using Core.TourBuilder.TourAction;
-using Core.TourModules.ActionModule.ActionClick;
-using Core.TourModules.DisplayDollHouse;
 using Domain.Entities;
 using Domain.UseCases.CoreCases;
 using UniRx;
-using Shared.Zenject.UiKit;
 using UiKit.Highlighting;
 using UiKit.Reticle;
 using UiKit.TourInput;
@@ -14,7 +10,6 @@ using UiKit.Utils;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.InputSystem;
-using UnityEngine.SceneManagement;
 using Zenject;
 
 namespace App.Ui.TourInput
@@ -55,6 +50,7 @@ namespace App.Ui.TourInput
 
         private void Start()
         {
+            Subscribe();
             // The reticle starts hidden until the first pointer hit.
             reticlePresenter.Dispatch(new ReticleTVIntent.DisableReticle());
         }

@@ -4,7 +4,6 @@ using UiKit.VR;
 using UniRx;
 using UnityEngine;
 using UnityEngine.InputSystem;
-using UnityEngine.SceneManagement;
 using Zenject;
 
 namespace App.Ui.TourInput
@@ -35,7 +34,7 @@ namespace App.Ui.TourInput
         {
             // VR mode limits both buttons to the WithoutVR permission; every other mode allows
             // everything.
-            TourInputHold.Permission permission = (displayMode == DisplayMode.VR)?TourInputHold.Permission.WithoutVR:TourInputHold.Permission.All;
+            TourInputHold.Permission permission = (displayMode == DisplayMode.VrMode)?TourInputHold.Permission.rotationDollhouseOnly:TourInputHold.Permission.rotationAndHighlighting;
             leftMouse.SetPermission(permission);
             rightMouse.SetPermission(permission);
         }

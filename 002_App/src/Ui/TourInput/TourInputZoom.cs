@@ -1,9 +1,7 @@
-using Shared.Zenject.UiKit;
 using UiKit.TourInput;
 using UiKit.Utils;
 using UnityEngine;
 using UnityEngine.InputSystem;
-using UnityEngine.SceneManagement;
 
 namespace App.Ui.TourInput
 {
@@ -16,9 +14,10 @@ namespace App.Ui.TourInput
 
         private void Update()
         {
-            // Outside the dollhouse the frame is skipped; WheelMouse is never called from here.
-            if (dollModule != null && dollModule.IsInDollhouse == false)
+            // Outside the dollhouse the frame is skipped.
+            if (dollModule == null || dollModule.IsInDollhouse == false)
                 return;
+            WheelMouse();
         }
         private void WheelMouse()
         {

@@ -1,3 +1,4 @@
+using System;
 using Domain.Entities;
 using Domain.UseCases.CoreCases;
 using UiKit.Base;

@@ -1,0 +1,7 @@
+namespace Domain.Contracts.Legacy
+{
+    public interface IJsonDeserializer<T>
+    {
+        T Deserialize(string json);
+    }
+}

@@ -1,0 +1,7 @@
+namespace Domain.Contracts.Legacy
+{
+    public interface IJsonSerializer
+    {
+        string Serialize(object value);
+    }
+}

@@ -1,0 +1,13 @@
+namespace Domain.Entities
+{
+    /// <summary>
+    /// How one run of a tour's download ended.
+    /// </summary>
+    public enum DownloadingProcessResponse
+    {
+        Finish,
+        Cancel,
+        ErrorInternal,
+        ErrorRetry,
+    }
+}

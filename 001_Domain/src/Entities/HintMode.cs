@@ -1,0 +1,10 @@
+namespace Domain.Entities
+{
+    /// <summary>
+    /// When the hints are shown.
+    /// </summary>
+    public enum HintMode
+    {
+        OncePerLaunch,
+    }
+}

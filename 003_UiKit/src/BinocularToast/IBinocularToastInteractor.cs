@@ -1,0 +1,6 @@
+namespace UiKit.BinocularToast
+{
+    public interface IBinocularToastInteractor
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace UiKit.CamBox
+{
+    public interface ICamBoxInteractor
+    {
+        IObservable<CamBoxState> ObserveState { get; }
+    }
+}

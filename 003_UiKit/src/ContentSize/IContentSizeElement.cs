@@ -1,0 +1,9 @@
+using System;
+
+namespace UiKit.ContentSize
+{
+    public interface IContentSizeElement
+    {
+        IObservable<float> ChangeWidthAsObservable();
+    }
+}

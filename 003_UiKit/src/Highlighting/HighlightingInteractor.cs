@@ -1,0 +1,42 @@
+using System;
+using UniRx;
+using UnityEngine;
+
+namespace UiKit.Highlighting
+{
+    /// <summary>
+    /// Keeps the object under the pointer and tells its IHighlightingObject when the pointer
+    /// enters, stays on and leaves it.
+    /// </summary>
+    public class HighlightingInteractor : IHighlightingInteractor
+    {
+        private readonly Subject<GameObject> highlighting = new Subject<GameObject>();
+        private GameObject current;
+
+        public void ChangeHighlighting(GameObject obj)
+        {
+            if (obj == current)
+            {
+                if (current != null)
+                {
+                    current.GetComponent<IHighlightingObject>()?.OnMouseStay();
+                }
+                return;
+            }
+
+            // A destroyed object compares equal to null and is not told it was left.
+            if (current != null)
+            {
+                current.GetComponent<IHighlightingObject>()?.OnMouseExit();
+            }
+            current = obj;
+            if (current != null)
+            {
+                current.GetComponent<IHighlightingObject>()?.OnMouseEnter();
+            }
+            highlighting.OnNext(current);
+        }
+
+        public IObservable<GameObject> HighlightingAsObservable() => highlighting;
+    }
+}

@@ -1,0 +1,117 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using TMPro;
+using UiKit.Base;
+using UnityEngine;
+using UnityEngine.InputSystem;
+
+namespace Example
+{
+    /// <summary>
+    /// The user's hands and eyes, one command a line:
+    /// click Component Method [args], type Object text, action Name started|performed|canceled [x y],
+    /// mouse x y, key KeyCode, wait seconds, screen, quit.
+    /// </summary>
+    public static class Commands
+    {
+        public static string Run(string line, Action<float> wait)
+        {
+            var words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0 || words[0].StartsWith("#"))
+                return "";
+            switch (words[0])
+            {
+                case "click":
+                    return Click(words[1], words[2], words.Skip(3).ToArray());
+                case "type":
+                    var field = Active<TMP_InputField>().FirstOrDefault(f => f.gameObject.name == words[1]);
+                    if (field == null)
+                        return $"no input field {words[1]}";
+                    field.text = string.Join(" ", words.Skip(2));
+                    return "";
+                case "action":
+                    var phase = (InputActionPhase) Enum.Parse(typeof(InputActionPhase), words[2], true);
+                    object value = words.Length > 4 ? new Vector2(Float(words[3]), Float(words[4])) : 1f;
+                    Scene.Actions[words[1]].action.Simulate(phase, value);
+                    return "";
+                case "mouse":
+                    var position = new Vector2(Float(words[1]), Float(words[2]));
+                    Input.SetMousePosition(position);
+                    Scene.Actions["Point"].action.Simulate(InputActionPhase.Performed, position);
+                    return "";
+                case "key":
+                    Input.PressKey((KeyCode) Enum.Parse(typeof(KeyCode), words[1], true));
+                    return "";
+                case "wait":
+                    wait(Float(words[1]));
+                    return "";
+                case "screen":
+                    return Screen();
+                case "quit":
+                    Application.Quit();
+                    return "";
+                default:
+                    return $"unknown command {words[0]}";
+            }
+        }
+
+        private static float Float(string text) => float.Parse(text, CultureInfo.InvariantCulture);
+
+        private static MonoBehaviour[] Active<T>() where T : MonoBehaviour =>
+            UnityEngine.Object.FindObjectsOfType<T>().Where(c => c.isActiveAndEnabled).ToArray();
+
+        private static string Click(string component, string method, string[] args)
+        {
+            foreach (var target in Active<MonoBehaviour>().Where(c => c.GetType().Name == component))
+            {
+                var info = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
+                    .FirstOrDefault(m => m.Name == method && m.GetParameters().Length == args.Length && !m.IsGenericMethodDefinition);
+                if (info == null)
+                    continue;
+                var values = info.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
+                info.Invoke(target, values);
+                return "";
+            }
+            return $"no active {component} with {method}({args.Length})";
+        }
+
+        private static object Convert(string text, Type type)
+        {
+            if (type.IsEnum)
+                return Enum.Parse(type, text, true);
+            return System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// The active objects that show something: views, texts, input fields and buttons.
+        /// </summary>
+        public static string Screen()
+        {
+            var output = new StringBuilder();
+            foreach (var root in UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null && t.gameObject.activeSelf))
+                Print(root, 0, output);
+            return output.ToString();
+        }
+
+        private static void Print(Transform transform, int depth, StringBuilder output)
+        {
+            var item = transform.gameObject;
+            var views = item.GetComponents<BaseView>().Select(v => v.GetType().Name);
+            var texts = item.GetComponents<TextMeshProUGUI>().Select(t => $"\"{t.text}\"")
+                .Concat(item.GetComponents<TMP_InputField>().Select(f => $"[{f.text}]"))
+                .Concat(item.GetComponents<UnityEngine.UI.Button>().Select(_ => "(button)"));
+            var shown = views.Concat(texts).ToArray();
+            if (shown.Length > 0)
+                output.Append(' ', depth * 2).Append(item.name).Append(' ').AppendLine(string.Join(" ", shown));
+            for (var i = 0; i < transform.childCount; i++)
+            {
+                var child = transform.GetChild(i);
+                if (child.gameObject.activeSelf)
+                    Print(child, depth + 1, output);
+            }
+        }
+    }
+}

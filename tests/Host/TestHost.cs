@@ -1,0 +1,100 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using Example;
+using UnityEngine;
+using Zenject;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+    /// <summary>
+    /// Starts the program as a user does: the stand-in server on this machine, a fresh data
+    /// folder, the scene, and frames until the lobby shows.
+    /// </summary>
+    public sealed class TestHost : IDisposable
+    {
+        private static ToursServer.Server server;
+        private readonly string dataPath;
+
+        private TestHost(string dataPath)
+        {
+            this.dataPath = dataPath;
+        }
+
+        public DiContainer Container { get; private set; }
+
+        public static TestHost Start(bool withServer = true)
+        {
+            var dataPath = Path.Combine(Path.GetTempPath(), "tour-tests", Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dataPath);
+            Environment.SetEnvironmentVariable("UNITY_DATA_PATH", dataPath);
+            if (withServer)
+                StartServer();
+            else
+                StopServer();
+            var host = new TestHost(dataPath);
+            host.Boot();
+            return host;
+        }
+
+        public static void StartServer()
+        {
+            if (server != null)
+                return;
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var port = ((IPEndPoint) listener.LocalEndpoint).Port;
+            listener.Stop();
+            server = new ToursServer.Server();
+            server.Start(port);
+            Environment.SetEnvironmentVariable("UNITY_HOST_MAP",
+                $"tours-ru.example=http://127.0.0.1:{port};tours-com.example=http://127.0.0.1:{port}");
+        }
+
+        public static void StopServer()
+        {
+            server?.Stop();
+            server = null;
+        }
+
+        private void Boot()
+        {
+            EngineLoop.Reset();
+            EngineLoop.Init();
+            Scene.Build();
+            Container = UnityEngine.Object.FindObjectOfType<SceneContext>().Container;
+            Until(() => Screen().Contains("LobbyNavigator"));
+        }
+
+        public T Resolve<T>() => Container.Resolve<T>();
+
+        public bool Until(Func<bool> condition, float timeoutSeconds = 10f) => EngineLoop.RunUntil(condition, timeoutSeconds);
+
+        public void Frames(int count) => EngineLoop.RunFrames(count);
+
+        public string Screen() => Commands.Screen();
+
+        public string Run(string command) => Commands.Run(command, seconds => EngineLoop.RunFor(seconds));
+
+        public T Find<T>() where T : Component =>
+            UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault(c => c.gameObject.activeInHierarchy);
+
+        /// <summary>
+        /// Quits and starts again on the same data folder.
+        /// </summary>
+        public void Restart()
+        {
+            Application.Quit();
+            Boot();
+        }
+
+        public void Dispose()
+        {
+            EngineLoop.Reset();
+        }
+    }
+}
