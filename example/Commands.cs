@@ -60,7 +60,7 @@ namespace Example
 
         private static float Float(string text) => float.Parse(text, CultureInfo.InvariantCulture);
 
-        private static MonoBehaviour[] Active<T>() where T : MonoBehaviour =>
+        private static T[] Active<T>() where T : MonoBehaviour =>
             UnityEngine.Object.FindObjectsOfType<T>().Where(c => c.isActiveAndEnabled).ToArray();
 
         private static string Click(string component, string method, string[] args)

@@ -40,45 +40,20 @@ namespace UnityEngine
             Init();
             Time.Advance(deltaTime);
             RunStarts();
-            foreach (var b in Sorted())
-            {
-                if (b.started && b.enableCalled && !b.destroyed)
-                {
-                    Send(b, "Update");
-                }
-            }
+            Messages("Update");
             Func<bool>[] callbacks;
             lock (perFrame)
             {
                 callbacks = perFrame.ToArray();
             }
-            foreach (var cb in callbacks)
+            foreach (var cb in callbacks.Where(cb => !Run(cb)))
             {
-                bool keep;
-                try
+                lock (perFrame)
                 {
-                    keep = cb();
-                }
-                catch (Exception e)
-                {
-                    Debug.LogException(e);
-                    keep = false;
-                }
-                if (!keep)
-                {
-                    lock (perFrame)
-                    {
-                        perFrame.Remove(cb);
-                    }
+                    perFrame.Remove(cb);
                 }
             }
-            foreach (var b in Sorted())
-            {
-                if (b.started && b.enableCalled && !b.destroyed)
-                {
-                    Send(b, "LateUpdate");
-                }
-            }
+            Messages("LateUpdate");
             foreach (var d in toDestroy.Where(d => d.at <= Time.time).ToArray())
             {
                 toDestroy.Remove(d);
@@ -166,13 +141,34 @@ namespace UnityEngine
         {
             for (var n = posted.Count; n > 0 && posted.TryDequeue(out var a); n--)
             {
-                try
+                Run(() =>
                 {
                     a();
-                }
-                catch (Exception e)
+                    return true;
+                });
+            }
+        }
+
+        private static bool Run(Func<bool> f)
+        {
+            try
+            {
+                return f();
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+                return false;
+            }
+        }
+
+        private static void Messages(string name)
+        {
+            foreach (var b in Sorted())
+            {
+                if (b.started && b.enableCalled && !b.destroyed)
                 {
-                    Debug.LogException(e);
+                    Send(b, name);
                 }
             }
         }
@@ -280,11 +276,9 @@ namespace UnityEngine
         // Awake/OnEnable (on) or OnDisable (off) for the behaviours under go that are active in the hierarchy.
         internal static void Activation(GameObject go, bool on, MonoBehaviour only = null)
         {
-            var list = only != null ? new[] { only } : GameObject.Tree(go, false).SelectMany(g => g.components.OfType<MonoBehaviour>()).ToArray();
-            if (!on)
-            {
-                list = GameObject.Tree(go, true).Where(g => g.activeSelf).SelectMany(g => g.components.OfType<MonoBehaviour>()).ToArray();
-            }
+            var list = only != null
+                ? new[] { only }
+                : GameObject.Tree(go, !on).SelectMany(g => g.components.OfType<MonoBehaviour>()).OrderBy(b => Order(b.GetType())).ToArray();
             foreach (var b in list)
             {
                 if (b.destroyed || b.go.isTemplate)
@@ -387,28 +381,6 @@ namespace UnityEngine
         {
             public override void Post(SendOrPostCallback d, object state) => EngineLoop.Post(() => d(state));
 
-            public override void Send(SendOrPostCallback d, object state)
-            {
-                if (OnMainThread)
-                {
-                    d(state);
-                    return;
-                }
-                using var done = new ManualResetEventSlim();
-                EngineLoop.Post(() =>
-                {
-                    try
-                    {
-                        d(state);
-                    }
-                    finally
-                    {
-                        done.Set();
-                    }
-                });
-                done.Wait();
-            }
-
             public override SynchronizationContext CreateCopy() => this;
         }
     }
@@ -421,7 +393,6 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float unscaledTime => time;
         public static float unscaledDeltaTime => deltaTime;
-        public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; private set; }
         public static float realtimeSinceStartup => (float)clock.Elapsed.TotalSeconds;
 

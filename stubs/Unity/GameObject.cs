@@ -20,14 +20,6 @@ namespace UnityEngine
         {
         }
 
-        public GameObject(string name, params Type[] components) : this(name, false)
-        {
-            foreach (var t in components)
-            {
-                AddComponent(t);
-            }
-        }
-
         internal GameObject(string name, bool template)
         {
             this.name = name;
@@ -45,8 +37,6 @@ namespace UnityEngine
         public bool activeSelf { get; internal set; } = true;
         public bool activeInHierarchy => activeSelf && !destroyed && (tr.parent == null || tr.parent.gameObject.activeInHierarchy);
         public int layer { get; set; }
-        public string tag { get; set; } = "Untagged";
-        public bool CompareTag(string t) => tag == t;
 
         public void SetActive(bool value)
         {
@@ -65,8 +55,6 @@ namespace UnityEngine
         public T GetComponent<T>() => components.Where(c => !c.destroyed).OfType<T>().FirstOrDefault();
 
         public Component GetComponent(Type type) => components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c));
-
-        public bool TryGetComponent<T>(out T component) => (component = GetComponent<T>()) != null;
 
         public T[] GetComponents<T>() => components.Where(c => !c.destroyed).OfType<T>().ToArray();
 
@@ -107,9 +95,9 @@ namespace UnityEngine
             return c;
         }
 
-        internal Component AddComponentInternal(Type type)
+        internal Component AddComponentInternal(Type type, bool require = true)
         {
-            foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
+            foreach (RequireComponent r in require ? type.GetCustomAttributes(typeof(RequireComponent), true) : new object[0])
             {
                 if (GetComponent(r.m_Type0) == null)
                 {
@@ -165,11 +153,8 @@ namespace UnityEngine
         public GameObject gameObject => go;
         public Transform transform => go?.transform;
         public override string name { get => go?.name; set => go.name = value; }
-        public string tag { get => go.tag; set => go.tag = value; }
-        public bool CompareTag(string t) => go.CompareTag(t);
         public T GetComponent<T>() => go.GetComponent<T>();
         public Component GetComponent(Type type) => go.GetComponent(type);
-        public bool TryGetComponent<T>(out T component) => go.TryGetComponent(out component);
         public T[] GetComponents<T>() => go.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
@@ -217,31 +202,15 @@ namespace UnityEngine
             return co;
         }
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null)
-            {
-                routine.stopped = true;
-            }
-        }
     }
 
-    public class YieldInstruction
-    {
-    }
+    public class YieldInstruction;
 
     public sealed class WaitForSeconds : YieldInstruction
     {
         internal readonly float seconds;
 
-        public WaitForSeconds(float seconds)
-        {
-            this.seconds = seconds;
-        }
-    }
-
-    public sealed class WaitForEndOfFrame : YieldInstruction
-    {
+        public WaitForSeconds(float seconds) => this.seconds = seconds;
     }
 
     public sealed class Coroutine : YieldInstruction
@@ -250,7 +219,6 @@ namespace UnityEngine
         private readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         private float waitUntil;
         private AsyncOperation waitFor;
-        internal bool stopped;
         internal bool done;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
@@ -262,7 +230,7 @@ namespace UnityEngine
         // Runs the routine until its next yield; false when it has ended.
         internal bool Step()
         {
-            if (stopped || !owner || !owner.gameObject.activeInHierarchy)
+            if (!owner || !owner.gameObject.activeInHierarchy)
             {
                 return !(done = true);
             }

@@ -33,18 +33,12 @@ namespace UnityEngine
 
         public static implicit operator bool(Object o) => !(o is null) && !o.destroyed;
 
-        public static T Instantiate<T>(T original) where T : Object => Clone(original, null, false, null);
+        public static T Instantiate<T>(T original) where T : Object => Clone(original, null, false);
 
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => Clone(original, parent, false, null);
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => Clone(original, parent, false);
 
         public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object =>
-            Clone(original, parent, worldPositionStays, null);
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
-            Clone(original, null, false, (position, rotation));
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object =>
-            Clone(original, parent, false, (position, rotation));
+            Clone(original, parent, worldPositionStays);
 
         public static void Destroy(Object obj) => Destroy(obj, 0f);
 
@@ -56,18 +50,6 @@ namespace UnityEngine
             }
         }
 
-        public static void DestroyImmediate(Object obj)
-        {
-            if (obj)
-            {
-                EngineLoop.DestroyNow(obj);
-            }
-        }
-
-        public static void DontDestroyOnLoad(Object target)
-        {
-        }
-
         public static T[] FindObjectsOfType<T>(bool includeInactive = false) where T : Object =>
             EngineLoop.liveObjects.ToArray()
                 .Where(g => !g.destroyed && (includeInactive || g.activeInHierarchy))
@@ -76,7 +58,7 @@ namespace UnityEngine
         public static T FindObjectOfType<T>(bool includeInactive = false) where T : Object =>
             FindObjectsOfType<T>(includeInactive).FirstOrDefault();
 
-        private static T Clone<T>(T original, Transform parent, bool worldStays, (Vector3, Quaternion)? pose) where T : Object
+        private static T Clone<T>(T original, Transform parent, bool worldStays) where T : Object
         {
             if (!original)
             {
@@ -92,27 +74,21 @@ namespace UnityEngine
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             var clone = CloneTree(go, map);
             clone.name = go.name + "(Clone)";
-            var t = clone.transform;
-            if (pose.HasValue)
+            if (parent == null || worldStays)
             {
-                t.SetParentNoActivation(parent, false);
-                t.position = pose.Value.Item1;
-                t.rotation = pose.Value.Item2;
+                clone.transform.localPosition = go.transform.position;
+                clone.transform.localRotation = go.transform.rotation;
             }
-            else if (parent != null)
-            {
-                t.SetParentNoActivation(parent, worldStays);
-            }
-            else
-            {
-                t.localPosition = go.transform.position;
-                t.localRotation = go.transform.rotation;
-            }
-            foreach (var pair in map)
+            clone.transform.SetParentNoActivation(parent, worldStays);
+            foreach (var pair in map.ToArray())
             {
                 if (pair.Key is Component c && !(c is Transform))
                 {
                     CopyFields(c, (Component)pair.Value, map);
+                    if (c is Behaviour b)
+                    {
+                        ((Behaviour)pair.Value).enabled = b.enabled;
+                    }
                 }
             }
             EngineLoop.MakeLive(clone);
@@ -121,7 +97,7 @@ namespace UnityEngine
 
         private static GameObject CloneTree(GameObject go, Dictionary<object, object> map)
         {
-            var clone = new GameObject(go.name, true) { activeSelf = go.activeSelf, layer = go.layer, tag = go.tag };
+            var clone = new GameObject(go.name, true) { activeSelf = go.activeSelf, layer = go.layer };
             map[go] = clone;
             var src = go.transform;
             var dst = go.transform is RectTransform ? clone.MakeRectTransform() : clone.transform;
@@ -133,7 +109,7 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                map[c] = clone.AddComponentInternal(c.GetType());
+                map[c] = clone.AddComponentInternal(c.GetType(), false);
             }
             foreach (Transform child in src)
             {
@@ -151,7 +127,7 @@ namespace UnityEngine
             {
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsInitOnly || f.IsNotSerialized || typeof(Delegate).IsAssignableFrom(f.FieldType)
+                    if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute)) || typeof(Delegate).IsAssignableFrom(f.FieldType)
                         || typeof(Events.UnityEventBase).IsAssignableFrom(f.FieldType)
                         || !(f.IsPublic || f.IsDefined(typeof(SerializeField)) || t.Assembly == typeof(Object).Assembly))
                     {
@@ -162,67 +138,62 @@ namespace UnityEngine
             }
         }
 
+        // Objects inside the cloned tree become their clones; arrays, lists and [Serializable] classes are copied (once each).
         private static object CopyValue(object v, Dictionary<object, object> map)
         {
-            switch (v)
-            {
-                case null:
-                case string:
-                    return v;
-                case Object o:
-                    return map.TryGetValue(o, out var m) ? m : o;
-                case Array a:
-                    var arr = Array.CreateInstance(a.GetType().GetElementType(), a.Length);
-                    for (var i = 0; i < a.Length; i++)
-                    {
-                        arr.SetValue(CopyValue(a.GetValue(i), map), i);
-                    }
-                    return arr;
-            }
-            var type = v.GetType();
-            if (type.IsValueType)
+            var type = v?.GetType();
+            if (v == null || v is string || type.IsValueType || v is Events.UnityEventBase)
             {
                 return v;
+            }
+            if (map.TryGetValue(v, out var done) || v is Object)
+            {
+                return done ?? v;
+            }
+            if (v is Array a)
+            {
+                var arr = Array.CreateInstance(type.GetElementType(), a.Length);
+                map[v] = arr;
+                for (var i = 0; i < a.Length; i++)
+                {
+                    arr.SetValue(CopyValue(a.GetValue(i), map), i);
+                }
+                return arr;
             }
             if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
             {
                 var list = (IList)Activator.CreateInstance(type);
+                map[v] = list;
                 foreach (var e in (IList)v)
                 {
                     list.Add(CopyValue(e, map));
                 }
                 return list;
             }
-            if (type.IsSerializable && !(v is Events.UnityEventBase) && type.Assembly != typeof(object).Assembly)
+            if (!type.IsDefined(typeof(SerializableAttribute), false) || type.Assembly == typeof(object).Assembly)
             {
-                var copy = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
-                for (var t = type; t != null && t != typeof(object); t = t.BaseType)
-                {
-                    foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    {
-                        f.SetValue(copy, CopyValue(f.GetValue(v), map));
-                    }
-                }
-                return copy;
+                return v;
             }
-            return v;
+            var copy = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+            map[v] = copy;
+            for (var t = type; t != null && t != typeof(object); t = t.BaseType)
+            {
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    f.SetValue(copy, CopyValue(f.GetValue(v), map));
+                }
+            }
+            return copy;
         }
     }
 
-    public class ScriptableObject : Object
-    {
-        public static T CreateInstance<T>() where T : ScriptableObject => (T)Activator.CreateInstance(typeof(T), true);
-    }
+    public class ScriptableObject : Object;
 
     [AttributeUsage(AttributeTargets.Field)]
-    public sealed class SerializeField : Attribute
-    {
-    }
+    public sealed class SerializeField : Attribute;
 
     [AttributeUsage(AttributeTargets.Field)]
-    public sealed class HideInInspector : Attribute
-    {
-    }
+    public sealed class HideInInspector : Attribute;
 
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class TooltipAttribute : Attribute
@@ -262,10 +233,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class DefaultExecutionOrder : Attribute
     {
-        public DefaultExecutionOrder(int order)
-        {
-            this.order = order;
-        }
+        public DefaultExecutionOrder(int order) => this.order = order;
 
         public int order { get; }
     }

@@ -15,21 +15,17 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public static Camera main =>
-            Object.FindObjectsOfType<Camera>().Where(c => c.enabled).OrderBy(c => c.CompareTag("MainCamera") ? 0 : 1).FirstOrDefault();
+            Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled);
 
         public float fieldOfView { get; set; } = 60f;
         public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000f;
-        public float depth { get; set; }
-        public int cullingMask { get; set; } = -1;
-        public Color backgroundColor { get; set; }
         public int pixelWidth => Screen.width;
         public int pixelHeight => Screen.height;
         public float aspect => (float)pixelWidth / pixelHeight;
 
         public Ray ScreenPointToRay(Vector3 position)
         {
-            var t = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+            var t = MathF.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
             var local = new Vector3((2f * position.x / pixelWidth - 1f) * t * aspect, (2f * position.y / pixelHeight - 1f) * t, 1f);
             var rot = transform.rotation;
             return new Ray(transform.position + rot * (local * nearClipPlane), rot * local);
@@ -38,7 +34,7 @@ namespace UnityEngine
         public Vector3 WorldToScreenPoint(Vector3 position)
         {
             var local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
-            var t = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+            var t = MathF.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
             var z = local.z == 0f ? 1e-6f : local.z;
             return new Vector3((local.x / (z * t * aspect) + 1f) * 0.5f * pixelWidth, (local.y / (z * t) + 1f) * 0.5f * pixelHeight, local.z);
         }
@@ -48,8 +44,6 @@ namespace UnityEngine
     {
         public RenderMode renderMode { get; set; }
         public Camera worldCamera { get; set; }
-        public int sortingOrder { get; set; }
-        public float planeDistance { get; set; } = 100f;
     }
 
     public class CanvasGroup : Behaviour
@@ -78,9 +72,7 @@ namespace UnityEngine
         }
     }
 
-    public class MeshRenderer : Renderer
-    {
-    }
+    public class MeshRenderer : Renderer;
 
     public class LineRenderer : Renderer
     {
@@ -88,8 +80,6 @@ namespace UnityEngine
 
         public float startWidth { get; set; } = 1f;
         public float endWidth { get; set; } = 1f;
-        public bool useWorldSpace { get; set; } = true;
-        public bool loop { get; set; }
 
         public int positionCount
         {
@@ -98,48 +88,24 @@ namespace UnityEngine
         }
 
         public void SetPositions(Vector3[] positions) => Array.Copy(positions, points, Math.Min(positions.Length, points.Length));
-        public void SetPosition(int index, Vector3 position) => points[index] = position;
-        public Vector3 GetPosition(int index) => points[index];
     }
 
     public class MeshFilter : Component
     {
         public Mesh mesh { get; set; }
-        public Mesh sharedMesh { get => mesh; set => mesh = value; }
     }
 
     public class Mesh : Object
     {
         public Vector3[] vertices { get; set; } = new Vector3[0];
         public int[] triangles { get; set; } = new int[0];
-        public Vector3[] normals { get; set; } = new Vector3[0];
-        public Vector2[] uv { get; set; } = new Vector2[0];
 
+        // No renderer here: normals are not kept.
         public void RecalculateNormals()
         {
-            var n = new Vector3[vertices.Length];
-            for (var i = 0; i + 2 < triangles.Length; i += 3)
-            {
-                var f = Vector3.Cross(vertices[triangles[i + 1]] - vertices[triangles[i]], vertices[triangles[i + 2]] - vertices[triangles[i]]);
-                n[triangles[i]] += f;
-                n[triangles[i + 1]] += f;
-                n[triangles[i + 2]] += f;
-            }
-            normals = n.Select(v => v.normalized).ToArray();
-        }
-
-        public void RecalculateBounds()
-        {
-        }
-
-        public void Clear()
-        {
-            vertices = new Vector3[0];
-            triangles = new int[0];
-            normals = new Vector3[0];
-            uv = new Vector2[0];
         }
     }
+
 
     public class Shader : Object
     {
@@ -168,10 +134,7 @@ namespace UnityEngine
         {
         }
 
-        public Material(Shader shader)
-        {
-            this.shader = shader;
-        }
+        public Material(Shader shader) => this.shader = shader;
 
         public Material(Material source)
         {
@@ -187,11 +150,7 @@ namespace UnityEngine
         public Texture mainTexture { get; set; }
 
         public void SetFloat(int nameID, float value) => values[nameID] = value;
-        public void SetFloat(string name, float value) => SetFloat(Shader.PropertyToID(name), value);
-        public float GetFloat(int nameID) => values.TryGetValue(nameID, out var v) && v is float f ? f : 0f;
         public void SetVector(int nameID, Vector4 value) => values[nameID] = value;
-        public Vector4 GetVector(int nameID) => values.TryGetValue(nameID, out var v) && v is Vector4 f ? f : Vector4.zero;
-        public void SetColor(int nameID, Color value) => values[nameID] = value;
     }
 
     public class Texture : Object
@@ -200,21 +159,7 @@ namespace UnityEngine
         public virtual int height { get; set; }
     }
 
-    public class Texture2D : Texture
-    {
-        public Texture2D(int width, int height)
-        {
-            this.width = width;
-            this.height = height;
-        }
-    }
-
-    public class Sprite : Object
-    {
-        public Texture2D texture { get; set; }
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture };
-    }
+    public class Sprite : Object;
 
     public class TextAsset : Object
     {
@@ -224,30 +169,16 @@ namespace UnityEngine
         {
         }
 
-        internal TextAsset(byte[] data)
-        {
-            this.data = data;
-        }
+        internal TextAsset(byte[] data) => this.data = data;
 
-        public string text => System.Text.Encoding.UTF8.GetString(data);
+        public string text => new System.IO.StreamReader(new System.IO.MemoryStream(data)).ReadToEnd();
         public byte[] bytes => (byte[])data.Clone();
         public override string ToString() => text;
-    }
-
-    public class AudioClip : Object
-    {
     }
 
     public class AudioSource : Behaviour
     {
         public float volume { get; set; } = 1f;
-        public bool mute { get; set; }
-        public bool loop { get; set; }
-        public AudioClip clip { get; set; }
-        public bool isPlaying { get; private set; }
-        public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
-        public void Pause() => isPlaying = false;
     }
 
     public struct Keyframe
@@ -255,11 +186,7 @@ namespace UnityEngine
         public float time;
         public float value;
 
-        public Keyframe(float time, float value)
-        {
-            this.time = time;
-            this.value = value;
-        }
+        public Keyframe(float time, float value) => (this.time, this.value) = (time, value);
     }
 
     [Serializable]
@@ -267,10 +194,7 @@ namespace UnityEngine
     {
         public Keyframe[] keys = new Keyframe[0];
 
-        public AnimationCurve(params Keyframe[] keys)
-        {
-            this.keys = keys;
-        }
+        public AnimationCurve(params Keyframe[] keys) => this.keys = keys;
 
         // Linear between the keys (no tangents here).
         public float Evaluate(float time)
@@ -317,7 +241,6 @@ namespace UnityEngine
         public Vector3 normal { get; set; }
         public float distance { get; set; }
         public Collider collider { get; set; }
-        public int triangleIndex { get; set; }
         public Transform transform => collider == null ? null : collider.transform;
     }
 
@@ -325,14 +248,7 @@ namespace UnityEngine
     {
         private static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
 
-        public int value { get; set; }
-
         public static int NameToLayer(string layerName) => Array.IndexOf(names, layerName);
-
-        public static int GetMask(params string[] layerNames) => layerNames.Select(NameToLayer).Where(i => i >= 0).Aggregate(0, (m, i) => m | (1 << i));
-
-        public static implicit operator int(LayerMask mask) => mask.value;
-        public static implicit operator LayerMask(int intVal) => new LayerMask { value = intVal };
     }
 
     public static class Physics
@@ -350,9 +266,6 @@ namespace UnityEngine
             hitInfo = all.Length > 0 ? all[0] : default;
             return all.Length > 0;
         }
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity,
-            int layerMask = DefaultRaycastLayers) => Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
 
         // Hits on the triangles of the active, enabled MeshColliders (both faces), nearest first.
         public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
@@ -375,7 +288,7 @@ namespace UnityEngine
                         var n = Vector3.Cross(v[tris[i + 1]] - v[tris[i]], v[tris[i + 2]] - v[tris[i]]).normalized;
                         best = new RaycastHit
                         {
-                            point = ray.GetPoint(d), distance = d, collider = c, triangleIndex = i / 3,
+                            point = ray.GetPoint(d), distance = d, collider = c,
                             normal = Vector3.Dot(n, ray.direction) > 0 ? -n : n
                         };
                     }

@@ -11,9 +11,7 @@ namespace UnityEngine.Events
     public delegate void UnityAction<T0>(T0 arg0);
 
     [Serializable]
-    public abstract class UnityEventBase
-    {
-    }
+    public abstract class UnityEventBase;
 
     [Serializable]
     public class UnityEvent : UnityEventBase
@@ -54,10 +52,7 @@ namespace UnityEngine.Events
 
 namespace UnityEngine.EventSystems
 {
-    public abstract class UIBehaviour : MonoBehaviour
-    {
-        public bool IsActive() => isActiveAndEnabled;
-    }
+    public abstract class UIBehaviour : MonoBehaviour;
 
     public class BaseEventData
     {
@@ -73,8 +68,6 @@ namespace UnityEngine.EventSystems
         }
 
         public Vector2 position { get; set; }
-        public Vector2 delta { get; set; }
-        public GameObject pointerEnter { get; set; }
     }
 
     public struct RaycastResult
@@ -90,14 +83,12 @@ namespace UnityEngine.EventSystems
     {
         public static EventSystem current { get; set; }
 
-        public GameObject currentSelectedGameObject { get; private set; }
+        private void OnEnable() => current = this;
 
         // No renderer here, so UI raycasts hit nothing.
         public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults) => raycastResults.Clear();
 
         public bool IsPointerOverGameObject() => false;
-
-        public void SetSelectedGameObject(GameObject selected) => currentSelectedGameObject = selected;
     }
 }
 
@@ -106,30 +97,16 @@ namespace UnityEngine.UI
     public abstract class Graphic : UIBehaviour
     {
         public Color color { get; set; } = Color.white;
-        public bool raycastTarget { get; set; } = true;
         public RectTransform rectTransform => transform as RectTransform;
     }
 
-    public abstract class MaskableGraphic : Graphic
-    {
-    }
+    public abstract class MaskableGraphic : Graphic;
 
     public class Image : MaskableGraphic
     {
-        public enum Type
-        {
-            Simple,
-            Sliced,
-            Tiled,
-            Filled
-        }
-
         public Sprite sprite { get; set; }
         public Sprite overrideSprite { get => overridden ?? sprite; set => overridden = value; }
         private Sprite overridden;
-        public float fillAmount { get; set; } = 1f;
-        public Type type { get; set; }
-        public bool preserveAspect { get; set; }
     }
 
     public class RawImage : MaskableGraphic
@@ -145,102 +122,51 @@ namespace UnityEngine.UI
     public class Button : Selectable
     {
         [Serializable]
-        public class ButtonClickedEvent : UnityEvent
-        {
-        }
+        public class ButtonClickedEvent : UnityEvent;
 
         // Stand-in only way to click: onClick.Invoke().
         public ButtonClickedEvent onClick { get; } = new ButtonClickedEvent();
     }
 
-    public class Toggle : Selectable
+    public class Slider : Selectable
     {
         [Serializable]
-        public class ToggleEvent : UnityEvent<bool>
+        public class SliderEvent : UnityEvent<float>;
+
+        private float current;
+
+        public SliderEvent onValueChanged { get; } = new SliderEvent();
+
+        // A value holder: no range clamping here.
+        public float value
         {
-        }
-
-        private bool on;
-
-        public ToggleEvent onValueChanged { get; } = new ToggleEvent();
-
-        public bool isOn
-        {
-            get => on;
+            get => current;
             set
             {
-                if (on != value)
+                if (value != current)
                 {
-                    on = value;
+                    current = value;
                     onValueChanged.Invoke(value);
                 }
             }
         }
     }
 
-    public class Slider : Selectable
-    {
-        [Serializable]
-        public class SliderEvent : UnityEvent<float>
-        {
-        }
-
-        private float current;
-
-        public float minValue { get; set; }
-        public float maxValue { get; set; } = 1f;
-        public bool wholeNumbers { get; set; }
-        public SliderEvent onValueChanged { get; } = new SliderEvent();
-
-        public float value
-        {
-            get => current;
-            set
-            {
-                var v = Mathf.Clamp(wholeNumbers ? Mathf.Round(value) : value, minValue, maxValue);
-                if (v != current)
-                {
-                    current = v;
-                    onValueChanged.Invoke(v);
-                }
-            }
-        }
-
-        public void SetValueWithoutNotify(float v) => current = Mathf.Clamp(v, minValue, maxValue);
-    }
-
     public class LayoutElement : UIBehaviour
     {
         public float minWidth { get; set; } = -1f;
-        public float minHeight { get; set; } = -1f;
-        public float preferredWidth { get; set; } = -1f;
-        public float preferredHeight { get; set; } = -1f;
-        public bool ignoreLayout { get; set; }
     }
 
-    public abstract class LayoutGroup : UIBehaviour
-    {
-    }
+    public abstract class LayoutGroup : UIBehaviour;
 
     public class GridLayoutGroup : LayoutGroup
     {
-        public enum Constraint
-        {
-            Flexible,
-            FixedColumnCount,
-            FixedRowCount
-        }
-
-        public Constraint constraint { get; set; }
         public int constraintCount { get; set; } = 2;
-        public Vector2 cellSize { get; set; } = new Vector2(100, 100);
-        public Vector2 spacing { get; set; }
     }
 
     public class CanvasScaler : UIBehaviour
     {
         public float matchWidthOrHeight { get; set; }
-        public Vector2 referenceResolution { get; set; } = new Vector2(800, 600);
     }
 }
 
@@ -252,30 +178,22 @@ namespace TMPro
     public abstract class TMP_Text : MaskableGraphic
     {
         public virtual string text { get; set; } = "";
-        public float fontSize { get; set; } = 36f;
     }
 
-    public class TextMeshProUGUI : TMP_Text
-    {
-    }
+    public class TextMeshProUGUI : TMP_Text;
 
     public class TMP_InputField : Selectable
     {
         [Serializable]
-        public class OnChangeEvent : UnityEvent<string>
-        {
-        }
+        public class OnChangeEvent : UnityEvent<string>;
 
         [Serializable]
-        public class SubmitEvent : UnityEvent<string>
-        {
-        }
+        public class SubmitEvent : UnityEvent<string>;
 
         private string current = "";
 
         public OnChangeEvent onValueChanged { get; } = new OnChangeEvent();
         public SubmitEvent onEndEdit { get; } = new SubmitEvent();
-        public SubmitEvent onSubmit { get; } = new SubmitEvent();
 
         public string text
         {
@@ -290,7 +208,5 @@ namespace TMPro
                 }
             }
         }
-
-        public void SetTextWithoutNotify(string value) => current = value ?? "";
     }
 }

@@ -49,7 +49,7 @@ namespace Zenject
             return this;
         }
 
-        /// <summary>The first live scene component (inactive too) that is of the contract type, looked up when first resolved.</summary>
+        /// <summary>A live scene component of the contract type (an active one first, else an inactive one), looked up when resolved.</summary>
         public Binder FromComponentInHierarchy()
         {
             FromHierarchy = true;
@@ -202,7 +202,8 @@ namespace Zenject
         }
 
         private object FindInScene(Type contract) =>
-            UnityEngine.Object.FindObjectsOfType<UnityEngine.Component>(true).FirstOrDefault(contract.IsInstanceOfType)
+            UnityEngine.Object.FindObjectsOfType<UnityEngine.Component>(true).Where(contract.IsInstanceOfType)
+                .OrderBy(c => c.gameObject.activeInHierarchy ? 0 : 1).FirstOrDefault()
             ?? throw new ZenjectException($"No scene component of type '{contract.FullName}' was found{Chain()}.");
 
         private object Instantiate(Type type, IEnumerable<object> extraArgs)

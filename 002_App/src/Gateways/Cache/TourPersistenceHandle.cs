@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using Cysharp.Threading.Tasks;
@@ -5,6 +6,7 @@ using Domain.Contracts;
 using Domain.Contracts.Cache;
 using Domain.Entities;
 using Domain.UseCases.AuthCases;
+using UniRx;
 
 namespace App.Gateways.Cache
 {
@@ -24,8 +26,11 @@ namespace App.Gateways.Cache
 
         private readonly GetCredentials getCredentials;
 
-        public TourPersistenceHandle(ICacheDatabase database, ICacheLinker linker, ITourCacheRecord tourRecord, IServerApi server, GetCredentials getCredentials)
+        private readonly IToursRepository tourRepo;
+
+        public TourPersistenceHandle(ICacheDatabase database, ICacheLinker linker, ITourCacheRecord tourRecord, IServerApi server, GetCredentials getCredentials, IToursRepository tourRepo)
         {
+            this.tourRepo = tourRepo;
             this.database = database;
             this.linker = linker;
             this.tourRecord = tourRecord;
@@ -50,6 +55,8 @@ namespace App.Gateways.Cache
             if (!IsCached(file, true))
             {
                 var bytes = await server.GetFile(file.Url, getCredentials.Get().TryGetRight(out var c) ? c : default(Credentials?));
+                // A cancel or delete during the request leaves nothing behind.
+                if (!IsDownloading(tourId)) throw new OperationCanceledException();
                 var destination = CacheDatabase.DestinationFor(id);
                 var path = Path.Combine(AppPath.Cache, destination);
                 Directory.CreateDirectory(AppPath.Cache);
@@ -69,6 +76,14 @@ namespace App.Gateways.Cache
             if (linker.LinkCount(id) > 0 || !database.TryGet(id, out var record)) return;
             File.Delete(Path.Combine(AppPath.Cache, record.Destination));
             database.Remove(id);
+        }
+
+        private bool IsDownloading(int tourId)
+        {
+            var downloading = false;
+            tourRepo.GetTour(tourId).Take(1).WhereRight()
+                .Subscribe(badge => downloading = badge.PersistenceStatus is TourPersistenceStatus.Downloading);
+            return downloading;
         }
 
         private static bool Same(TourFile a, TourFile b) => a.Url == b.Url && a.Size == b.Size;

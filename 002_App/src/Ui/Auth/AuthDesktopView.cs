@@ -1,0 +1,11 @@
+using UiKit.Auth;
+
+namespace App.Ui.Auth
+{
+    /// <summary>
+    /// The desktop sign-in window that the lobby shows for AuthView.
+    /// </summary>
+    public class AuthDesktopView : AuthView
+    {
+    }
+}

@@ -1,0 +1,165 @@
+// Stand-in for the tour engine's default providers (Core.DefaultBehaviours): the tour's objects and its assets, read through the app's accessor.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Core.TourBuilder;
+using Core.TourModules.ShadowModule;
+using Core.Utils.TourMetaDataDeserializing;
+using Cysharp.Threading.Tasks;
+using UnityEngine;
+
+namespace Core.DefaultBehaviours
+{
+    /// <summary>
+    /// The bytes of an asset at its address; throws when they can't be had.
+    /// </summary>
+    public interface IAssetAccessor
+    {
+        UniTask<byte[]> Get(Uri uri);
+    }
+
+    /// <summary>
+    /// Whether an asset can be read without the network.
+    /// </summary>
+    public interface IAssetCache
+    {
+        bool Has(Uri uri);
+    }
+
+    public interface ITourDetailsProvider
+    {
+        TourMetaData Meta { get; }
+    }
+
+    public class DefaultTourDetailsProvider : ITourDetailsProvider
+    {
+        public DefaultTourDetailsProvider(TourMetaData meta)
+        {
+            Meta = meta;
+        }
+
+        public TourMetaData Meta { get; }
+    }
+
+    public class DefaultTourEnviroment : ITourEnvironment
+    {
+        private readonly Transform root;
+        private readonly List<GameObject> created = new List<GameObject>();
+
+        public DefaultTourEnviroment(Transform root)
+        {
+            this.root = root;
+        }
+
+        public GameObject Create(string name)
+        {
+            var go = new GameObject(name);
+            go.transform.SetParent(root, false);
+            created.Add(go);
+            return go;
+        }
+
+        public void DestroyEverythingCreated()
+        {
+            foreach (var go in created)
+                UnityEngine.Object.Destroy(go);
+            created.Clear();
+        }
+    }
+
+    /// <summary>
+    /// The points' panoramas at the tour's resolution nearest to the one asked for; only the
+    /// current point's stays in memory.
+    /// </summary>
+    public class DefaultTourAssetsProvider : ITourAssetsProvider
+    {
+        private readonly TourMetaData meta;
+        private readonly IAssetAccessor accessor;
+        private readonly IAssetCache cache;
+        private readonly int resolution;
+        private readonly IShadowController shadowController;
+        private TourPoint loaded;
+        private byte[] panorama;
+
+        public DefaultTourAssetsProvider(TourMetaData meta, IAssetAccessor accessor, IAssetCache cache, int resolution, IShadowController shadowController)
+        {
+            this.meta = meta;
+            this.accessor = accessor;
+            this.cache = cache;
+            this.resolution = resolution;
+            this.shadowController = shadowController;
+        }
+
+        public bool IsReady(TourPoint point) => point == loaded || cache.Has(meta.Panorama(point, resolution));
+
+        public async UniTask Load(TourPoint point)
+        {
+            panorama = await accessor.Get(meta.Panorama(point, resolution));
+            loaded = point;
+        }
+    }
+
+    public class DefaultDollhouseModuleAssetsProvider
+    {
+        private readonly IAssetAccessor accessor;
+        private readonly IAssetCache cache;
+        private readonly TourMetaData meta;
+
+        public DefaultDollhouseModuleAssetsProvider(IAssetAccessor accessor, IAssetCache cache, TourMetaData meta)
+        {
+            this.accessor = accessor;
+            this.cache = cache;
+            this.meta = meta;
+        }
+
+        public bool IsReady => cache.Has(meta.Dollhouse);
+
+        public UniTask<byte[]> LoadModel() => accessor.Get(meta.Dollhouse);
+    }
+
+    /// <summary>
+    /// The right eye's panorama of a point: its path with "_r" before the extension (the left eye's is the usual one).
+    /// </summary>
+    public class DefaultBinocularTourAssetsProvider
+    {
+        private readonly TourMetaData meta;
+        private readonly IAssetAccessor accessor;
+        private readonly int resolution;
+        private readonly IShadowController shadowController;
+
+        public DefaultBinocularTourAssetsProvider(TourMetaData meta, IAssetAccessor accessor, int resolution, IShadowController shadowController)
+        {
+            this.meta = meta;
+            this.accessor = accessor;
+            this.resolution = resolution;
+            this.shadowController = shadowController;
+        }
+
+        public int TourId => meta.Id;
+
+        public async UniTask<bool> HasStereo(TourPoint point)
+        {
+            try
+            {
+                await accessor.Get(meta.Panorama(point, resolution, "_r"));
+                return true;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+    }
+
+    public class DefaultAudioModuleAssetsProvider
+    {
+        private readonly IAssetAccessor accessor;
+
+        public DefaultAudioModuleAssetsProvider(IAssetAccessor accessor)
+        {
+            this.accessor = accessor;
+        }
+
+        public UniTask<byte[]> Load(Uri uri) => accessor.Get(uri);
+    }
+}

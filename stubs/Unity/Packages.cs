@@ -1,0 +1,242 @@
+// Stand-in for Unity's Input System, XR (no headset here: no loader starts), Video and the imported-only namespaces.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine.InputSystem
+{
+    public enum InputActionPhase
+    {
+        Disabled,
+        Waiting,
+        Started,
+        Performed,
+        Canceled
+    }
+
+    public class InputAction
+    {
+        private object value;
+
+        public InputAction(string name = null) => this.name = name;
+
+        public string name { get; }
+
+        // No PlayerInput here enables the actions, so they start enabled.
+        public bool enabled { get; private set; } = true;
+        public InputActionPhase phase { get; private set; } = InputActionPhase.Waiting;
+
+        public event Action<CallbackContext> started;
+        public event Action<CallbackContext> performed;
+        public event Action<CallbackContext> canceled;
+
+        public void Enable() => enabled = true;
+        public void Disable() => enabled = false;
+
+        public T ReadValue<T>() where T : struct => Convert<T>(value);
+
+        // Stand-in only: the host fires the action with its value (e.g. a Vector2 position, a float wheel delta).
+        public void Simulate(InputActionPhase newPhase, object newValue)
+        {
+            if (!enabled)
+            {
+                return;
+            }
+            value = newValue;
+            phase = newPhase;
+            var context = new CallbackContext(this, newPhase, newValue);
+            switch (newPhase)
+            {
+                case InputActionPhase.Started:
+                    started?.Invoke(context);
+                    break;
+                case InputActionPhase.Performed:
+                    performed?.Invoke(context);
+                    break;
+                case InputActionPhase.Canceled:
+                    canceled?.Invoke(context);
+                    phase = InputActionPhase.Waiting;
+                    break;
+            }
+        }
+
+        internal static T Convert<T>(object v) where T : struct
+        {
+            switch (v)
+            {
+                case T t:
+                    return t;
+                case Vector3 v3 when typeof(T) == typeof(Vector2):
+                    return (T)(object)(Vector2)v3;
+                case Vector2 v2 when typeof(T) == typeof(Vector3):
+                    return (T)(object)(Vector3)v2;
+                case IConvertible c when typeof(IConvertible).IsAssignableFrom(typeof(T)):
+                    return (T)System.Convert.ChangeType(c, typeof(T));
+                default:
+                    return default;
+            }
+        }
+
+        public readonly struct CallbackContext
+        {
+            private readonly object value;
+
+            internal CallbackContext(InputAction action, InputActionPhase phase, object value) => (this.action, this.phase, this.value) = (action, phase, value);
+
+            public InputAction action { get; }
+            public InputActionPhase phase { get; }
+            public bool started => phase == InputActionPhase.Started;
+            public bool performed => phase == InputActionPhase.Performed;
+            public bool canceled => phase == InputActionPhase.Canceled;
+            public T ReadValue<T>() where T : struct => Convert<T>(value);
+        }
+    }
+
+    public class InputActionReference : ScriptableObject
+    {
+        private static readonly Dictionary<string, InputActionReference> named = new Dictionary<string, InputActionReference>();
+
+        // Stand-in only: a reference to a new action with that name.
+        public InputActionReference(string actionName) : this(new InputAction(actionName))
+        {
+        }
+
+        private InputActionReference(InputAction action)
+        {
+            this.action = action;
+            name = action.name;
+        }
+
+        public InputAction action { get; }
+
+        // The reference also becomes the shared one of its action's name (see Named).
+        public static InputActionReference Create(InputAction action)
+        {
+            var r = new InputActionReference(action);
+            if (action.name != null)
+            {
+                lock (named)
+                {
+                    named[action.name] = r;
+                }
+            }
+            return r;
+        }
+
+        // Stand-in only: the one shared reference of that name (prefabs name their actions this way: "field": "ActionName").
+        public static InputActionReference Named(string actionName)
+        {
+            lock (named)
+            {
+                if (!named.TryGetValue(actionName, out var r))
+                {
+                    named[actionName] = r = new InputActionReference(actionName);
+                }
+                return r;
+            }
+        }
+    }
+}
+
+namespace UnityEngine.XR
+{
+    public static class XRSettings
+    {
+        public static bool isDeviceActive => false;
+        public static bool enabled { get; set; }
+    }
+
+    [Flags]
+    public enum InputDeviceCharacteristics : uint
+    {
+        None = 0,
+        HeadMounted = 1
+    }
+
+    public struct InputDevice
+    {
+        public bool isValid => false;
+        public string name => null;
+        public string manufacturer => null;
+        public InputDeviceCharacteristics characteristics => InputDeviceCharacteristics.None;
+    }
+
+    public static class InputDevices
+    {
+        // No headset or controllers here.
+        public static void GetDevices(List<InputDevice> inputDevices) => inputDevices.Clear();
+    }
+}
+
+namespace UnityEngine.XR.Management
+{
+    public class XRLoader : ScriptableObject;
+
+    public class XRManagerSettings : ScriptableObject
+    {
+        public XRLoader activeLoader => null;
+        public bool isInitializationComplete => false;
+
+        // A coroutine that ends at once: no loader starts without a headset.
+        public IEnumerator InitializeLoader()
+        {
+            yield break;
+        }
+
+        public void StartSubsystems()
+        {
+        }
+
+        public void StopSubsystems()
+        {
+        }
+
+        public void DeinitializeLoader()
+        {
+        }
+    }
+
+    public class XRGeneralSettings : ScriptableObject
+    {
+        public static XRGeneralSettings Instance { get; } = new XRGeneralSettings();
+
+        public XRManagerSettings Manager { get; } = new XRManagerSettings();
+    }
+}
+
+namespace UnityEngine.Video
+{
+    public class VideoPlayer : Behaviour
+    {
+        private Texture frame;
+
+        // Nothing decodes here: the frame texture has a fixed size.
+        public Texture texture => frame ??= new Texture { width = 1920, height = 1080 };
+
+        public string url { get; set; }
+        public bool playOnAwake { get; set; } = true;
+        public bool isLooping { get; set; }
+        public bool isPlaying { get; private set; }
+        public void Play() => isPlaying = true;
+        public void Pause() => isPlaying = false;
+        public void Stop() => isPlaying = false;
+    }
+}
+
+namespace UnityEngine.SceneManagement
+{
+    // Imported only; no type of this namespace is used.
+    public static class SceneManager;
+}
+
+namespace UnityEngine.Experimental.XR
+{
+    // Imported only; no type of this namespace is used.
+    public static class ExperimentalXRMarker;
+}
+
+namespace UnityEngine.SpatialTracking
+{
+    // Imported only; no type of this namespace is used.
+    public class TrackedPoseDriver : MonoBehaviour;
+}

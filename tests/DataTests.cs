@@ -1,0 +1,168 @@
+using System;
+using System.Linq;
+using Domain.Entities;
+using Domain.UseCases.AuthCases;
+using Domain.UseCases.EstateCases;
+using Domain.UseCases.TourCases;
+using Domain.UseCases.UpdateCases;
+using Cysharp.Threading.Tasks;
+using UniRx;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// Sign-in, estates and tours, the update check and the tour id in a text, against the
+    /// stand-in server through the installer's bindings.
+    /// </summary>
+    public class DataTests
+    {
+        private static T Latest<T>(TestHost host, IObservable<T> source, Func<T, bool> until) where T : class
+        {
+            T latest = null;
+            using (source.Subscribe(value => latest = value))
+                Assert.True(host.Until(() => latest != null && until(latest)), $"last seen: {latest}");
+            return latest;
+        }
+
+        private static Either<Exception, Credentials> SignIn(TestHost host, string password, bool remember = false)
+        {
+            host.Resolve<Login>().Execute("anna@example.com", password, remember);
+            return Latest(host, host.Resolve<GetCredentials>().Observe(), c => !(c.TryGetLeft(out var e) && e is NoCredentials));
+        }
+
+        [Fact]
+        public void SignIn_GivesCredentials_AndAWrongPasswordShowsTheRefusal()
+        {
+            using var host = TestHost.Start();
+            Assert.True(SignIn(host, "anna-pass").TryGetRight(out var credentials));
+            Assert.Equal("Anna", credentials.Name);
+            Assert.False(string.IsNullOrEmpty(credentials.Token));
+
+            host.Resolve<Logout>().Execute();
+            Assert.True(SignIn(host, "wrong").TryGetLeft(out var refusal));
+            Assert.IsType<MessageException>(refusal);
+            Assert.Equal("Wrong login or password", refusal.Message);
+        }
+
+        [Fact]
+        public void Estates_AndAnEstatesTours_ComeFromTheServer_AndSignOutClearsThem()
+        {
+            using var host = TestHost.Start();
+            var user = host.Resolve<GetUserEstates>();
+            Assert.True(Latest(host, user.Observe(), e => true).TryGetLeft(out var none));
+            Assert.IsType<GetUserEstatesProblem.NoCredentials>(none);
+
+            var portfolio = Latest(host, host.Resolve<GetPortfolioEstates>().Observe(), e => e.TryGetRight(out _));
+            portfolio.TryGetRight(out var shown);
+            Assert.Equal(new[] { "Showroom", "Seaside villa" }, shown.Select(e => e.Title));
+
+            SignIn(host, "anna-pass");
+            var estates = Latest(host, user.Observe(), e => e.TryGetRight(out _));
+            estates.TryGetRight(out var mine);
+            Assert.Equal(new[] { 11, 12 }, mine.Select(e => e.Id));
+
+            var ids = Latest(host, host.Resolve<GetToursOfEstate>().Execute(11), e => true);
+            Assert.True(ids.TryGetRight(out var tourIds));
+            Assert.Equal(new[] { 101, 102 }, tourIds);
+            var badge = Latest(host, host.Resolve<GetTourBadgeChanges>().Observe(), b => b.TryGetRight(out var t) && t.Id == 102);
+            badge.TryGetRight(out var tour);
+            Assert.Equal("Riverside flat: terrace", tour.Title);
+            Assert.IsType<TourPersistenceStatus.Online>(tour.PersistenceStatus);
+
+            host.Resolve<Logout>().Execute();
+            Assert.True(Latest(host, user.Observe(), e => true).TryGetLeft(out var cleared));
+            Assert.IsType<GetUserEstatesProblem.NoCredentials>(cleared);
+            Assert.True(host.Resolve<GetCredentials>().Get().TryGetLeft(out var signedOut));
+            Assert.IsType<NoCredentials>(signedOut);
+        }
+
+        [Fact]
+        public void UpdateCheck_GivesTheServersUpdate_CriticalOrNot()
+        {
+            using var host = TestHost.Start();
+            var check = host.Resolve<CheckUpdate>();
+            var info = Check(host, check);
+            Assert.False(info.Value.IsCritical);
+            Assert.Equal("https://tours-ru.example/download/VirtualTour-2.1.zip", info.Value.DownloadLink);
+            Assert.Equal("Вышла версия 2.1: загрузка быстрее.", info.Value.Message.Value.GetForLocaleOrDefault("ru"));
+            Assert.Equal("Version 2.1 is out: faster downloads.", info.Value.Message.Value.GetForLocaleOrDefault("de"));
+
+            var server = ToursServer.Server.Current;
+            try
+            {
+                server.Data["update"]["critical"] = true;
+                Assert.True(Check(host, check).Value.IsCritical);
+                server.Data["update"] = null;
+                Assert.Null(Check(host, check));
+            }
+            finally
+            {
+                server.Reload();
+            }
+        }
+
+        private static UpdateInfo? Check(TestHost host, CheckUpdate check)
+        {
+            var result = Latest(host, check.Execute().ToObservable(), r => true);
+            Assert.True(result.TryGetRight(out var info));
+            return info;
+        }
+
+        [Theory]
+        [InlineData("https://tours-ru.example/tour/103", 103)]
+        [InlineData("https://tours-com.example/player?tour=201&lang=en", 201)]
+        [InlineData("  104 ", 104)]
+        public void ATypedTextWithATourId_GivesIt(string text, int id)
+        {
+            Assert.True(new TourIdRegexExtractor().Execute(text).TryGetRight(out var found));
+            Assert.Equal(id, found);
+        }
+
+        [Theory]
+        [InlineData("the tour in the country house")]
+        [InlineData("")]
+        public void ATextWithoutATourId_GivesTheProblem(string text)
+        {
+            Assert.True(new TourIdRegexExtractor().Execute(text).TryGetLeft(out var problem));
+            Assert.Equal(text, problem.Text);
+        }
+
+        [Fact]
+        public void RememberedCredentialsOutliveARestart_OthersDoNot()
+        {
+            using var host = TestHost.Start();
+            SignIn(host, "anna-pass", remember: false);
+            host.Restart();
+            Assert.False(host.Resolve<GetCredentials>().Get().TryGetRight(out _));
+
+            SignIn(host, "anna-pass", remember: true);
+            host.Restart();
+            Assert.True(host.Resolve<GetCredentials>().Get().TryGetRight(out var kept));
+            Assert.Equal("Anna", kept.Name);
+            host.Resolve<Logout>().Execute();
+        }
+
+        [Fact]
+        public void AnotherUsersEstate_IsRefused_AndNoServerIsANetworkProblem()
+        {
+            using var host = TestHost.Start();
+            SignIn(host, "anna-pass");
+            var refused = Latest(host, host.Resolve<GetToursOfEstate>().Execute(13), e => true);
+            Assert.True(refused.TryGetLeft(out var problem));
+            Assert.IsType<GetToursOfEstateProblems.NoCredentials>(problem);
+
+            TestHost.StopServer();
+            try
+            {
+                var offline = Latest(host, host.Resolve<GetToursOfEstate>().Execute(21), e => true);
+                Assert.True(offline.TryGetLeft(out var network));
+                Assert.IsType<NetworkException>(Assert.IsType<GetToursOfEstateProblems.Network>(network).Cause);
+            }
+            finally
+            {
+                TestHost.StartServer();
+            }
+        }
+    }
+}

@@ -1,0 +1,124 @@
+using System.Collections.Generic;
+using Domain.Contracts;
+using Domain.Entities;
+using Domain.UseCases.CoreCases;
+using UiKit.Toast;
+using UniRx;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// Launching a tour, playing it and going back to the lobby, and the launch's error paths.
+    /// </summary>
+    public class LaunchTests
+    {
+        private static void Shows(TestHost host, string text, bool shown = true) =>
+            Assert.True(host.Until(() => host.Screen().Contains(text) == shown), $"{(shown ? "no" : "still")} {text} in:\n{host.Screen()}");
+
+        private static void SignIn(TestHost host)
+        {
+            foreach (var command in new[] { "click ButtonsBarView ClickSignIn", "type Login anna@example.com", "type Password anna-pass", "click AuthDesktopView ClickLogin" })
+                Assert.Equal("", host.Run(command));
+            Shows(host, "\"Riverside flat\"");
+        }
+
+        /// <summary>
+        /// Launches the tour and records the statuses, and the screen when the meta is asked for.
+        /// </summary>
+        private static List<string> Launch(TestHost host, int tourId, List<string> screens = null)
+        {
+            var statuses = new List<string>();
+            host.Resolve<GetLaunchedTour>().Observe().Subscribe(status =>
+            {
+                statuses.Add(status.GetType().Name + (status is TourLaunchStatus.MetaNotFound m ? ":" + m.errorMessage : ""));
+                if (status is TourLaunchStatus.GettingMeta)
+                    screens?.Add(host.Screen());
+            });
+            statuses.Clear();
+            host.Resolve<LaunchTour>().Execute(tourId, Cfg.TargetCubemapFaceResolution.Value<int>(), host.Resolve<CancelLaunchTour>().Token, null);
+            return statuses;
+        }
+
+        private static TourMeta Meta(int tourId, string title, string tourFolder = "102") => new TourMeta(
+            $$"""{ "id": {{tourId}}, "title": "{{title}}", "filesRoot": "https://tours-ru.example/api/files/", "resolutions": [1024],
+                  "startPoint": 1, "points": [ { "id": 1, "position": [0, 0, 0], "panorama": "{{tourFolder}}/{resolution}/pano_1.jpg" } ] }""");
+
+        [Fact]
+        public void ALaunch_ShowsTheLoadingLaunchScreen_ThenThePlayer_AndToLobbyGoesBack()
+        {
+            using var host = TestHost.Start();
+            SignIn(host);
+            var screens = new List<string>();
+            var statuses = Launch(host, 101, screens);
+            Assert.Contains("LoadingLaunchNavigator", screens[0]);
+            Shows(host, "TourPlayerNavigator");
+            Shows(host, "ButtonsBarView");
+            Shows(host, "Title \"Riverside flat: living room\"");
+            Assert.Equal(new[] { "GettingMeta", "Launching", "Playing" }, statuses);
+
+            Assert.Equal("", host.Run("click TourPlayerNavigator ToLobby"));
+            Shows(host, "LoadingNavigator");
+            Shows(host, "LobbyNavigator");
+            Assert.Equal(new[] { "GettingMeta", "Launching", "Playing", "Stopping", "NothingIsHappening" }, statuses);
+        }
+
+        [Fact]
+        public void ACancelledLaunch_ReturnsToTheLobby()
+        {
+            using var host = TestHost.Start();
+            SignIn(host);
+            var statuses = Launch(host, 101);
+            Assert.Equal("", host.Run("click LoadingLaunchNavigator ClickClose"));
+            Shows(host, "LobbyNavigator");
+            Assert.Equal(new[] { "GettingMeta", "CancelLaunch", "NothingIsHappening" }, statuses);
+        }
+
+        [Fact]
+        public void AnIdTheServerDoesNotKnow_ShowsTheCantLaunchToast()
+        {
+            using var host = TestHost.Start();
+            var statuses = Launch(host, 999);
+            Assert.True(host.Until(() => statuses.Contains("NothingIsHappening")));
+            Assert.Equal(Localization.Localized(R.CantLaunchTour), host.Resolve<ToastPresenter>().State.Value.Toast.text);
+            Assert.Equal(new[] { "GettingMeta", "MetaNotFound:GetMetaError", "NothingIsHappening" }, statuses);
+            Shows(host, "LobbyNavigator");
+        }
+
+        [Fact]
+        public void TheLaunchRules()
+        {
+            using (var host = TestHost.Start())
+            {
+                // The meta kept for an offline tour comes first: the server knows no tour 900.
+                SignIn(host);
+                host.Resolve<ITourMetaRepository>().SetMetaForTour(900, Meta(900, "Kept offline"));
+                Launch(host, 900);
+                Shows(host, "Title \"Kept offline\"");
+
+                // A meta that can't be read.
+                host.Run("click TourPlayerNavigator ToLobby");
+                Shows(host, "LobbyNavigator");
+                host.Resolve<ITourMetaRepository>().SetMetaForTour(901, new TourMeta("{ not a meta"));
+                var statuses = Launch(host, 901);
+                Assert.True(host.Until(() => statuses.Contains("NothingIsHappening")));
+                Assert.Equal(new[] { "GettingMeta", "UnableToReadMeta", "NothingIsHappening" }, statuses);
+
+                // A tour whose panorama the server doesn't have fails to launch.
+                host.Resolve<ITourMetaRepository>().SetMetaForTour(902, Meta(902, "No files", "902"));
+                statuses = Launch(host, 902);
+                Assert.True(host.Until(() => statuses.Contains("NothingIsHappening")));
+                Assert.Equal(new[] { "GettingMeta", "Launching", "FailedToLaunchTour", "NothingIsHappening" }, statuses);
+                Assert.Null(host.Find<Core.Spectator>());
+            }
+
+            // No server: bad internet.
+            using (var host = TestHost.Start(withServer: false))
+            {
+                var statuses = Launch(host, 101);
+                Assert.True(host.Until(() => statuses.Contains("NothingIsHappening")));
+                Assert.Equal(new[] { "GettingMeta", "MetaNotFound:BadInternet", "NothingIsHappening" }, statuses);
+            }
+        }
+    }
+}

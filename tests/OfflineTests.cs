@@ -1,0 +1,182 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Domain.Contracts;
+using Domain.Contracts.Cache;
+using Domain.Entities;
+using Domain.UseCases.AuthCases;
+using Domain.UseCases.CoreCases;
+using UiKit.Block;
+using UiKit.Folder;
+using UniRx;
+using Xunit;
+using Status = Domain.Entities.TourPersistenceStatus;
+
+namespace Tests
+{
+    /// <summary>
+    /// Offline tours through the folder's calls: download, pause and resume, cancel, update,
+    /// delete, and downloads going on after a restart. Anna's estates: 11 (tours 101, 102, which
+    /// share files/shared/logo.png) and 12 (tour 103, with a newer version to publish).
+    /// </summary>
+    public class OfflineTests
+    {
+        [Fact]
+        public void Download_ShowsProgress_StaysOfflineAfterRestart_AndLaunchesWithoutServer()
+        {
+            using var host = SignedIn(11);
+            var progress = Progress(host, 101);
+            host.Resolve<IFolderInteractor>().DownloadTour(101);
+            Assert.True(host.Until(() => StatusOf(host, 101) is Status.Offline));
+            Assert.Contains(progress, d => d.DownloadedBytes > 0 && d.DownloadedBytes < d.TourSizeInBytes);
+            Assert.All(FilesOf(host, 101), path => Assert.True(File.Exists(path)));
+
+            host.Restart();
+            var offline = Assert.IsType<Status.Offline>(StatusOf(host, 101));
+            TestHost.StopServer();
+            try
+            {
+                var launched = host.Resolve<GetLaunchedTour>();
+                TourLaunchStatus last = null;
+                launched.Observe().Subscribe(s => last = s);
+                host.Find<App.Ui.Navigator.LobbyNavigator>().LaunchTour(Badge(host, 101));
+                Assert.True(host.Until(() => last is TourLaunchStatus.Playing || last is TourLaunchStatus.NothingIsHappening));
+                Assert.Equal(offline.TexturesResolution, Assert.IsType<TourLaunchStatus.Playing>(last).Resolution);
+            }
+            finally
+            {
+                TestHost.StartServer();
+            }
+        }
+
+        [Fact]
+        public void Pause_StopsAndKeepsProgress_ResumeGoesOn_CancelRemovesTheFiles()
+        {
+            using var host = SignedIn(11);
+            var folder = host.Resolve<IFolderInteractor>();
+            var progress = Progress(host, 101);
+            folder.DownloadTour(101);
+            Assert.True(host.Until(() => progress.Any(d => d.DownloadedBytes > 0)));
+            folder.PauseTour(101);
+            var paused = Assert.IsType<Status.Online>(StatusOf(host, 101));
+            Assert.True(paused.DownloadedBytes > 0);
+            host.Frames(30);
+            Assert.Equal(paused.DownloadedBytes, StatusOf(host, 101).DownloadedBytes);
+
+            progress.Clear();
+            folder.DownloadTour(101);
+            Assert.True(host.Until(() => StatusOf(host, 101) is Status.Offline));
+            Assert.Contains(progress, d => d.DownloadedBytes == paused.DownloadedBytes);
+
+            progress = Progress(host, 102);
+            folder.DownloadTour(102);
+            Assert.True(host.Until(() => progress.Any(d => d.DownloadedBytes > 0)));
+            folder.CancelAndDeleteTour(102);
+            host.Frames(30);
+            Assert.Equal(0, Assert.IsType<Status.Online>(StatusOf(host, 102)).DownloadedBytes);
+            Assert.Empty(FilesOf(host, 102));
+            Assert.IsType<Status.Offline>(StatusOf(host, 101));
+        }
+
+        [Fact]
+        public void DeprecatedTour_Updates_ToTheServersNewFiles()
+        {
+            using var host = SignedIn(12);
+            var folder = host.Resolve<IFolderInteractor>();
+            folder.DownloadTour(103);
+            Assert.True(host.Until(() => StatusOf(host, 103) is Status.Offline));
+            var old = FilesOf(host, 103);
+            try
+            {
+                ToursServer.Server.Current.PublishNewVersion(103);
+                ListTours(host, 12);
+                Assert.IsType<Status.Deprecated>(StatusOf(host, 103));
+
+                folder.UpdateTour(103);
+                Assert.True(host.Until(() => StatusOf(host, 103) is Status.Offline));
+                Assert.Equal(2026, Badge(host, 103).Updated.Year);
+                var urls = host.Resolve<ITourCacheRecord>().Get(103).Select(f => f.Url).ToArray();
+                Assert.Contains(urls, u => u.EndsWith("pano_4.jpg"));
+                Assert.DoesNotContain(urls, u => u.EndsWith("pano_3.jpg"));
+                Assert.Single(old.Except(FilesOf(host, 103)), path => !File.Exists(path));
+            }
+            finally
+            {
+                ToursServer.Server.Current.Reload();
+            }
+        }
+
+        [Fact]
+        public void Delete_RemovesTheFiles_KeepsOneSharedWithAnotherOfflineTour_UnderTheBlock()
+        {
+            using var host = SignedIn(11);
+            var folder = host.Resolve<IFolderInteractor>();
+            folder.DownloadTour(101);
+            folder.DownloadTour(102);
+            Assert.True(host.Until(() => StatusOf(host, 101) is Status.Offline && StatusOf(host, 102) is Status.Offline));
+            var own = FilesOf(host, 101);
+            var shared = own.Intersect(FilesOf(host, 102)).ToArray();
+            Assert.Single(shared);
+            var blocks = new List<bool>();
+            host.Resolve<BlockPresenter>().State.Where(s => s != null).Subscribe(s => blocks.Add(s.Show));
+
+            folder.DeleteTour(101);
+            Assert.True(host.Until(() => blocks.LastOrDefault() == false && blocks.Contains(true)));
+            Assert.Equal(0, Assert.IsType<Status.Online>(StatusOf(host, 101)).DownloadedBytes);
+            Assert.All(own.Except(shared), path => Assert.False(File.Exists(path)));
+            Assert.True(File.Exists(shared[0]));
+            Assert.IsType<Status.Offline>(StatusOf(host, 102));
+        }
+
+        [Fact]
+        public void DownloadCutOffByQuit_GoesOnAtTheNextStart()
+        {
+            using var host = SignedIn(11, remember: true);
+            var progress = Progress(host, 101);
+            host.Resolve<IFolderInteractor>().DownloadTour(101);
+            Assert.True(host.Until(() => progress.Any(d => d.DownloadedBytes > 0)));
+
+            host.Restart();
+            Assert.IsNotType<Status.Online>(StatusOf(host, 101));
+            Assert.True(host.Until(() => StatusOf(host, 101) is Status.Offline));
+            Assert.All(FilesOf(host, 101), path => Assert.True(File.Exists(path)));
+        }
+
+        private static TestHost SignedIn(int estateId, bool remember = false)
+        {
+            var host = TestHost.Start();
+            host.Resolve<Login>().Execute("anna@example.com", "anna-pass", remember);
+            Assert.True(host.Until(() => host.Resolve<ICredentialsRepository>().Get() is RightEither<Exception, Credentials>));
+            ListTours(host, estateId);
+            return host;
+        }
+
+        private static void ListTours(TestHost host, int estateId)
+        {
+            var listed = false;
+            host.Resolve<IFolderInteractor>().GetToursOfEstateAsObservable(estateId).Subscribe(_ => listed = true);
+            Assert.True(host.Until(() => listed));
+        }
+
+        private static TourBadge Badge(TestHost host, int tourId)
+        {
+            var badge = default(TourBadge);
+            host.Resolve<IToursRepository>().GetTour(tourId).Take(1).WhereRight().Subscribe(b => badge = b);
+            return badge;
+        }
+
+        private static Status StatusOf(TestHost host, int tourId) => Badge(host, tourId).PersistenceStatus;
+
+        private static List<Status.Downloading> Progress(TestHost host, int tourId)
+        {
+            var list = new List<Status.Downloading>();
+            host.Resolve<IToursRepository>().GetTour(tourId).WhereRight()
+                .Subscribe(b => { if (b.PersistenceStatus is Status.Downloading d) list.Add(d); });
+            return list;
+        }
+
+        private static string[] FilesOf(TestHost host, int tourId) =>
+            host.Resolve<ICacheLinker>().GetLinkedRecords(tourId).Select(r => Path.Combine(AppPath.Cache, r.Destination)).ToArray();
+    }
+}

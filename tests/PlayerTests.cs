@@ -1,0 +1,198 @@
+using System;
+using System.IO;
+using System.Linq;
+using Core;
+using Domain.Entities;
+using Domain.UseCases.CoreCases;
+using UiKit.Overlay;
+using UiKit.Utils;
+using UniRx;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// The tour player driven through the example's commands while tour 101 plays: moving,
+    /// turning, overlays with their tooltips and actions, the minimap, the finish options, the exit.
+    /// </summary>
+    public class PlayerTests
+    {
+        private static void Do(TestHost host, params string[] commands)
+        {
+            foreach (var command in commands)
+                Assert.Equal("", host.Run(command));
+        }
+
+        private static void Shows(TestHost host, string text, bool shown = true) =>
+            Assert.True(host.Until(() => host.Screen().Contains(text) == shown), $"{(shown ? "no" : "still")} {text} in:\n{host.Screen()}");
+
+        private TourLaunchStatus status;
+
+        /// <summary>
+        /// Signs in and plays tour 101 (point 1 looks along +z at the stairs overlay; point 2 is 3 m
+        /// along x; point 3 is upstairs).
+        /// </summary>
+        private ITourObject Play(TestHost host, int tourId = 101)
+        {
+            Do(host, "click ButtonsBarView ClickSignIn", "type Login anna@example.com", "type Password anna-pass", "click AuthDesktopView ClickLogin");
+            Shows(host, "\"Riverside flat\"");
+            host.Resolve<GetLaunchedTour>().Observe().Subscribe(s => status = s);
+            host.Resolve<LaunchTour>().Execute(tourId, Cfg.TargetCubemapFaceResolution.Value<int>(), host.Resolve<CancelLaunchTour>().Token, null);
+            Assert.True(host.Until(() => status is TourLaunchStatus.Playing));
+            Shows(host, "OverlayView");
+            return ((TourLaunchStatus.Playing)status).TourObject;
+        }
+
+        private static string Pointer(TestHost host, Vector3 world)
+        {
+            var screen = host.Resolve<CameraMarker>().Camera.WorldToScreenPoint(world);
+            return FormattableString.Invariant($"mouse {screen.x} {screen.y}");
+        }
+
+        private static void Tap(TestHost host, string pointer)
+        {
+            Do(host, pointer, "action Click started");
+            host.Frames(3);
+            Do(host, "action Click performed");
+        }
+
+        private static bool At(TestHost host, ITourObject tour, int point) => host.Until(() => tour.CurrentTourPoint.Id == point);
+
+        private static void ClickOverlay(TestHost host, string id)
+        {
+            Assert.True(host.Until(() => UnityEngine.Object.FindObjectsOfType<OverlayElement>().Any(e => e.name == "Overlay " + id)));
+            UnityEngine.Object.FindObjectsOfType<OverlayElement>().First(e => e.name == "Overlay " + id).Click();
+        }
+
+        [Fact]
+        public void ATapOnTheFloor_MovesToTheNearestPoint()
+        {
+            using var host = TestHost.Start();
+            var tour = Play(host);
+            Tap(host, Pointer(host, new Vector3(2, 0, 2.5f)));
+            Assert.True(At(host, tour, 2));
+        }
+
+        [Fact]
+        public void ADrag_TurnsTheSpectator()
+        {
+            using var host = TestHost.Start();
+            var tour = Play(host);
+            var heading = tour.RealSpectator.Rotation.eulerAngles.y;
+            Do(host, "mouse 100 1000", "action LeftButton started");
+            host.Frames(3);
+            Do(host, "mouse 400 1000");
+            host.Frames(3);
+            Do(host, "action LeftButton canceled");
+            Assert.NotEqual(heading, tour.RealSpectator.Rotation.eulerAngles.y, 1);
+        }
+
+        [Fact]
+        public void ThePointerOnAnOverlay_ShowsItsTooltipAndTheReticle()
+        {
+            using var host = TestHost.Start();
+            Play(host);
+            Do(host, Pointer(host, new Vector3(0, 1, 2)));
+            Shows(host, "\"Upstairs\"");
+            Shows(host, "WorldReticle");
+            Shows(host, "\"Overlay stairs\"");
+
+            Do(host, "mouse 100 1000");
+            Shows(host, "\"Upstairs\"", false);
+            Shows(host, "WorldReticle", false);
+        }
+
+        [Fact]
+        public void ClickingOverlays_GoesToAPoint_AndOpensALink()
+        {
+            using var host = TestHost.Start();
+            var tour = Play(host);
+            var output = new StringWriter();
+            var console = Console.Out;
+            Console.SetOut(output);
+            try
+            {
+                ClickOverlay(host, "site");
+                host.Frames(2);
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            Assert.Contains("OpenURL: https://builder.example/", output.ToString());
+
+            Tap(host, Pointer(host, new Vector3(0, 1, 2)));
+            Assert.True(At(host, tour, 3));
+        }
+
+        [Fact]
+        public void ClickingOverlays_PlaysAVideo_AndLaunchesAnotherTour()
+        {
+            using var host = TestHost.Start();
+            var tour = Play(host);
+            tour.TargetPoint.OnNext(new TimePoint(2, null, 0.1f));
+            Assert.True(At(host, tour, 2));
+
+            ClickOverlay(host, "tv");
+            Shows(host, "VideoPopup");
+            Assert.EndsWith("101/clip.mp4", host.Find<UnityEngine.Video.VideoPlayer>().url);
+            Do(host, "click ActionVideoConnectedView ClickClose");
+            Shows(host, "VideoPopup", false);
+
+            ClickOverlay(host, "garden");
+            Assert.True(host.Until(() => status is TourLaunchStatus.Playing p && p.Meta.Id == 102, 20));
+            Shows(host, "Title \"Riverside flat: terrace\"");
+        }
+
+        [Fact]
+        public void TheMinimap_ChangesFloor_AndAClickOnItsPlanMoves()
+        {
+            using var host = TestHost.Start();
+            var tour = Play(host);
+            Shows(host, "FloorTitle \"Ground floor\"");
+            Do(host, "click MinimapView NextFloor");
+            Shows(host, "FloorTitle \"First floor\"");
+
+            var plan = (RectTransform)host.Find<UiKit.MinimapMarker.Input.MinimapInput>().transform;
+            var onPlan = (Vector2)plan.position + plan.rect.center;
+            Do(host, FormattableString.Invariant($"mouse {onPlan.x} {onPlan.y}"), "click MinimapInput ClickMap");
+            Assert.True(At(host, tour, 3));
+            Shows(host, "FloorTitle \"First floor\"");
+        }
+
+        [Fact]
+        public void AFinishOptionIsChosen_AndItsInvoiceSent()
+        {
+            using var host = TestHost.Start();
+            Play(host);
+            var server = ToursServer.Server.Current;
+            server.Invoices.Clear();
+            Shows(host, "\"Oak parquet\"");
+            Do(host, "click ShadowOption Click");
+            Shows(host, "Choices \"floor: Oak\"");
+            Do(host, "type Email anna@example.com", "click ShadowView SendInvoice");
+            Assert.True(host.Until(() => server.Invoices.Count == 1));
+            Assert.Equal("anna@example.com", (string)server.Invoices[0]["email"]);
+            Assert.Equal("Oak", (string)server.Invoices[0]["choices"]["floor"]);
+            Assert.Equal(101, (int)server.Invoices[0]["tourId"]);
+        }
+
+        [Fact]
+        public void TheExitButton_ReturnsToTheLobby_OnlyWhenReleasedAfterAPress()
+        {
+            using var host = TestHost.Start();
+            Play(host);
+            Shows(host, "ExitTourView");
+            Do(host, "click ExitTourView ExitButtonUp");
+            host.Frames(10);
+            Assert.IsType<TourLaunchStatus.Playing>(status);
+
+            Do(host, "click ExitTourView ExitButtonDown");
+            Shows(host, "\"Release to exit\"");
+            Do(host, "click ExitTourView ExitButtonUp");
+            Shows(host, "LobbyNavigator");
+            Assert.IsType<TourLaunchStatus.NothingIsHappening>(status);
+        }
+    }
+}
