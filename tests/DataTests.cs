@@ -140,7 +140,6 @@ namespace Tests
             host.Restart();
             Assert.True(host.Resolve<GetCredentials>().Get().TryGetRight(out var kept));
             Assert.Equal("Anna", kept.Name);
-            host.Resolve<Logout>().Execute();
         }
 
         [Fact]

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Domain.Contracts;
 using Domain.Entities;
 using Domain.UseCases.CoreCases;
-using UiKit.Toast;
 using UniRx;
 using Xunit;
 
@@ -18,6 +17,7 @@ namespace Tests
 
         private static void SignIn(TestHost host)
         {
+            Shows(host, "SignIn \"Sign in\"");
             foreach (var command in new[] { "click ButtonsBarView ClickSignIn", "type Login anna@example.com", "type Password anna-pass", "click AuthDesktopView ClickLogin" })
                 Assert.Equal("", host.Run(command));
             Shows(host, "\"Riverside flat\"");
@@ -41,8 +41,8 @@ namespace Tests
         }
 
         private static TourMeta Meta(int tourId, string title, string tourFolder = "102") => new TourMeta(
-            $$"""{ "id": {{tourId}}, "title": "{{title}}", "filesRoot": "https://tours-ru.example/api/files/", "resolutions": [1024],
-                  "startPoint": 1, "points": [ { "id": 1, "position": [0, 0, 0], "panorama": "{{tourFolder}}/{resolution}/pano_1.jpg" } ] }""");
+            $"{{ \"id\": {tourId}, \"title\": \"{title}\", \"filesRoot\": \"https://tours-ru.example/api/files/\", \"resolutions\": [1024], " +
+            $"\"startPoint\": 1, \"points\": [ {{ \"id\": 1, \"position\": [0, 0, 0], \"panorama\": \"{tourFolder}/{{resolution}}/pano_1.jpg\" }} ] }}");
 
         [Fact]
         public void ALaunch_ShowsTheLoadingLaunchScreen_ThenThePlayer_AndToLobbyGoesBack()
@@ -70,8 +70,9 @@ namespace Tests
             SignIn(host);
             var statuses = Launch(host, 101);
             Assert.Equal("", host.Run("click LoadingLaunchNavigator ClickClose"));
-            Shows(host, "LobbyNavigator");
+            Assert.True(host.Until(() => statuses.Contains("NothingIsHappening")));
             Assert.Equal(new[] { "GettingMeta", "CancelLaunch", "NothingIsHappening" }, statuses);
+            Shows(host, "LobbyNavigator");
         }
 
         [Fact]
@@ -79,10 +80,9 @@ namespace Tests
         {
             using var host = TestHost.Start();
             var statuses = Launch(host, 999);
-            Assert.True(host.Until(() => statuses.Contains("NothingIsHappening")));
-            Assert.Equal(Localization.Localized(R.CantLaunchTour), host.Resolve<ToastPresenter>().State.Value.Toast.text);
-            Assert.Equal(new[] { "GettingMeta", "MetaNotFound:GetMetaError", "NothingIsHappening" }, statuses);
+            Shows(host, $"Text \"{Localization.Localized(R.CantLaunchTour)}\"");
             Shows(host, "LobbyNavigator");
+            Assert.Equal(new[] { "GettingMeta", "MetaNotFound:GetMetaError", "NothingIsHappening" }, statuses);
         }
 
         [Fact]
@@ -109,6 +109,7 @@ namespace Tests
                 statuses = Launch(host, 902);
                 Assert.True(host.Until(() => statuses.Contains("NothingIsHappening")));
                 Assert.Equal(new[] { "GettingMeta", "Launching", "FailedToLaunchTour", "NothingIsHappening" }, statuses);
+                host.Frames(1);
                 Assert.Null(host.Find<Core.Spectator>());
             }
 

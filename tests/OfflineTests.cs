@@ -86,9 +86,10 @@ namespace Tests
             var folder = host.Resolve<IFolderInteractor>();
             folder.DownloadTour(103);
             Assert.True(host.Until(() => StatusOf(host, 103) is Status.Offline));
-            var old = FilesOf(host, 103);
+            var before = Pano2(host);
             try
             {
+                // The new version changes pano_2 (its size) and keeps the other files.
                 ToursServer.Server.Current.PublishNewVersion(103);
                 ListTours(host, 12);
                 Assert.IsType<Status.Deprecated>(StatusOf(host, 103));
@@ -96,10 +97,10 @@ namespace Tests
                 folder.UpdateTour(103);
                 Assert.True(host.Until(() => StatusOf(host, 103) is Status.Offline));
                 Assert.Equal(2026, Badge(host, 103).Updated.Year);
-                var urls = host.Resolve<ITourCacheRecord>().Get(103).Select(f => f.Url).ToArray();
-                Assert.Contains(urls, u => u.EndsWith("pano_4.jpg"));
-                Assert.DoesNotContain(urls, u => u.EndsWith("pano_3.jpg"));
-                Assert.Single(old.Except(FilesOf(host, 103)), path => !File.Exists(path));
+                var after = Pano2(host);
+                Assert.NotEqual(before.size, after.size);
+                Assert.Equal(after.size, new FileInfo(after.path).Length);
+                Assert.All(FilesOf(host, 103), path => Assert.True(File.Exists(path)));
             }
             finally
             {
@@ -174,6 +175,13 @@ namespace Tests
             host.Resolve<IToursRepository>().GetTour(tourId).WhereRight()
                 .Subscribe(b => { if (b.PersistenceStatus is Status.Downloading d) list.Add(d); });
             return list;
+        }
+
+        private static (int size, string path) Pano2(TestHost host)
+        {
+            var record = host.Resolve<ICacheLinker>().GetLinkedRecords(103).Single(r => r.Id.EndsWith("pano_2.jpg"));
+            return (host.Resolve<ITourCacheRecord>().Get(103).Single(f => f.Url.EndsWith("pano_2.jpg")).Size,
+                Path.Combine(AppPath.Cache, record.Destination));
         }
 
         private static string[] FilesOf(TestHost host, int tourId) =>

@@ -3,8 +3,11 @@ using System.IO;
 using System.Linq;
 using Core;
 using Domain.Entities;
+using Domain.UseCases.AuthCases;
 using Domain.UseCases.CoreCases;
+using UiKit.Loading;
 using UiKit.Overlay;
+using UiKit.Toast;
 using UiKit.Utils;
 using UniRx;
 using UnityEngine;
@@ -35,8 +38,8 @@ namespace Tests
         /// </summary>
         private ITourObject Play(TestHost host, int tourId = 101)
         {
-            Do(host, "click ButtonsBarView ClickSignIn", "type Login anna@example.com", "type Password anna-pass", "click AuthDesktopView ClickLogin");
-            Shows(host, "\"Riverside flat\"");
+            host.Resolve<Login>().Execute("anna@example.com", "anna-pass", false);
+            Assert.True(host.Until(() => host.Resolve<GetCredentials>().Get().TryGetRight(out _)));
             host.Resolve<GetLaunchedTour>().Observe().Subscribe(s => status = s);
             host.Resolve<LaunchTour>().Execute(tourId, Cfg.TargetCubemapFaceResolution.Value<int>(), host.Resolve<CancelLaunchTour>().Token, null);
             Assert.True(host.Until(() => status is TourLaunchStatus.Playing));
@@ -66,12 +69,17 @@ namespace Tests
         }
 
         [Fact]
-        public void ATapOnTheFloor_MovesToTheNearestPoint()
+        public void ATapOnTheFloor_MovesToTheNearestPoint_ShowingTheLoadingMeanwhile()
         {
             using var host = TestHost.Start();
             var tour = Play(host);
+            var loading = false;
+            host.Resolve<LoadingPresenter>().State.Subscribe(state => loading |= state.Show);
             Tap(host, Pointer(host, new Vector3(2, 0, 2.5f)));
             Assert.True(At(host, tour, 2));
+            // Point 2's panorama was not at hand, so the loading indicator showed while it loaded.
+            Assert.True(loading);
+            Shows(host, "\"Loading...\"", false);
         }
 
         [Fact]
@@ -95,12 +103,12 @@ namespace Tests
             Play(host);
             Do(host, Pointer(host, new Vector3(0, 1, 2)));
             Shows(host, "\"Upstairs\"");
-            Shows(host, "WorldReticle");
+            Shows(host, "Regular \"o\"");
             Shows(host, "\"Overlay stairs\"");
 
-            Do(host, "mouse 100 1000");
+            Do(host, "mouse 1900 540");
             Shows(host, "\"Upstairs\"", false);
-            Shows(host, "WorldReticle", false);
+            Shows(host, "Regular \"o\"", false);
         }
 
         [Fact]
@@ -135,10 +143,10 @@ namespace Tests
             Assert.True(At(host, tour, 2));
 
             ClickOverlay(host, "tv");
-            Shows(host, "VideoPopup");
+            Shows(host, "Playing \"Video\"");
             Assert.EndsWith("101/clip.mp4", host.Find<UnityEngine.Video.VideoPlayer>().url);
             Do(host, "click ActionVideoConnectedView ClickClose");
-            Shows(host, "VideoPopup", false);
+            Shows(host, "Playing \"Video\"", false);
 
             ClickOverlay(host, "garden");
             Assert.True(host.Until(() => status is TourLaunchStatus.Playing p && p.Meta.Id == 102, 20));
@@ -155,7 +163,7 @@ namespace Tests
             Shows(host, "FloorTitle \"First floor\"");
 
             var plan = (RectTransform)host.Find<UiKit.MinimapMarker.Input.MinimapInput>().transform;
-            var onPlan = (Vector2)plan.position + plan.rect.center;
+            var onPlan = (Vector2)plan.position + new Vector2(plan.rect.x + plan.rect.width / 2, plan.rect.y + plan.rect.height / 2);
             Do(host, FormattableString.Invariant($"mouse {onPlan.x} {onPlan.y}"), "click MinimapInput ClickMap");
             Assert.True(At(host, tour, 3));
             Shows(host, "FloorTitle \"First floor\"");
@@ -176,6 +184,12 @@ namespace Tests
             Assert.Equal("anna@example.com", (string)server.Invoices[0]["email"]);
             Assert.Equal("Oak", (string)server.Invoices[0]["choices"]["floor"]);
             Assert.Equal(101, (int)server.Invoices[0]["tourId"]);
+            Assert.True(host.Until(() => host.Resolve<ToastPresenter>().State.Value.Toast?.text == Localization.Localized(R.ShadowInvoiceSent)));
+
+            TestHost.StopServer();
+            Do(host, "click ShadowView SendInvoice");
+            Assert.True(host.Until(() => host.Resolve<ToastPresenter>().State.Value.Toast?.text == Localization.Localized(R.ShadowInvoiceFailed)));
+            TestHost.StartServer();
         }
 
         [Fact]

@@ -17,7 +17,7 @@ namespace UnityEngine
         private static readonly ConcurrentQueue<Action> posted = new ConcurrentQueue<Action>();
         private static readonly List<(Object obj, float at)> toDestroy = new List<(Object, float)>();
         private static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
-        private static readonly MainThreadContext context = new MainThreadContext();
+        private static MainThreadContext context = new MainThreadContext();
         private static bool sortNeeded;
         private static long nextSeq;
         internal static int mainThreadId = -1;
@@ -115,6 +115,8 @@ namespace UnityEngine
 
         public static void Reset()
         {
+            // Work left from before the reset resumes on the old context, which drops it, as a quit would.
+            context = new MainThreadContext();
             Init();
             foreach (var g in liveObjects.ToArray())
             {
@@ -379,7 +381,11 @@ namespace UnityEngine
 
         private sealed class MainThreadContext : SynchronizationContext
         {
-            public override void Post(SendOrPostCallback d, object state) => EngineLoop.Post(() => d(state));
+            public override void Post(SendOrPostCallback d, object state)
+            {
+                if (this == context)
+                    EngineLoop.Post(() => d(state));
+            }
 
             public override SynchronizationContext CreateCopy() => this;
         }

@@ -25,12 +25,23 @@ namespace Tests
             this.dataPath = dataPath;
         }
 
+        [System.Runtime.CompilerServices.ModuleInitializer]
+        internal static void SetFolders()
+        {
+            // AppPath is worked out once a process, under these folders.
+            var home = Path.Combine(Path.GetTempPath(), "tour-tests", Environment.ProcessId.ToString());
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Directory.CreateDirectory(Path.Combine(home, "local")).FullName);
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Directory.CreateDirectory(Path.Combine(home, "config")).FullName);
+        }
+
         public DiContainer Container { get; private set; }
 
         public static TestHost Start(bool withServer = true)
         {
             var dataPath = Path.Combine(Path.GetTempPath(), "tour-tests", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dataPath);
+            if (Directory.Exists(Domain.Entities.AppPath.Local))
+                Directory.Delete(Domain.Entities.AppPath.Local, true);
             Environment.SetEnvironmentVariable("UNITY_DATA_PATH", dataPath);
             if (withServer)
                 StartServer();

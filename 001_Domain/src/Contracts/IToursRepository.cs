@@ -39,7 +39,5 @@ namespace Domain.Contracts
         /// unavailable to the user.
         /// </summary>
         IObservable<Either<TourIsUnavailableForUser, TourBadge>> ObserveChanges();
-
-        void SetUnavailable(int tourId);
     }
 }

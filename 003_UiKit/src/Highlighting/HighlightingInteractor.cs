@@ -15,7 +15,8 @@ namespace UiKit.Highlighting
 
         public void ChangeHighlighting(GameObject obj)
         {
-            if (obj == current)
+            // By reference: a destroyed object equals null, yet going from it to nothing is a change.
+            if (ReferenceEquals(obj, current))
             {
                 if (current != null)
                 {
@@ -24,7 +25,6 @@ namespace UiKit.Highlighting
                 return;
             }
 
-            // A destroyed object compares equal to null and is not told it was left.
             if (current != null)
             {
                 current.GetComponent<IHighlightingObject>()?.OnMouseExit();

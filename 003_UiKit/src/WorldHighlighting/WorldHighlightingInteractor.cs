@@ -15,7 +15,7 @@ namespace UiKit.WorldHighlighting
         public void ChangeHighlighting(GameObject obj, Vector3 position, Vector3 normal)
         {
             var current = highlighting.Value.GameObject;
-            if (obj == current)
+            if (ReferenceEquals(obj, current))
             {
                 if (current != null)
                 {

@@ -83,7 +83,7 @@ namespace App.Gateways.Repositories
             => new ReplayingObservable<Either<TourIsUnavailableForUser, TourBadge>>(
                 () => tours.Values.Select(t => Either<TourIsUnavailableForUser, TourBadge>.From(ToBadge(t))), changes);
 
-        public void SetUnavailable(int tourId)
+        private void SetUnavailable(int tourId)
             => changes.OnNext(Either<TourIsUnavailableForUser, TourBadge>.From(new TourIsUnavailableForUser(tourId)));
 
         private IObservable<TourBadge[]> Listing(Func<Stored, bool> filter)

@@ -28,8 +28,9 @@ namespace App.Ui.ButtonsBar
         [SerializeField] private GameObject dollhouseButton;
 
         [Inject] private ButtonsBarPresenter buttonsBarPresenter;
-        [Inject] private ILobbyNavigator lobbyNavigator;
-        [Inject] private ITourPlayerNavigator tourPlayerNavigator;
+        // The bar is shown under both screens, and each navigator is the screen shown at the
+        // time, so they are resolved when clicked.
+        [Inject] private DiContainer container;
 
         private readonly CompositeDisposable disposable = new CompositeDisposable();
 
@@ -47,15 +48,15 @@ namespace App.Ui.ButtonsBar
         {
         }
 
-        public void ClickSignIn() => lobbyNavigator.ShowWindow<AuthView>();
+        public void ClickSignIn() => container.Resolve<ILobbyNavigator>().ShowWindow<AuthView>();
 
-        public void ClickSettings() => lobbyNavigator.ShowWindow<SettingsConnectedView>();
+        public void ClickSettings() => container.Resolve<ILobbyNavigator>().ShowWindow<SettingsConnectedView>();
 
-        public void ClickLaunchById() => lobbyNavigator.ShowWindow<LaunchByIdView>();
+        public void ClickLaunchById() => container.Resolve<ILobbyNavigator>().ShowWindow<LaunchByIdView>();
 
-        public void ClickQuit() => lobbyNavigator.ApplicationQuit();
+        public void ClickQuit() => container.Resolve<ILobbyNavigator>().ApplicationQuit();
 
-        public void ClickToLobby() => tourPlayerNavigator.ToLobby();
+        public void ClickToLobby() => container.Resolve<ITourPlayerNavigator>().ToLobby();
 
         public void ClickAudio() => buttonsBarPresenter.Dispatch(new ButtonsBarIntent.SwitchAudio());
 
