@@ -67,13 +67,21 @@ namespace Example
         {
             foreach (var target in Active<MonoBehaviour>().Where(c => c.GetType().Name == component))
             {
-                var info = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
-                    .FirstOrDefault(m => m.Name == method && m.GetParameters().Length == args.Length && !m.IsGenericMethodDefinition);
-                if (info == null)
-                    continue;
-                var values = info.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
-                info.Invoke(target, values);
-                return "";
+                foreach (var info in target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
+                    .Where(m => m.Name == method && m.GetParameters().Length == args.Length && !m.IsGenericMethodDefinition))
+                {
+                    object[] values;
+                    try
+                    {
+                        values = info.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
+                    }
+                    catch (Exception)
+                    {
+                        continue;
+                    }
+                    info.Invoke(target, values);
+                    return "";
+                }
             }
             return $"no active {component} with {method}({args.Length})";
         }
@@ -91,6 +99,7 @@ namespace Example
         public static string Screen()
         {
             var output = new StringBuilder();
+            output.AppendLine($"Screen {UnityEngine.Screen.width}x{UnityEngine.Screen.height} {(UnityEngine.Screen.fullScreen ? "fullscreen" : "windowed")}");
             foreach (var root in UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null && t.gameObject.activeSelf))
                 Print(root, 0, output);
             return output.ToString();

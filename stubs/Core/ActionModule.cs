@@ -5,16 +5,10 @@ using UnityEngine;
 
 namespace Core.TourModules.ActionModule
 {
-    /// <summary>
-    /// What an overlay's click runs; the app tells the kinds apart by type.
-    /// </summary>
     public abstract class Action
     {
     }
 
-    /// <summary>
-    /// Go to the point skybox, or to the current one plus skybox_offset, in duration ms, turned to q.
-    /// </summary>
     public class ActionGoto : Action
     {
         public Quaternion? q;
@@ -28,9 +22,6 @@ namespace Core.TourModules.ActionModule
         public Uri url;
     }
 
-    /// <summary>
-    /// Launch the tour id, at the point nearest to where the spectator stands (keep_position) or at skybox.
-    /// </summary>
     public class ActionTour : Action
     {
         public int id;
@@ -39,9 +30,6 @@ namespace Core.TourModules.ActionModule
         public Quaternion? q;
     }
 
-    /// <summary>
-    /// The video's address per format (mp4, webm...).
-    /// </summary>
     public class ActionVideo : Action
     {
         public IDictionary<string, Uri> urls;
@@ -49,9 +37,6 @@ namespace Core.TourModules.ActionModule
 
     public interface IActionController
     {
-        /// <summary>
-        /// The tour's actions keyed by id; null when there are none.
-        /// </summary>
         void ChangeAction(Dictionary<string, Action> actions);
 
         IObservable<Dictionary<string, Action>> ActionsAsObservable();

@@ -10,17 +10,11 @@ using UnityEngine;
 
 namespace Core.DefaultBehaviours
 {
-    /// <summary>
-    /// The bytes of an asset at its address; throws when they can't be had.
-    /// </summary>
     public interface IAssetAccessor
     {
         UniTask<byte[]> Get(Uri uri);
     }
 
-    /// <summary>
-    /// Whether an asset can be read without the network.
-    /// </summary>
     public interface IAssetCache
     {
         bool Has(Uri uri);
@@ -67,10 +61,6 @@ namespace Core.DefaultBehaviours
         }
     }
 
-    /// <summary>
-    /// The points' panoramas at the tour's resolution nearest to the one asked for; only the
-    /// current point's stays in memory.
-    /// </summary>
     public class DefaultTourAssetsProvider : ITourAssetsProvider
     {
         private readonly TourMetaData meta;
@@ -117,9 +107,6 @@ namespace Core.DefaultBehaviours
         public UniTask<byte[]> LoadModel() => accessor.Get(meta.Dollhouse);
     }
 
-    /// <summary>
-    /// The right eye's panorama of a point: its path with "_r" before the extension (the left eye's is the usual one).
-    /// </summary>
     public class DefaultBinocularTourAssetsProvider
     {
         private readonly TourMetaData meta;

@@ -11,11 +11,6 @@ namespace Core.TourBuilder
 {
     public static class TourBuilder
     {
-        /// <summary>
-        /// The tour has its RegularModule and ModelModule before compose adds the others; it starts
-        /// at the start point given, else at the meta's. A cancelled token ends it with
-        /// OperationCanceledException, and a failed build leaves nothing behind.
-        /// </summary>
         public static async UniTask<ITourObject> Build(ITourDetailsProvider details, ITourAssetsProvider assets, ITourEnvironment environment,
             Action<ITourComposition> compose, CancellationToken token, IStartPoint startPoint = null)
         {
@@ -40,17 +35,11 @@ namespace Core.TourBuilder
 
     public interface IStartPoint
     {
-        /// <summary>
-        /// Keeps only the rotation's turn about the vertical axis (a headset sets the rest).
-        /// </summary>
         void ResetRotation();
 
         (TourPoint point, Quaternion? rotation) Find(TourMetaData meta);
     }
 
-    /// <summary>
-    /// Starts at the point nearest to a position (e.g. where the previous tour stood).
-    /// </summary>
     public class StartPointKeepPosition : IStartPoint
     {
         private readonly Vector3 position;
@@ -68,9 +57,6 @@ namespace Core.TourBuilder
             (meta.Points.Values.OrderBy(p => Vector3.Distance(p.Position, position)).First(), rotation);
     }
 
-    /// <summary>
-    /// Starts at a point given by id; an id that the tour lacks starts at the meta's start point.
-    /// </summary>
     public class SkyboxPoint : IStartPoint
     {
         private readonly int skybox;
@@ -88,9 +74,6 @@ namespace Core.TourBuilder
             (meta.Points.TryGetValue(skybox, out var point) ? point : meta.Points[meta.StartPoint], rotation);
     }
 
-    /// <summary>
-    /// A panorama point: Position is on its floor; Panorama is the path of its image, with {resolution} in it.
-    /// </summary>
     public class TourPoint
     {
         public int Id { get; }

@@ -10,16 +10,10 @@ using TourAction = Core.TourModules.ActionModule.Action;
 
 namespace Core.Utils.TourMetaDataDeserializing
 {
-    /// <summary>
-    /// A parsed tour: its points, floors, options and the addresses of its assets.
-    /// </summary>
     public class TourMetaData
     {
         public int Id;
         public string Title;
-        /// <summary>
-        /// Asset paths of the meta are relative to this address.
-        /// </summary>
         public Uri FilesRoot;
         public int[] Resolutions;
         public Dictionary<int, TourPoint> Points;
@@ -34,16 +28,9 @@ namespace Core.Utils.TourMetaDataDeserializing
         public Dictionary<string, TourAction> Actions;
         public ShadowInfo Shadow;
 
-        /// <summary>
-        /// The largest resolution of the tour not above the one asked for, else its smallest.
-        /// </summary>
         public int ResolutionFor(int requested) =>
             Resolutions.Where(r => r <= requested).DefaultIfEmpty(Resolutions.Min()).Max();
 
-        /// <summary>
-        /// A point's panorama at the tour's resolution nearest to the one asked for: its path with
-        /// {resolution} filled in; suffix goes before the extension (the right eye's is "_r").
-        /// </summary>
         public Uri Panorama(TourPoint point, int resolution, string suffix = "")
         {
             var path = point.Panorama.Replace("{resolution}", ResolutionFor(resolution).ToString());
@@ -65,17 +52,11 @@ namespace Core.Utils.TourMetaDataDeserializing
         public float Volume;
     }
 
-    /// <summary>
-    /// Finish options: choosing one per key (e.g. floor: oak) makes the invoice's choices.
-    /// </summary>
     public class ShadowInfo
     {
         public List<JsonTourMetaData.Shadow> shadows;
     }
 
-    /// <summary>
-    /// The JSON shapes of the meta that the app names.
-    /// </summary>
     public class JsonTourMetaData
     {
         public class VelvovexQuaternion
@@ -97,9 +78,6 @@ namespace Core.Utils.TourMetaDataDeserializing
 
     public static class TourMetaDataDeserializer
     {
-        /// <summary>
-        /// Throws (JsonException, FormatException...) when the text is not a readable tour meta.
-        /// </summary>
         public static TourMetaData Deserialize(string json)
         {
             var j = JObject.Parse(json);

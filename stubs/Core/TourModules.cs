@@ -10,9 +10,6 @@ using UnityEngine;
 
 namespace Core.TourModules.RegularModule
 {
-    /// <summary>
-    /// Always present: the spectator, its turning, how it moves, and the fades of a teleport.
-    /// </summary>
     public class RegularModule : TourModule
     {
         public class FadeRequest
@@ -34,17 +31,11 @@ namespace Core.TourModules.RegularModule
         }
 
         public Spectator Spectator { get; }
-        /// <summary>
-        /// Farther targets are reached by a teleport.
-        /// </summary>
         public float TeleportationDistance { get; set; } = float.MaxValue;
         public Func<float, float> MoveDurationFromDistanceInSec { get; set; } = distance => distance / 2f;
         public IObservable<bool> MovementStatusObservable => movement;
         public IObservable<bool> MoveSmoothlyAsObservable() => smooth;
         public event Action<FadeRequest> FadeRequestEvent;
-        /// <summary>
-        /// Degrees: x turns about the vertical axis, y tilts (within 89 degrees).
-        /// </summary>
         public IObserver<Vector2> RotateSpectator => rotate;
 
         public static Quaternion? ResetRightAxis(Quaternion? rotation) =>
@@ -79,10 +70,6 @@ namespace Core.TourModules.RegularModule
 
 namespace Core.TourModules.ModelModule
 {
-    /// <summary>
-    /// There is no model here: each floor gets a flat collider at its points' height, so a tap on
-    /// the floor finds a point.
-    /// </summary>
     public class ModelModule : TourModule
     {
         private const float Margin = 3f;
@@ -137,9 +124,6 @@ namespace Core.TourModules.ModelModule
 
 namespace Core.TourModules.DollhouseModule
 {
-    /// <summary>
-    /// The view of the whole model from outside: its orbit, pan and distance.
-    /// </summary>
     public class DollhouseModule : TourModule
     {
         private readonly DefaultDollhouseModuleAssetsProvider provider;
@@ -164,9 +148,6 @@ namespace Core.TourModules.DollhouseModule
 
         public bool IsInDollhouse { get; private set; }
         public float Distance { get; private set; }
-        /// <summary>
-        /// Degrees about the model (x) and above it (y).
-        /// </summary>
         public Vector2 Rotation { get; private set; }
         public Vector2 PanOffset { get; private set; }
         public IObserver<float> Zoom => zoom;
@@ -175,9 +156,6 @@ namespace Core.TourModules.DollhouseModule
 
         public override void OnStart(ITourObject tour) => this.tour = tour;
 
-        /// <summary>
-        /// Entering loads the model first (Processing meanwhile); a failure goes to ErrorObservable.
-        /// </summary>
         public async void SetDollhouse(bool value)
         {
             var tourObject = tour as TourObject;
@@ -204,9 +182,6 @@ namespace Core.TourModules.DollhouseModule
 
 namespace Core.TourModules.BinocularModule
 {
-    /// <summary>
-    /// Stereo panoramas for a headset; tells (with the tour's id) when a point has no right-eye panorama.
-    /// </summary>
     public class TrueBinocularModule : TourModule
     {
         private readonly DefaultBinocularTourAssetsProvider provider;
@@ -230,9 +205,6 @@ namespace Core.TourModules.BinocularModule
 
 namespace Core.TourModules.AudioModule
 {
-    /// <summary>
-    /// The tour's sound: loaded at the start, then playing until paused or the tour ends.
-    /// </summary>
     public class AudioModule : TourModule
     {
         private readonly TourAudio audio;
@@ -267,10 +239,6 @@ namespace Core.TourModules.AudioModule
 
 namespace Core.TourModules.OverlayModule
 {
-    /// <summary>
-    /// A clickable place seen from one point: "mesh" (a polygon of Coords) or "ellipse" (Position
-    /// and Radius), with its tooltip per language and the keys of the actions it runs.
-    /// </summary>
     public class Overlay
     {
         public string Id;
@@ -289,15 +257,9 @@ namespace Core.TourModules.OverlayModule
 
     public interface IOverlayController
     {
-        /// <summary>
-        /// The overlays to show, keyed by id; null when there are none.
-        /// </summary>
         void ChangeOverlay(Dictionary<string, Overlay> overlays);
     }
 
-    /// <summary>
-    /// Gives the controller the overlays of each point reached.
-    /// </summary>
     public class OverlayModule : TourModule
     {
         private readonly Dictionary<string, Overlay> overlays;
@@ -320,9 +282,6 @@ namespace Core.TourModules.ShadowModule
 {
     public interface IShadowController
     {
-        /// <summary>
-        /// The tour's finish options; null when there are none.
-        /// </summary>
         void ChangeShadow(ShadowInfo shadow);
     }
 

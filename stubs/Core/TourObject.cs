@@ -12,35 +12,16 @@ using Regular = Core.TourModules.RegularModule.RegularModule;
 
 namespace Core
 {
-    /// <summary>
-    /// A launched tour. Targets sent to TargetPoint, RawPoint and MoveTowards move the spectator
-    /// between the meta's points.
-    /// </summary>
     public interface ITourObject : IDisposable
     {
         TourPoint CurrentTourPoint { get; }
         IObserver<TimePoint> TargetPoint { get; }
-        /// <summary>
-        /// A hit in the scene: moves to the point nearest to it.
-        /// </summary>
         IObserver<Vector3> RawPoint { get; }
-        /// <summary>
-        /// A direction: moves to the nearest point of the floor within 45 degrees of it.
-        /// </summary>
         IObserver<Vector3> MoveTowards { get; }
-        /// <summary>
-        /// True while content loads.
-        /// </summary>
         IObservable<bool> Processing { get; }
-        /// <summary>
-        /// The target of a move whose content was not at hand, so it is reached without a transition.
-        /// </summary>
         IObservable<TourPoint> SkipTransactionObservable { get; }
         IObservable<Exception> ErrorObservable { get; }
         Spectator RealSpectator { get; }
-        /// <summary>
-        /// Null when the tour has no such module.
-        /// </summary>
         T GetModule<T>() where T : class;
         bool TryGetModule<T>(out T module) where T : class;
     }
@@ -59,9 +40,6 @@ namespace Core
         }
     }
 
-    /// <summary>
-    /// Where the tour's objects are made; DestroyEverythingCreated removes them all.
-    /// </summary>
     public interface ITourEnvironment
     {
         GameObject Create(string name);
@@ -77,19 +55,10 @@ namespace Core
 
     public interface ITourAssetsProvider
     {
-        /// <summary>
-        /// The point's content is in memory or in the cache.
-        /// </summary>
         bool IsReady(TourPoint point);
-        /// <summary>
-        /// Throws when the content can't be had.
-        /// </summary>
         UniTask Load(TourPoint point);
     }
 
-    /// <summary>
-    /// A part of the tour: started once the tour stands at its first point, told of every point reached.
-    /// </summary>
     public abstract class TourModule : IDisposable
     {
         public virtual void OnStart(ITourObject tour)

@@ -11,27 +11,16 @@ using Newtonsoft.Json.Linq;
 
 namespace ToursServer
 {
-    /// <summary>
-    /// Serves data/server.json under /api/: sign-in, estates, tours, file lists and files, meta
-    /// (data/meta/&lt;id&gt;.json as it is), the update, invoices. A tour outside the portfolio needs
-    /// the token of a user whose estate lists it.
-    /// </summary>
     public class Server
     {
         private HttpListener listener;
 
         public string DataFolder { get; set; } = Path.Combine(AppContext.BaseDirectory, "data");
 
-        /// <summary>
-        /// The data file's content; tests may change it while the server runs.
-        /// </summary>
         public JObject Data { get; private set; }
 
         public List<JObject> Invoices { get; } = new List<JObject>();
 
-        /// <summary>
-        /// The last server started in this process.
-        /// </summary>
         public static Server Current { get; private set; }
 
         public void Start(int port)
@@ -56,9 +45,6 @@ namespace ToursServer
             Invoices.Clear();
         }
 
-        /// <summary>
-        /// The tour's "newVersion" (updated date and files) replaces its current one.
-        /// </summary>
         public void PublishNewVersion(int tourId)
         {
             var tour = Tour(tourId);
@@ -184,7 +170,6 @@ namespace ToursServer
             var files = (JObject) Tour(tourId)["files"];
             var wanted = int.TryParse(resolution, out var r) ? r : int.MaxValue;
             var available = files.Properties().Select(p => int.Parse(p.Name)).OrderBy(x => x).ToArray();
-            // The largest resolution not above the one asked, else the smallest there is.
             var chosen = available.Where(x => x <= wanted).DefaultIfEmpty(available.First()).Max();
             var list = (JArray) files[chosen.ToString()];
             return Json(new JObject
@@ -202,10 +187,6 @@ namespace ToursServer
                 : Error(404, "This tour has no meta");
         }
 
-        /// <summary>
-        /// data/&lt;path&gt; when there is such a file, else bytes made from the path, of the size the
-        /// data file gives it (1024 when it gives none).
-        /// </summary>
         private (int, string, byte[]) File(string path)
         {
             var file = Path.Combine(DataFolder, path);
@@ -217,9 +198,6 @@ namespace ToursServer
             return (200, "application/octet-stream", bytes);
         }
 
-        /// <summary>
-        /// Null when the user may have the tour: it is in the portfolio, or in one of the user's estates.
-        /// </summary>
         private (int, string, byte[])? Refused(int tourId, JObject user)
         {
             if (Tour(tourId) == null) return Error(404, "No such tour");

@@ -1,7 +1,4 @@
 // Stand-in for UniRx's Observable factories and operators (UniRx, UniRx.Triggers): the work is handed on to System.Reactive.
-// Subscribe(onNext) without an error handler: UniRx rethrows an OnError; here the error is logged with
-// Debug.LogException and the subscription ends, so a failing stream does not bring down the frame loop.
-// An exception thrown by onNext itself still reaches whoever called OnNext, as in UniRx.
 using System;
 using System.Collections.Generic;
 using System.Reactive.Concurrency;
@@ -31,7 +28,6 @@ namespace UniRx
 
         public static IObservable<T> Take<T>(this IObservable<T> source, int count) => Rx.Take(source, count);
 
-        /// <summary>The first value, then completion (Rx's FirstAsync); an error if the source completes empty.</summary>
         public static IObservable<T> First<T>(this IObservable<T> source) => Rx.FirstAsync(source);
 
         public static IObservable<T> Switch<T>(this IObservable<IObservable<T>> sources) => Rx.Switch(sources);
@@ -56,7 +52,6 @@ namespace UniRx
 
     public static class UnityUIComponentExtensions
     {
-        /// <summary>A Unit for every click; the listener is added on subscribe and removed on dispose.</summary>
         public static IObservable<Unit> OnClickAsObservable(this Button button) =>
             Rx.Create<Unit>(observer =>
             {
@@ -69,7 +64,6 @@ namespace UniRx
 
 namespace UniRx.Triggers
 {
-    // Imported by the app (BadgesController, GeneralBadgesController) but nothing in it is used.
     internal static class TriggersNamespace
     {
     }

@@ -55,7 +55,6 @@ namespace UniRx
         public void Dispose() => inner.Dispose();
     }
 
-    /// <summary>Replays its current value (default too) to each new subscriber; setting an equal value emits nothing.</summary>
     public class ReactiveProperty<T> : IObservable<T>, IDisposable
     {
         private readonly Rx.BehaviorSubject<T> inner;
@@ -84,10 +83,6 @@ namespace UniRx
         public override string ToString() => Value?.ToString() ?? "null";
     }
 
-    /// <summary>
-    /// Subscribes to its source at once and keeps the latest value (repeats are not filtered); a subscriber gets
-    /// the latest value once one has arrived. Dispose disconnects from the source and completes the subscribers.
-    /// </summary>
     public class ReadOnlyReactiveProperty<T> : IObservable<T>, IDisposable
     {
         private readonly Rx.ReplaySubject<T> latest = new Rx.ReplaySubject<T>(1);
@@ -115,7 +110,6 @@ namespace UniRx
         }
     }
 
-    /// <summary>A command that can always execute (as UniRx's parameterless constructor gives): Execute is OnNext.</summary>
     public class ReactiveCommand<T> : IObservable<T>, IDisposable
     {
         private readonly Rx.Subject<T> inner = new Rx.Subject<T>();
@@ -131,7 +125,6 @@ namespace UniRx
         public void Dispose() => inner.OnCompleted();
     }
 
-    /// <summary>Clear disposes everything held and stays usable; Dispose disposes it and whatever is added later.</summary>
     public sealed class CompositeDisposable : ICollection<IDisposable>, IDisposable
     {
         private readonly RxDisposables.CompositeDisposable inner = new RxDisposables.CompositeDisposable();

@@ -1,7 +1,4 @@
 // Stand-in for UniTask's UniTask / UniTask<T> and their async method builders (Cysharp.Threading.Tasks).
-// Continuations run at once on the thread that completes the task when it is the thread that awaited (or no
-// SynchronizationContext was captured); otherwise they are posted to the awaiting thread's context (the main
-// thread's, EngineLoop's). An exception in a task that nobody awaits is logged with Debug.LogException at the next pump.
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
@@ -33,7 +30,6 @@ namespace Cysharp.Threading.Tasks
 
         public Awaiter GetAwaiter() => new Awaiter(promise);
 
-        /// <summary>Runs on without being awaited; an exception (other than a cancellation) is logged.</summary>
         public void Forget() => promise?.Forget();
 
         public readonly struct Awaiter : ICriticalNotifyCompletion
@@ -142,7 +138,6 @@ namespace Cysharp.Threading.Tasks
             }
         });
 
-        /// <summary>The state machine's MoveNext, boxed once and shared by every await of one async method.</summary>
         public Action Runner<TStateMachine>(ref TStateMachine stateMachine) where TStateMachine : IAsyncStateMachine
         {
             if (runner == null)

@@ -13,10 +13,6 @@ namespace Cysharp.Threading.Tasks
 {
     public static class UniTaskObservableExtensions
     {
-        /// <summary>
-        /// Completes with the last value when the source completes (with the first value at once if useFirstValue);
-        /// InvalidOperationException if it completes empty; the source's error is the task's error.
-        /// </summary>
         public static UniTask<T> ToUniTask<T>(this IObservable<T> source, bool useFirstValue = false, CancellationToken cancellationToken = default)
         {
             var promise = new UniTaskPromise<T>();
@@ -58,7 +54,6 @@ namespace Cysharp.Threading.Tasks
             return new UniTask<T>(promise);
         }
 
-        /// <summary>Emits the task's result and completes (an error becomes OnError); late subscribers get the same.</summary>
         public static IObservable<T> ToObservable<T>(this UniTask<T> task)
         {
             var subject = new AsyncSubject<T>();
@@ -92,7 +87,6 @@ namespace Cysharp.Threading.Tasks
 
     public static class UnityAsyncExtensions
     {
-        /// <summary>Awaits an AsyncOperation (UnityWebRequestAsyncOperation too) until its completed event; the result is not used by callers.</summary>
         public static AsyncOperationAwaiter GetAwaiter(this AsyncOperation operation) => new AsyncOperationAwaiter(operation);
     }
 
@@ -138,10 +132,6 @@ namespace Cysharp.Threading.Tasks
 
     public static class EnumeratorAsyncExtensions
     {
-        /// <summary>
-        /// Runs the coroutine on the frame loop: the first step at once, then one step a frame. A yielded IEnumerator
-        /// runs nested; a yielded AsyncOperation is waited for; anything else (null included) waits one frame.
-        /// </summary>
         public static UniTask.Awaiter GetAwaiter(this IEnumerator enumerator) => RunCoroutine(enumerator).GetAwaiter();
 
         private static UniTask RunCoroutine(IEnumerator routine)

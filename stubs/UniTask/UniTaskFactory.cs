@@ -1,6 +1,4 @@
 // Stand-in for UniTask's timing factories (Cysharp.Threading.Tasks): Delay, Yield and DelayFrame on the frame loop (EngineLoop.AddPerFrame).
-// Every timing is checked in the per-frame callbacks (after Update, before LateUpdate), and never completes in
-// the frame it was started in.
 using System;
 using System.Threading;
 using UnityEngine;
@@ -16,7 +14,6 @@ namespace Cysharp.Threading.Tasks
 
     public readonly partial struct UniTask
     {
-        /// <summary>Completes once Time.time (Time.unscaledTime with ignoreTimeScale) has advanced by the delay.</summary>
         public static UniTask Delay(int millisecondsDelay, bool ignoreTimeScale = false,
             PlayerLoopTiming delayTiming = PlayerLoopTiming.Update, CancellationToken cancellationToken = default) =>
             Delay(TimeSpan.FromMilliseconds(millisecondsDelay), ignoreTimeScale ? DelayType.UnscaledDeltaTime : DelayType.DeltaTime,
@@ -30,7 +27,6 @@ namespace Cysharp.Threading.Tasks
             PlayerLoopTiming delayTiming = PlayerLoopTiming.Update, CancellationToken cancellationToken = default) =>
             Delay(TimeSpan.FromMilliseconds(millisecondsDelay), delayType, delayTiming, cancellationToken);
 
-        /// <summary>DeltaTime counts Time.time, UnscaledDeltaTime Time.unscaledTime, Realtime the real clock.</summary>
         public static UniTask Delay(TimeSpan delayTimeSpan, DelayType delayType,
             PlayerLoopTiming delayTiming = PlayerLoopTiming.Update, CancellationToken cancellationToken = default)
         {
@@ -40,11 +36,9 @@ namespace Cysharp.Threading.Tasks
             return OnFrames(() => clock() >= end - 1e-5f, cancellationToken);
         }
 
-        /// <summary>Completes in the next frame.</summary>
         public static UniTask Yield(PlayerLoopTiming timing = PlayerLoopTiming.Update, CancellationToken cancellationToken = default) =>
             DelayFrame(1, timing, cancellationToken);
 
-        /// <summary>Completes after the given number of frames have started (at least one).</summary>
         public static UniTask DelayFrame(int delayFrameCount, PlayerLoopTiming delayTiming = PlayerLoopTiming.Update,
             CancellationToken cancellationToken = default)
         {

@@ -115,7 +115,6 @@ namespace UnityEngine
 
         public static void Reset()
         {
-            // Work left from before the reset resumes on the old context, which drops it, as a quit would.
             context = new MainThreadContext();
             Init();
             foreach (var g in liveObjects.ToArray())
@@ -213,7 +212,6 @@ namespace UnityEngine
         private static int Order(Type t) =>
             ((DefaultExecutionOrder)Attribute.GetCustomAttribute(t, typeof(DefaultExecutionOrder), true))?.order ?? 0;
 
-        // Calls the message on the most-derived class that declares a method of that name (Unity's lookup).
         internal static object Send(MonoBehaviour b, string message)
         {
             var type = b.GetType();
@@ -252,7 +250,6 @@ namespace UnityEngine
             sortNeeded = true;
         }
 
-        // A template (prefab) clone joins the scene: its behaviours get their messages from now on.
         internal static void MakeLive(GameObject root)
         {
             var parent = root.transform.parent;
@@ -275,7 +272,6 @@ namespace UnityEngine
             }
         }
 
-        // Awake/OnEnable (on) or OnDisable (off) for the behaviours under go that are active in the hierarchy.
         internal static void Activation(GameObject go, bool on, MonoBehaviour only = null)
         {
             var list = only != null

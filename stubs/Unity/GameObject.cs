@@ -227,7 +227,6 @@ namespace UnityEngine
             stack.Push(routine);
         }
 
-        // Runs the routine until its next yield; false when it has ended.
         internal bool Step()
         {
             if (!owner || !owner.gameObject.activeInHierarchy)

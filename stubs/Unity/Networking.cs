@@ -81,7 +81,6 @@ namespace UnityEngine.Networking
 
         public void SetRequestHeader(string name, string value) => headers[name] = value;
 
-        // Starts the request on the thread pool; the operation's completed event comes back on the main thread.
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
             if (operation != null)
@@ -148,7 +147,6 @@ namespace UnityEngine.Networking
             operation.Complete();
         }
 
-        // UNITY_HOST_MAP: "host=http://127.0.0.1:5080;other=http://..." sends a request for https://host/path to http://127.0.0.1:5080/path.
         internal static Uri Map(Uri uri)
         {
             var map = Environment.GetEnvironmentVariable("UNITY_HOST_MAP");

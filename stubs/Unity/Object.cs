@@ -119,7 +119,6 @@ namespace UnityEngine
             return clone;
         }
 
-        // Unity copies the serialized fields: public or [SerializeField], not readonly, not [NonSerialized].
         private static void CopyFields(object src, object dst, Dictionary<object, object> map)
         {
             for (var t = src.GetType(); t != null && t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour)
@@ -138,7 +137,6 @@ namespace UnityEngine
             }
         }
 
-        // Objects inside the cloned tree become their clones; arrays, lists and [Serializable] classes are copied (once each).
         private static object CopyValue(object v, Dictionary<object, object> map)
         {
             var type = v?.GetType();

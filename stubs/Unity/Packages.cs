@@ -22,7 +22,6 @@ namespace UnityEngine.InputSystem
 
         public string name { get; }
 
-        // No PlayerInput here enables the actions, so they start enabled.
         public bool enabled { get; private set; } = true;
         public InputActionPhase phase { get; private set; } = InputActionPhase.Waiting;
 
@@ -35,7 +34,6 @@ namespace UnityEngine.InputSystem
 
         public T ReadValue<T>() where T : struct => Convert<T>(value);
 
-        // Stand-in only: the host fires the action with its value (e.g. a Vector2 position, a float wheel delta).
         public void Simulate(InputActionPhase newPhase, object newValue)
         {
             if (!enabled)
@@ -96,7 +94,6 @@ namespace UnityEngine.InputSystem
     {
         private static readonly Dictionary<string, InputActionReference> named = new Dictionary<string, InputActionReference>();
 
-        // Stand-in only: a reference to a new action with that name.
         public InputActionReference(string actionName) : this(new InputAction(actionName))
         {
         }
@@ -109,7 +106,6 @@ namespace UnityEngine.InputSystem
 
         public InputAction action { get; }
 
-        // The reference also becomes the shared one of its action's name (see Named).
         public static InputActionReference Create(InputAction action)
         {
             var r = new InputActionReference(action);
@@ -123,7 +119,6 @@ namespace UnityEngine.InputSystem
             return r;
         }
 
-        // Stand-in only: the one shared reference of that name (prefabs name their actions this way: "field": "ActionName").
         public static InputActionReference Named(string actionName)
         {
             lock (named)
@@ -163,7 +158,6 @@ namespace UnityEngine.XR
 
     public static class InputDevices
     {
-        // No headset or controllers here.
         public static void GetDevices(List<InputDevice> inputDevices) => inputDevices.Clear();
     }
 }
@@ -177,7 +171,6 @@ namespace UnityEngine.XR.Management
         public XRLoader activeLoader => null;
         public bool isInitializationComplete => false;
 
-        // A coroutine that ends at once: no loader starts without a headset.
         public IEnumerator InitializeLoader()
         {
             yield break;
@@ -210,7 +203,6 @@ namespace UnityEngine.Video
     {
         private Texture frame;
 
-        // Nothing decodes here: the frame texture has a fixed size.
         public Texture texture => frame ??= new Texture { width = 1920, height = 1080 };
 
         public string url { get; set; }
@@ -225,18 +217,15 @@ namespace UnityEngine.Video
 
 namespace UnityEngine.SceneManagement
 {
-    // Imported only; no type of this namespace is used.
     public static class SceneManager;
 }
 
 namespace UnityEngine.Experimental.XR
 {
-    // Imported only; no type of this namespace is used.
     public static class ExperimentalXRMarker;
 }
 
 namespace UnityEngine.SpatialTracking
 {
-    // Imported only; no type of this namespace is used.
     public class TrackedPoseDriver : MonoBehaviour;
 }

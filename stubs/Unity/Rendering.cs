@@ -60,7 +60,6 @@ namespace UnityEngine
         public bool enabled { get; set; } = true;
         public Material sharedMaterial { get; set; }
 
-        // Like Unity, the first read gives this renderer its own copy of the shared material.
         public Material material
         {
             get => instance ??= sharedMaterial != null ? new Material(sharedMaterial) : new Material((Shader)null);
@@ -100,7 +99,6 @@ namespace UnityEngine
         public Vector3[] vertices { get; set; } = new Vector3[0];
         public int[] triangles { get; set; } = new int[0];
 
-        // No renderer here: normals are not kept.
         public void RecalculateNormals()
         {
         }
@@ -196,7 +194,6 @@ namespace UnityEngine
 
         public AnimationCurve(params Keyframe[] keys) => this.keys = keys;
 
-        // Linear between the keys (no tangents here).
         public float Evaluate(float time)
         {
             if (keys.Length == 0)
@@ -267,7 +264,6 @@ namespace UnityEngine
             return all.Length > 0;
         }
 
-        // Hits on the triangles of the active, enabled MeshColliders (both faces), nearest first.
         public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
         {
             var hits = new List<RaycastHit>();

@@ -57,7 +57,6 @@ namespace UnityEngine
                 string.Equals(Path.GetFileNameWithoutExtension(f), name, StringComparison.OrdinalIgnoreCase) && (Path.GetExtension(f) == ".json") == json && Path.GetExtension(f) != ".meta");
         }
 
-        // A prefab is a template: not in the scene, no messages; Instantiate makes live copies.
         internal static GameObject LoadTemplate(string path)
         {
             lock (templates)
@@ -232,7 +231,6 @@ namespace UnityEngine
             return token.ToObject(type);
         }
 
-        // A prefab object or component as the member's type: the object, its transform, or its component of that type.
         private static object As(object found, Type type)
         {
             if (type.IsInstanceOfType(found))

@@ -89,8 +89,8 @@ namespace UnityEngine
     {
         public static int width { get; private set; } = 1920;
         public static int height { get; private set; } = 1080;
-        public static bool fullScreen { get; set; } = true;
-        public static FullScreenMode fullScreenMode { get; set; } = FullScreenMode.FullScreenWindow;
+        public static bool fullScreen { get; set; }
+        public static FullScreenMode fullScreenMode { get; set; } = FullScreenMode.Windowed;
 
         public static void SetResolution(int w, int h, FullScreenMode mode)
         {
@@ -104,8 +104,8 @@ namespace UnityEngine
         {
             width = 1920;
             height = 1080;
-            fullScreen = true;
-            fullScreenMode = FullScreenMode.FullScreenWindow;
+            fullScreen = false;
+            fullScreenMode = FullScreenMode.Windowed;
         }
     }
 
@@ -133,23 +133,18 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key) => downFrame.TryGetValue(key, out var f) && f == Time.frameCount;
         public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
 
-        // Stand-in only: the host moves the mouse.
         public static void SetMousePosition(Vector3 position) => mousePosition = position;
 
-        // Stand-in only: the host sets how many fingers touch the screen.
         public static void SetTouchCount(int count) => touchCount = count;
 
-        // Stand-in only: the key is down in the next frame (GetKeyDown true for that frame only) and held until ReleaseKey.
         public static void HoldKey(KeyCode key)
         {
             held.Add(key);
             downFrame[key] = Time.frameCount + 1;
         }
 
-        // Stand-in only.
         public static void ReleaseKey(KeyCode key) => held.Remove(key);
 
-        // Stand-in only: held for the next frame only.
         public static void PressKey(KeyCode key)
         {
             HoldKey(key);
@@ -182,7 +177,6 @@ namespace UnityEngine
 
         public bool isDone => done;
 
-        // Raised on the main thread when the operation ends; added after the end, it runs at the next frame.
         public event Action<AsyncOperation> completed
         {
             add

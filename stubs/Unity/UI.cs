@@ -85,7 +85,6 @@ namespace UnityEngine.EventSystems
 
         private void OnEnable() => current = this;
 
-        // No renderer here, so UI raycasts hit nothing.
         public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults) => raycastResults.Clear();
 
         public bool IsPointerOverGameObject() => false;
@@ -124,7 +123,6 @@ namespace UnityEngine.UI
         [Serializable]
         public class ButtonClickedEvent : UnityEvent;
 
-        // Stand-in only way to click: onClick.Invoke().
         public ButtonClickedEvent onClick { get; } = new ButtonClickedEvent();
     }
 
@@ -137,7 +135,6 @@ namespace UnityEngine.UI
 
         public SliderEvent onValueChanged { get; } = new SliderEvent();
 
-        // A value holder: no range clamping here.
         public float value
         {
             get => current;

@@ -1,6 +1,4 @@
 // Stand-in for Zenject's DiContainer, binding chains and [Inject] (Zenject): constructor injection for plain classes, [Inject] members through the class hierarchy.
-// A binding without a scope is transient, as in Zenject. AsSingle shares one instance per concrete type across
-// bindings (BindInterfacesTo<X>().AsSingle() and Bind<X>().AsSingle() give the same X); AsCached one per binding.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -21,7 +19,6 @@ namespace Zenject
         }
     }
 
-    /// <summary>One binding; every chain member returns it, so the members may follow in any order.</summary>
     public class Binder
     {
         internal enum Scope { Transient, Single, Cached }
@@ -49,7 +46,6 @@ namespace Zenject
             return this;
         }
 
-        /// <summary>A live scene component of the contract type (an active one first, else an inactive one), looked up when resolved.</summary>
         public Binder FromComponentInHierarchy()
         {
             FromHierarchy = true;
@@ -81,7 +77,6 @@ namespace Zenject
             return this;
         }
 
-        /// <summary>Values given to the constructor parameters (and [Inject] members) of their type before the container is asked.</summary>
         public Binder WithArguments(params object[] args)
         {
             Arguments = args;
@@ -116,7 +111,6 @@ namespace Zenject
 
         public Binder<T> Bind<T>() => Add(new Binder<T>(new[] { typeof(T) }));
 
-        /// <summary>Two contracts for one binding (Zenject's meaning); give the concrete type with To.</summary>
         public Binder<T1> Bind<T1, T2>() => Add(new Binder<T1>(new[] { typeof(T1), typeof(T2) }));
 
         public Binder BindInterfacesTo<T>() => Add(new Binder(typeof(T).GetInterfaces(), typeof(T)));
@@ -138,13 +132,10 @@ namespace Zenject
             return Get(list[0], contract);
         }
 
-        /// <summary>A new object of a plain class: its public constructor with the most parameters (or the [Inject] one), then its [Inject] members.</summary>
         public T Instantiate<T>(IEnumerable<object> extraArgs = null) => (T)Instantiate(typeof(T), extraArgs);
 
-        /// <summary>Fills the [Inject] fields, properties and methods of an existing object, base classes first.</summary>
         public void Inject(object injectable) => InjectMembers(injectable, new List<object>());
 
-        /// <summary>Injects every MonoBehaviour in the object's tree, inactive ones too.</summary>
         public void InjectGameObject(UnityEngine.GameObject gameObject)
         {
             foreach (var component in gameObject.GetComponentsInChildren<UnityEngine.MonoBehaviour>(true))
@@ -261,7 +252,6 @@ namespace Zenject
             }
         }
 
-        // A matching extra argument is used (once) before the container is asked.
         private object Value(Type type, List<object> args)
         {
             var index = args.FindIndex(type.IsInstanceOfType);

@@ -21,12 +21,6 @@ namespace Zenject
         }
     }
 
-    /// <summary>
-    /// Run() (once): each installer of Installers binds into Container, the NonLazy bindings are created, then every
-    /// live scene MonoBehaviour (inactive ones too) gets its [Inject] members. Awake runs it when Installers is
-    /// already filled (a scene loaded whole); otherwise Start does, which comes before the other components' Start
-    /// through the execution order. The host may also call Run() itself once the scene is built.
-    /// </summary>
     [DefaultExecutionOrder(-9999)]
     public class SceneContext : MonoBehaviour
     {
