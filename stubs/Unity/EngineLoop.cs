@@ -134,6 +134,7 @@ namespace UnityEngine
             posted.Clear();
             QuitRequested = false;
             Time.Reset();
+            Resources.Reset();
             Input.Reset();
             Screen.Reset();
         }

@@ -13,6 +13,8 @@ namespace UnityEngine
     {
         private static readonly Dictionary<string, GameObject> templates = new Dictionary<string, GameObject>();
 
+        internal static void Reset() => templates.Clear();
+
         private static string Root => Path.Combine(AppContext.BaseDirectory, "Resources");
 
         public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
