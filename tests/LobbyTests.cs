@@ -28,7 +28,7 @@ namespace Tests
         {
             using var host = TestHost.Start();
             SignIn(host, "wrong");
-            Shows(host, "\"Wrong login or password.\"");
+            Shows(host, "\"Wrong login or password\"");
 
             Do(host, "type Password anna-pass", "click AuthDesktopView ClickLogin");
             Shows(host, "AuthDesktopView", false);

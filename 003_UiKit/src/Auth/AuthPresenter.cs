@@ -28,7 +28,9 @@ namespace UiKit.Auth
                     return;
                 }
                 var signedIn = credentials.TryGetRight(out _);
-                SetState(new AuthState(false, signedIn ? null : R.AuthRefused.Localized(), signedIn));
+                credentials.TryGetLeft(out var problem);
+                // The server's own words when it refused; the generic text for any other failure.
+                SetState(new AuthState(false, signedIn ? null : (problem as MessageException)?.Message ?? R.AuthRefused.Localized(), signedIn));
             });
         }
 
