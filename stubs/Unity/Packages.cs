@@ -1,4 +1,4 @@
-// Stand-in for Unity's Input System, XR (no headset here: no loader starts), Video and the imported-only namespaces.
+// Stand-in for Unity's Input System, XR (no headset here: no loader starts) and Video.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -213,19 +213,4 @@ namespace UnityEngine.Video
         public void Pause() => isPlaying = false;
         public void Stop() => isPlaying = false;
     }
-}
-
-namespace UnityEngine.SceneManagement
-{
-    public static class SceneManager;
-}
-
-namespace UnityEngine.Experimental.XR
-{
-    public static class ExperimentalXRMarker;
-}
-
-namespace UnityEngine.SpatialTracking
-{
-    public class TrackedPoseDriver : MonoBehaviour;
 }
