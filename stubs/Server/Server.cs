@@ -192,6 +192,7 @@ namespace ToursServer
             var file = Path.Combine(DataFolder, path);
             if (System.IO.File.Exists(file)) return (200, "application/octet-stream", System.IO.File.ReadAllBytes(file));
             var size = Data.SelectTokens("tours[*]..files.*[*]").FirstOrDefault(f => (string) f["url"] == path)?["size"];
+            if (size == null && !Data.SelectTokens("..preview").Any(p => (string) p == path)) return Error(404, "No such file");
             var bytes = new byte[size != null ? (int) size : 1024];
             var seed = path.Aggregate(2166136261u, (h, c) => (h ^ c) * 16777619u);
             for (var i = 0; i < bytes.Length; i++) bytes[i] = (byte) ((seed >> (i % 4 * 8)) + i * 31);
