@@ -12,15 +12,11 @@ namespace Tests
     /// </summary>
     public class LaunchTests
     {
-        private static void Shows(TestHost host, string text, bool shown = true) =>
-            Assert.True(host.Until(() => host.Screen().Contains(text) == shown), $"{(shown ? "no" : "still")} {text} in:\n{host.Screen()}");
-
         private static void SignIn(TestHost host)
         {
-            Shows(host, "SignIn \"Sign in\"");
-            foreach (var command in new[] { "click ButtonsBarView ClickSignIn", "type Login anna@example.com", "type Password anna-pass", "click AuthDesktopView ClickLogin" })
-                Assert.Equal("", host.Run(command));
-            Shows(host, "\"Riverside flat\"");
+            host.Shows("SignIn \"Sign in\"");
+            host.SignIn();
+            host.Shows("\"Riverside flat\"");
         }
 
         /// <summary>
@@ -52,14 +48,14 @@ namespace Tests
             var screens = new List<string>();
             var statuses = Launch(host, 101, screens);
             Assert.Contains("LoadingLaunchNavigator", screens[0]);
-            Shows(host, "TourPlayerNavigator");
-            Shows(host, "ButtonsBarView");
-            Shows(host, "Title \"Riverside flat: living room\"");
+            host.Shows("TourPlayerNavigator");
+            host.Shows("ButtonsBarView");
+            host.Shows("Title \"Riverside flat: living room\"");
             Assert.Equal(new[] { "GettingMeta", "Launching", "Playing" }, statuses);
 
             Assert.Equal("", host.Run("click TourPlayerNavigator ToLobby"));
-            Shows(host, "LoadingNavigator");
-            Shows(host, "LobbyNavigator");
+            host.Shows("LoadingNavigator");
+            host.Shows("LobbyNavigator");
             Assert.Equal(new[] { "GettingMeta", "Launching", "Playing", "Stopping", "NothingIsHappening" }, statuses);
         }
 
@@ -72,7 +68,7 @@ namespace Tests
             Assert.Equal("", host.Run("click LoadingLaunchNavigator ClickClose"));
             Assert.True(host.Until(() => statuses.Contains("NothingIsHappening")));
             Assert.Equal(new[] { "GettingMeta", "CancelLaunch", "NothingIsHappening" }, statuses);
-            Shows(host, "LobbyNavigator");
+            host.Shows("LobbyNavigator");
         }
 
         [Fact]
@@ -80,8 +76,8 @@ namespace Tests
         {
             using var host = TestHost.Start();
             var statuses = Launch(host, 999);
-            Shows(host, $"Text \"{Localization.Localized(R.CantLaunchTour)}\"");
-            Shows(host, "LobbyNavigator");
+            host.Shows($"Text \"{Localization.Localized(R.CantLaunchTour)}\"");
+            host.Shows("LobbyNavigator");
             Assert.Equal(new[] { "GettingMeta", "MetaNotFound:GetMetaError", "NothingIsHappening" }, statuses);
         }
 
@@ -94,11 +90,11 @@ namespace Tests
                 SignIn(host);
                 host.Resolve<ITourMetaRepository>().SetMetaForTour(900, Meta(900, "Kept offline"));
                 Launch(host, 900);
-                Shows(host, "Title \"Kept offline\"");
+                host.Shows("Title \"Kept offline\"");
 
                 // A meta that can't be read.
                 host.Run("click TourPlayerNavigator ToLobby");
-                Shows(host, "LobbyNavigator");
+                host.Shows("LobbyNavigator");
                 host.Resolve<ITourMetaRepository>().SetMetaForTour(901, new TourMeta("{ not a meta"));
                 var statuses = Launch(host, 901);
                 Assert.True(host.Until(() => statuses.Contains("NothingIsHappening")));

@@ -21,15 +21,6 @@ namespace Tests
     /// </summary>
     public class PlayerTests
     {
-        private static void Do(TestHost host, params string[] commands)
-        {
-            foreach (var command in commands)
-                Assert.Equal("", host.Run(command));
-        }
-
-        private static void Shows(TestHost host, string text, bool shown = true) =>
-            Assert.True(host.Until(() => host.Screen().Contains(text) == shown), $"{(shown ? "no" : "still")} {text} in:\n{host.Screen()}");
-
         private TourLaunchStatus status;
 
         /// <summary>
@@ -43,7 +34,7 @@ namespace Tests
             host.Resolve<GetLaunchedTour>().Observe().Subscribe(s => status = s);
             host.Resolve<LaunchTour>().Execute(tourId, Cfg.TargetCubemapFaceResolution.Value<int>(), host.Resolve<CancelLaunchTour>().Token, null);
             Assert.True(host.Until(() => status is TourLaunchStatus.Playing));
-            Shows(host, "OverlayView");
+            host.Shows("OverlayView");
             return ((TourLaunchStatus.Playing)status).TourObject;
         }
 
@@ -55,9 +46,9 @@ namespace Tests
 
         private static void Tap(TestHost host, string pointer)
         {
-            Do(host, pointer, "action Click started");
+            host.Do(pointer, "action Click started");
             host.Frames(3);
-            Do(host, "action Click performed");
+            host.Do("action Click performed");
         }
 
         private static bool At(TestHost host, ITourObject tour, int point) => host.Until(() => tour.CurrentTourPoint.Id == point);
@@ -79,7 +70,7 @@ namespace Tests
             Assert.True(At(host, tour, 2));
             // Point 2's panorama was not at hand, so the loading indicator showed while it loaded.
             Assert.True(loading);
-            Shows(host, "\"Loading...\"", false);
+            host.Shows("\"Loading...\"", false);
         }
 
         [Fact]
@@ -88,11 +79,11 @@ namespace Tests
             using var host = TestHost.Start();
             var tour = Play(host);
             var heading = tour.RealSpectator.Rotation.eulerAngles.y;
-            Do(host, "mouse 100 1000", "action LeftButton started");
+            host.Do("mouse 100 1000", "action LeftButton started");
             host.Frames(3);
-            Do(host, "mouse 400 1000");
+            host.Do("mouse 400 1000");
             host.Frames(3);
-            Do(host, "action LeftButton canceled");
+            host.Do("action LeftButton canceled");
             Assert.NotEqual(heading, tour.RealSpectator.Rotation.eulerAngles.y, 1);
         }
 
@@ -101,14 +92,14 @@ namespace Tests
         {
             using var host = TestHost.Start();
             Play(host);
-            Do(host, Pointer(host, new Vector3(0, 1, 2)));
-            Shows(host, "\"Upstairs\"");
-            Shows(host, "Regular \"o\"");
-            Shows(host, "\"Overlay stairs\"");
+            host.Do(Pointer(host, new Vector3(0, 1, 2)));
+            host.Shows("\"Upstairs\"");
+            host.Shows("Regular \"o\"");
+            host.Shows("\"Overlay stairs\"");
 
-            Do(host, "mouse 1900 540");
-            Shows(host, "\"Upstairs\"", false);
-            Shows(host, "Regular \"o\"", false);
+            host.Do("mouse 1900 540");
+            host.Shows("\"Upstairs\"", false);
+            host.Shows("Regular \"o\"", false);
         }
 
         [Fact]
@@ -143,14 +134,14 @@ namespace Tests
             Assert.True(At(host, tour, 2));
 
             ClickOverlay(host, "tv");
-            Shows(host, "Playing \"Video\"");
+            host.Shows("Playing \"Video\"");
             Assert.EndsWith("101/clip.mp4", host.Find<UnityEngine.Video.VideoPlayer>().url);
-            Do(host, "click ActionVideoConnectedView ClickClose");
-            Shows(host, "Playing \"Video\"", false);
+            host.Do("click ActionVideoConnectedView ClickClose");
+            host.Shows("Playing \"Video\"", false);
 
             ClickOverlay(host, "garden");
             Assert.True(host.Until(() => status is TourLaunchStatus.Playing p && p.Meta.Id == 102, 20));
-            Shows(host, "Title \"Riverside flat: terrace\"");
+            host.Shows("Title \"Riverside flat: terrace\"");
         }
 
         [Fact]
@@ -158,15 +149,15 @@ namespace Tests
         {
             using var host = TestHost.Start();
             var tour = Play(host);
-            Shows(host, "FloorTitle \"Ground floor\"");
-            Do(host, "click MinimapView NextFloor");
-            Shows(host, "FloorTitle \"First floor\"");
+            host.Shows("FloorTitle \"Ground floor\"");
+            host.Do("click MinimapView NextFloor");
+            host.Shows("FloorTitle \"First floor\"");
 
             var plan = (RectTransform)host.Find<UiKit.MinimapMarker.Input.MinimapInput>().transform;
             var onPlan = (Vector2)plan.position + new Vector2(plan.rect.x + plan.rect.width / 2, plan.rect.y + plan.rect.height / 2);
-            Do(host, FormattableString.Invariant($"mouse {onPlan.x} {onPlan.y}"), "click MinimapInput ClickMap");
+            host.Do(FormattableString.Invariant($"mouse {onPlan.x} {onPlan.y}"), "click MinimapInput ClickMap");
             Assert.True(At(host, tour, 3));
-            Shows(host, "FloorTitle \"First floor\"");
+            host.Shows("FloorTitle \"First floor\"");
         }
 
         [Fact]
@@ -176,10 +167,10 @@ namespace Tests
             Play(host);
             var server = ToursServer.Server.Current;
             server.Invoices.Clear();
-            Shows(host, "\"Oak parquet\"");
-            Do(host, "click ShadowOption Click");
-            Shows(host, "Choices \"floor: Oak\"");
-            Do(host, "type Email anna@example.com", "click ShadowView SendInvoice");
+            host.Shows("\"Oak parquet\"");
+            host.Do("click ShadowOption Click");
+            host.Shows("Choices \"floor: Oak\"");
+            host.Do("type Email anna@example.com", "click ShadowView SendInvoice");
             Assert.True(host.Until(() => server.Invoices.Count == 1));
             Assert.Equal("anna@example.com", (string)server.Invoices[0]["email"]);
             Assert.Equal("Oak", (string)server.Invoices[0]["choices"]["floor"]);
@@ -187,7 +178,7 @@ namespace Tests
             Assert.True(host.Until(() => host.Resolve<ToastPresenter>().State.Value.Toast?.text == Localization.Localized(R.ShadowInvoiceSent)));
 
             TestHost.StopServer();
-            Do(host, "click ShadowView SendInvoice");
+            host.Do("click ShadowView SendInvoice");
             Assert.True(host.Until(() => host.Resolve<ToastPresenter>().State.Value.Toast?.text == Localization.Localized(R.ShadowInvoiceFailed)));
             TestHost.StartServer();
         }
@@ -197,15 +188,15 @@ namespace Tests
         {
             using var host = TestHost.Start();
             Play(host);
-            Shows(host, "ExitTourView");
-            Do(host, "click ExitTourView ExitButtonUp");
+            host.Shows("ExitTourView");
+            host.Do("click ExitTourView ExitButtonUp");
             host.Frames(10);
             Assert.IsType<TourLaunchStatus.Playing>(status);
 
-            Do(host, "click ExitTourView ExitButtonDown");
-            Shows(host, "\"Release to exit\"");
-            Do(host, "click ExitTourView ExitButtonUp");
-            Shows(host, "LobbyNavigator");
+            host.Do("click ExitTourView ExitButtonDown");
+            host.Shows("\"Release to exit\"");
+            host.Do("click ExitTourView ExitButtonUp");
+            host.Shows("LobbyNavigator");
             Assert.IsType<TourLaunchStatus.NothingIsHappening>(status);
         }
     }

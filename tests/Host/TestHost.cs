@@ -83,6 +83,19 @@ namespace Tests
 
         public T Resolve<T>() => Container.Resolve<T>();
 
+        public void Do(params string[] commands)
+        {
+            foreach (var command in commands)
+                Xunit.Assert.Equal("", Run(command));
+        }
+
+        public void Shows(string text, bool shown = true) =>
+            Xunit.Assert.True(Until(() => Screen().Contains(text) == shown), $"{(shown ? "no" : "still")} {text} in:\n{Screen()}");
+
+        public void SignIn(string password = "anna-pass") =>
+            Do("click ButtonsBarView ClickSignIn", "type Login anna@example.com", $"type Password {password}",
+                "click AuthDesktopView ClickLogin");
+
         public bool Until(Func<bool> condition, float timeoutSeconds = 10f) => EngineLoop.RunUntil(condition, timeoutSeconds);
 
         public void Frames(int count) => EngineLoop.RunFrames(count);
