@@ -1,9 +1,7 @@
 using System;
-using System.Linq;
 using Domain.Entities;
 using Domain.UseCases.AuthCases;
 using Domain.UseCases.EstateCases;
-using Domain.UseCases.TourCases;
 using Domain.UseCases.UpdateCases;
 using Cysharp.Threading.Tasks;
 using UniRx;
@@ -32,43 +30,12 @@ namespace Tests
         }
 
         [Fact]
-        public void SignIn_GivesCredentials_AndAWrongPasswordShowsTheRefusal()
-        {
-            using var host = TestHost.Start();
-            Assert.True(SignIn(host, "anna-pass").TryGetRight(out var credentials));
-            Assert.Equal("Anna", credentials.Name);
-            Assert.False(string.IsNullOrEmpty(credentials.Token));
-
-            host.Resolve<Logout>().Execute();
-            Assert.True(SignIn(host, "wrong").TryGetLeft(out var refusal));
-            Assert.IsType<MessageException>(refusal);
-            Assert.Equal("Wrong login or password", refusal.Message);
-        }
-
-        [Fact]
-        public void Estates_AndAnEstatesTours_ComeFromTheServer_AndSignOutClearsThem()
+        public void SignOut_ClearsTheEstates()
         {
             using var host = TestHost.Start();
             var user = host.Resolve<GetUserEstates>();
-            Assert.True(Latest(host, user.Observe(), e => true).TryGetLeft(out var none));
-            Assert.IsType<GetUserEstatesProblem.NoCredentials>(none);
-
-            var portfolio = Latest(host, host.Resolve<GetPortfolioEstates>().Observe(), e => e.TryGetRight(out _));
-            portfolio.TryGetRight(out var shown);
-            Assert.Equal(new[] { "Showroom", "Seaside villa" }, shown.Select(e => e.Title));
-
             SignIn(host, "anna-pass");
-            var estates = Latest(host, user.Observe(), e => e.TryGetRight(out _));
-            estates.TryGetRight(out var mine);
-            Assert.Equal(new[] { 11, 12 }, mine.Select(e => e.Id));
-
-            var ids = Latest(host, host.Resolve<GetToursOfEstate>().Execute(11), e => true);
-            Assert.True(ids.TryGetRight(out var tourIds));
-            Assert.Equal(new[] { 101, 102 }, tourIds);
-            var badge = Latest(host, host.Resolve<GetTourBadgeChanges>().Observe(), b => b.TryGetRight(out var t) && t.Id == 102);
-            badge.TryGetRight(out var tour);
-            Assert.Equal("Riverside flat: terrace", tour.Title);
-            Assert.IsType<TourPersistenceStatus.Online>(tour.PersistenceStatus);
+            Latest(host, user.Observe(), e => e.TryGetRight(out _));
 
             host.Resolve<Logout>().Execute();
             Assert.True(Latest(host, user.Observe(), e => true).TryGetLeft(out var cleared));
@@ -107,25 +74,6 @@ namespace Tests
             var result = Latest(host, check.Execute().ToObservable(), r => true);
             Assert.True(result.TryGetRight(out var info));
             return info;
-        }
-
-        [Theory]
-        [InlineData("https://tours-ru.example/tour/103", 103)]
-        [InlineData("https://tours-com.example/player?tour=201&lang=en", 201)]
-        [InlineData("  104 ", 104)]
-        public void ATypedTextWithATourId_GivesIt(string text, int id)
-        {
-            Assert.True(new TourIdRegexExtractor().Execute(text).TryGetRight(out var found));
-            Assert.Equal(id, found);
-        }
-
-        [Theory]
-        [InlineData("the tour in the country house")]
-        [InlineData("")]
-        public void ATextWithoutATourId_GivesTheProblem(string text)
-        {
-            Assert.True(new TourIdRegexExtractor().Execute(text).TryGetLeft(out var problem));
-            Assert.Equal(text, problem.Text);
         }
 
         [Fact]

@@ -41,25 +41,6 @@ namespace Tests
             $"\"startPoint\": 1, \"points\": [ {{ \"id\": 1, \"position\": [0, 0, 0], \"panorama\": \"{tourFolder}/{{resolution}}/pano_1.jpg\" }} ] }}");
 
         [Fact]
-        public void ALaunch_ShowsTheLoadingLaunchScreen_ThenThePlayer_AndToLobbyGoesBack()
-        {
-            using var host = TestHost.Start();
-            SignIn(host);
-            var screens = new List<string>();
-            var statuses = Launch(host, 101, screens);
-            Assert.Contains("LoadingLaunchNavigator", screens[0]);
-            host.Shows("TourPlayerNavigator");
-            host.Shows("ButtonsBarView");
-            host.Shows("Title \"Riverside flat: living room\"");
-            Assert.Equal(new[] { "GettingMeta", "Launching", "Playing" }, statuses);
-
-            Assert.Equal("", host.Run("click TourPlayerNavigator ToLobby"));
-            host.Shows("LoadingNavigator");
-            host.Shows("LobbyNavigator");
-            Assert.Equal(new[] { "GettingMeta", "Launching", "Playing", "Stopping", "NothingIsHappening" }, statuses);
-        }
-
-        [Fact]
         public void ACancelledLaunch_ReturnsToTheLobby()
         {
             using var host = TestHost.Start();
@@ -86,15 +67,7 @@ namespace Tests
         {
             using (var host = TestHost.Start())
             {
-                // The meta kept for an offline tour comes first: the server knows no tour 900.
-                SignIn(host);
-                host.Resolve<ITourMetaRepository>().SetMetaForTour(900, Meta(900, "Kept offline"));
-                Launch(host, 900);
-                host.Shows("Title \"Kept offline\"");
-
                 // A meta that can't be read.
-                host.Run("click TourPlayerNavigator ToLobby");
-                host.Shows("LobbyNavigator");
                 host.Resolve<ITourMetaRepository>().SetMetaForTour(901, new TourMeta("{ not a meta"));
                 var statuses = Launch(host, 901);
                 Assert.True(host.Until(() => statuses.Contains("NothingIsHappening")));

@@ -1,5 +1,8 @@
+using System.Collections.Generic;
 using Domain.Entities;
+using Domain.UseCases.CoreCases;
 using UiKit.Toast;
+using UniRx;
 using Xunit;
 
 namespace Tests
@@ -63,7 +66,7 @@ namespace Tests
         }
 
         [Fact]
-        public void OpeningAnEstate_ShowsItsTours_AndLaunchingOnePlaysIt()
+        public void OpeningAnEstate_ShowsItsTours_LaunchingOnePlaysIt_AndToLobbyGoesBack()
         {
             using var host = TestHost.Start();
             host.SignIn();
@@ -73,10 +76,29 @@ namespace Tests
             host.Shows("\"Riverside flat: terrace\"");
             host.Shows("Back \"Back\"");
 
+            var statuses = new List<string>();
+            var screens = new List<string>();
+            host.Resolve<GetLaunchedTour>().Observe().Subscribe(status =>
+            {
+                statuses.Add(status.GetType().Name);
+                if (status is TourLaunchStatus.GettingMeta)
+                    screens.Add(host.Screen());
+            });
+            statuses.Clear();
             host.Do("click TourBadgeView ClickLaunch");
             host.Shows("TourPlayerNavigator");
-            host.Shows("Title \"Riverside flat");
+            Assert.Contains("LoadingLaunchNavigator", screens[0]);
+            host.Shows("Title \"Riverside flat: living room\"");
             host.Shows("ToLobby \"To lobby\"");
+            host.Shows("ButtonsBarView");
+            Assert.DoesNotContain("LobbyNavigator", host.Screen());
+            Assert.DoesNotContain("FolderView", host.Screen());
+            Assert.Equal(new[] { "GettingMeta", "Launching", "Playing" }, statuses);
+
+            host.Do("click TourPlayerNavigator ToLobby");
+            host.Shows("LoadingNavigator");
+            host.Shows("LobbyNavigator");
+            Assert.Equal(new[] { "GettingMeta", "Launching", "Playing", "Stopping", "NothingIsHappening" }, statuses);
         }
 
         [Fact]

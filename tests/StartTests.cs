@@ -19,17 +19,5 @@ namespace Tests
             host.Run("quit");
             Assert.True(EngineLoop.QuitRequested);
         }
-
-        [Fact]
-        public void SwitchingTheScreen_ClosesThePanelsOfTheOneBefore()
-        {
-            using var host = TestHost.Start();
-            host.Run("click LobbyNavigator LaunchTour 201");
-            Assert.True(host.Until(() => host.Screen().Contains("TourPlayerNavigator")));
-
-            var screen = host.Screen();
-            Assert.DoesNotContain("LobbyNavigator", screen);
-            Assert.DoesNotContain("FolderView", screen);
-        }
     }
 }

@@ -67,9 +67,7 @@ namespace Core.DefaultBehaviours
         private readonly IAssetAccessor accessor;
         private readonly IAssetCache cache;
         private readonly int resolution;
-        private readonly IShadowController shadowController;
         private TourPoint loaded;
-        private byte[] panorama;
 
         public DefaultTourAssetsProvider(TourMetaData meta, IAssetAccessor accessor, IAssetCache cache, int resolution, IShadowController shadowController)
         {
@@ -77,14 +75,13 @@ namespace Core.DefaultBehaviours
             this.accessor = accessor;
             this.cache = cache;
             this.resolution = resolution;
-            this.shadowController = shadowController;
         }
 
         public bool IsReady(TourPoint point) => point == loaded || cache.Has(meta.Panorama(point, resolution));
 
         public async UniTask Load(TourPoint point)
         {
-            panorama = await accessor.Get(meta.Panorama(point, resolution));
+            await accessor.Get(meta.Panorama(point, resolution));
             loaded = point;
         }
     }
@@ -112,14 +109,12 @@ namespace Core.DefaultBehaviours
         private readonly TourMetaData meta;
         private readonly IAssetAccessor accessor;
         private readonly int resolution;
-        private readonly IShadowController shadowController;
 
         public DefaultBinocularTourAssetsProvider(TourMetaData meta, IAssetAccessor accessor, int resolution, IShadowController shadowController)
         {
             this.meta = meta;
             this.accessor = accessor;
             this.resolution = resolution;
-            this.shadowController = shadowController;
         }
 
         public int TourId => meta.Id;

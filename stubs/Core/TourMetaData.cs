@@ -72,7 +72,6 @@ namespace Core.Utils.TourMetaDataDeserializing
             public string key;
             public string value;
             public string title;
-            public float price;
         }
     }
 

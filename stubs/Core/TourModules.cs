@@ -87,30 +87,13 @@ namespace Core.TourModules.ModelModule
                 };
                 environment.Create($"Floor {floor.Key}").AddComponent<MeshCollider>().sharedMesh = mesh;
             }
-            var points = meta.Points.Values.Select(p => p.Position).ToList();
-            MeshBoundaries = new MeshBoundaries(
-                new Vector3(points.Min(p => p.x), points.Min(p => p.y), points.Min(p => p.z)),
-                new Vector3(points.Max(p => p.x), points.Max(p => p.y) + 3f, points.Max(p => p.z)));
         }
 
-        public MeshBoundaries MeshBoundaries { get; }
+        public MeshBoundaries MeshBoundaries { get; } = new MeshBoundaries();
         public MaterialController MaterialController { get; } = new MaterialController();
     }
 
-    public class MeshBoundaries
-    {
-        public readonly Vector3 Min;
-        public readonly Vector3 Max;
-
-        public MeshBoundaries(Vector3 min, Vector3 max)
-        {
-            Min = min;
-            Max = max;
-        }
-
-        public Vector3 Center => (Min + Max) / 2f;
-        public Vector3 Size => Max - Min;
-    }
+    public class MeshBoundaries;
 
     public class MaterialController
     {
@@ -127,30 +110,21 @@ namespace Core.TourModules.DollhouseModule
     public class DollhouseModule : TourModule
     {
         private readonly DefaultDollhouseModuleAssetsProvider provider;
-        private readonly Subject<float> zoom = new Subject<float>();
         private readonly Subject<Vector2> rotate = new Subject<Vector2>();
         private readonly Subject<Vector2> pan = new Subject<Vector2>();
-        private readonly float minDistance;
-        private readonly float maxDistance;
         private ITourObject tour;
 
         public DollhouseModule(float cameraFieldOfView, ModelModule.MeshBoundaries boundaries, DefaultDollhouseModuleAssetsProvider provider, ITourEnvironment environment)
         {
             this.provider = provider;
-            Distance = boundaries.Size.magnitude / (2f * MathF.Tan(cameraFieldOfView * MathF.PI / 360f));
-            minDistance = Distance / 4f;
-            maxDistance = Distance * 2f;
-            Rotation = new Vector2(0, 45);
-            zoom.Subscribe(value => Distance = Math.Clamp(Distance - value, minDistance, maxDistance));
-            rotate.Subscribe(delta => Rotation = new Vector2(Rotation.x + delta.x, Math.Clamp(Rotation.y - delta.y, 5f, 89f)));
-            pan.Subscribe(delta => PanOffset += delta * 0.01f);
+            rotate.Subscribe(delta => Rotation += delta);
+            pan.Subscribe(delta => PanOffset += delta);
         }
 
         public bool IsInDollhouse { get; private set; }
-        public float Distance { get; private set; }
         public Vector2 Rotation { get; private set; }
         public Vector2 PanOffset { get; private set; }
-        public IObserver<float> Zoom => zoom;
+        public IObserver<float> Zoom { get; } = new Subject<float>();
         public IObserver<Vector2> RotateSpectator => rotate;
         public IObserver<Vector2> Pan => pan;
 
@@ -216,14 +190,11 @@ namespace Core.TourModules.AudioModule
             this.provider = provider;
         }
 
-        public bool IsPlaying { get; private set; }
-
         public override async void OnStart(ITourObject tour)
         {
             try
             {
                 await provider.Load(audio.Url);
-                IsPlaying = true;
             }
             catch (Exception e)
             {
@@ -231,9 +202,10 @@ namespace Core.TourModules.AudioModule
             }
         }
 
-        public void SetPlaying(bool value) => IsPlaying = value;
-
-        public override void Dispose() => IsPlaying = false;
+        // Plays nothing: there is no audio device here.
+        public void SetPlaying(bool value)
+        {
+        }
     }
 }
 

@@ -122,8 +122,6 @@ namespace ToursServer
                         Invoices.Add(invoice);
                         Console.WriteLine($"invoice {invoice.ToString(Formatting.None)}");
                         return Json(new JObject { ["ok"] = true });
-                    case ("GET", "invoices", 1):
-                        return Json(new JArray(Invoices));
                     case ("GET", "update", 1):
                         return Json(Data["update"] ?? JValue.CreateNull());
                     case ("GET", "files", _):

@@ -43,7 +43,7 @@ namespace UniRx
 
     public static class DisposableExtensions
     {
-        public static T AddTo<T>(this T disposable, ICollection<IDisposable> container) where T : IDisposable
+        public static T AddTo<T>(this T disposable, CompositeDisposable container) where T : IDisposable
         {
             container.Add(disposable);
             return disposable;

@@ -125,27 +125,13 @@ namespace UniRx
         public void Dispose() => inner.OnCompleted();
     }
 
-    public sealed class CompositeDisposable : ICollection<IDisposable>, IDisposable
+    public sealed class CompositeDisposable : IDisposable
     {
         private readonly RxDisposables.CompositeDisposable inner = new RxDisposables.CompositeDisposable();
 
-        public int Count => inner.Count;
-
-        public bool IsReadOnly => false;
-
         public void Add(IDisposable item) => inner.Add(item);
 
-        public bool Remove(IDisposable item) => inner.Remove(item);
-
         public void Clear() => inner.Clear();
-
-        public bool Contains(IDisposable item) => inner.Contains(item);
-
-        public void CopyTo(IDisposable[] array, int arrayIndex) => inner.CopyTo(array, arrayIndex);
-
-        public IEnumerator<IDisposable> GetEnumerator() => inner.GetEnumerator();
-
-        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
 
         public void Dispose() => inner.Dispose();
     }

@@ -1,4 +1,5 @@
-// Stand-in for Unity's Input System, XR (no headset here: no loader starts) and Video.
+// Stand-in for Unity's Input System, XR and Video. Fixed answers by design: XR has no headset here, so no loader
+// starts; a video's texture has a fixed 1920x1080 size, there being no decoder.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -169,7 +170,6 @@ namespace UnityEngine.XR.Management
     public class XRManagerSettings : ScriptableObject
     {
         public XRLoader activeLoader => null;
-        public bool isInitializationComplete => false;
 
         public IEnumerator InitializeLoader()
         {
@@ -206,11 +206,8 @@ namespace UnityEngine.Video
         public Texture texture => frame ??= new Texture { width = 1920, height = 1080 };
 
         public string url { get; set; }
-        public bool playOnAwake { get; set; } = true;
-        public bool isLooping { get; set; }
         public bool isPlaying { get; private set; }
         public void Play() => isPlaying = true;
-        public void Pause() => isPlaying = false;
         public void Stop() => isPlaying = false;
     }
 }

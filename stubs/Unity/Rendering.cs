@@ -50,7 +50,6 @@ namespace UnityEngine
     {
         public float alpha { get; set; } = 1f;
         public bool interactable { get; set; } = true;
-        public bool blocksRaycasts { get; set; } = true;
     }
 
     public class Renderer : Component
@@ -217,10 +216,7 @@ namespace UnityEngine
     }
 
     [Serializable]
-    public class Gradient
-    {
-        public Color Evaluate(float time) => Color.white;
-    }
+    public class Gradient;
 
     public class Collider : Component
     {
@@ -254,8 +250,6 @@ namespace UnityEngine
 
         public static bool Raycast(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) =>
             Raycast(ray, out _, maxDistance, layerMask);
-
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo) => Raycast(ray, out hitInfo, Mathf.Infinity);
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask = DefaultRaycastLayers)
         {

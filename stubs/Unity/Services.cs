@@ -17,7 +17,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Write(LogType.Log, message?.ToString() ?? "Null", "");
-        public static void LogWarning(object message) => Write(LogType.Warning, message?.ToString() ?? "Null", "");
         public static void LogError(object message) => Write(LogType.Error, message?.ToString() ?? "Null", "");
         public static void LogException(Exception exception) => Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message, exception.StackTrace ?? "");
 
@@ -25,7 +24,6 @@ namespace UnityEngine
         {
             var prefix = type switch
             {
-                LogType.Warning => "Warning: ",
                 LogType.Error => "Error: ",
                 LogType.Exception => "Exception: ",
                 _ => ""
@@ -50,23 +48,12 @@ namespace UnityEngine
 
         public static string companyName => "TourCompany";
         public static string productName => "VirtualTour";
-        public static string persistentDataPath => DataPath("persistent");
-        public static string temporaryCachePath => DataPath("cache");
 
         public static void Quit() => EngineLoop.QuitRequested = true;
 
         public static void OpenURL(string url) => Console.WriteLine("OpenURL: " + url);
 
-        internal static void RaiseLog(string condition, string stackTrace, LogType type) => logMessageReceived?.Invoke(condition, stackTrace, type);
-
-        private static string DataPath(string sub)
-        {
-            var root = Environment.GetEnvironmentVariable("UNITY_DATA_PATH");
-            var path = Path.Combine(string.IsNullOrEmpty(root) ? Path.Combine(Path.GetTempPath(), "unity-standin") : root, sub);
-            Directory.CreateDirectory(path);
-            return path;
-        }
-    }
+        internal static void RaiseLog(string condition, string stackTrace, LogType type) => logMessageReceived?.Invoke(condition, stackTrace, type);    }
 
     public enum ScreenOrientation
     {
@@ -123,41 +110,21 @@ namespace UnityEngine
 
     public static class Input
     {
-        private static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
         private static readonly Dictionary<KeyCode, int> downFrame = new Dictionary<KeyCode, int>();
 
         public static Vector3 mousePosition { get; private set; }
-        public static int touchCount { get; private set; }
+        public static int touchCount => 0;
 
-        public static bool GetKey(KeyCode key) => held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => downFrame.TryGetValue(key, out var f) && f == Time.frameCount;
-        public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
 
         public static void SetMousePosition(Vector3 position) => mousePosition = position;
 
-        public static void SetTouchCount(int count) => touchCount = count;
-
-        public static void HoldKey(KeyCode key)
-        {
-            held.Add(key);
-            downFrame[key] = Time.frameCount + 1;
-        }
-
-        public static void ReleaseKey(KeyCode key) => held.Remove(key);
-
-        public static void PressKey(KeyCode key)
-        {
-            HoldKey(key);
-            var frame = Time.frameCount + 1;
-            EngineLoop.AddPerFrame(() => Time.frameCount < frame || (held.Remove(key) && false));
-        }
+        public static void PressKey(KeyCode key) => downFrame[key] = Time.frameCount + 1;
 
         internal static void Reset()
         {
-            held.Clear();
             downFrame.Clear();
             mousePosition = Vector3.zero;
-            touchCount = 0;
         }
     }
 

@@ -59,12 +59,6 @@ namespace UnityEngine
             return new Vector3(Div(v.x, localScl.x), Div(v.y, localScl.y), Div(v.z, localScl.z));
         }
 
-        public void SetPositionAndRotation(Vector3 p, Quaternion q)
-        {
-            position = p;
-            rotation = q;
-        }
-
         private bool IsChildOf(Transform t) => this == t || (parentTransform != null && parentTransform.IsChildOf(t));
         public void SetParent(Transform p) => SetParent(p, true);
 

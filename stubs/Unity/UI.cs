@@ -74,9 +74,6 @@ namespace UnityEngine.EventSystems
     {
         public GameObject gameObject { get; set; }
         public float distance;
-        public Vector3 worldPosition;
-        public Vector3 worldNormal;
-        public Vector2 screenPosition;
     }
 
     public class EventSystem : UIBehaviour
@@ -86,8 +83,6 @@ namespace UnityEngine.EventSystems
         private void OnEnable() => current = this;
 
         public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults) => raycastResults.Clear();
-
-        public bool IsPointerOverGameObject() => false;
     }
 }
 
@@ -184,13 +179,9 @@ namespace TMPro
         [Serializable]
         public class OnChangeEvent : UnityEvent<string>;
 
-        [Serializable]
-        public class SubmitEvent : UnityEvent<string>;
-
         private string current = "";
 
         public OnChangeEvent onValueChanged { get; } = new OnChangeEvent();
-        public SubmitEvent onEndEdit { get; } = new SubmitEvent();
 
         public string text
         {

@@ -21,7 +21,7 @@ namespace Zenject
 
     public class Binder
     {
-        internal enum Scope { Transient, Single, Cached }
+        internal enum Scope { Transient, Single }
 
         internal Type[] Contracts;
         internal Type Concrete;
@@ -31,7 +31,6 @@ namespace Zenject
         internal Scope Lifetime = Scope.Transient;
         internal bool IsNonLazy;
         internal object[] Arguments;
-        internal object Cached;
 
         internal Binder(Type[] contracts, Type concrete)
         {
@@ -49,19 +48,12 @@ namespace Zenject
         public Binder FromComponentInHierarchy()
         {
             FromHierarchy = true;
-            Lifetime = Scope.Cached;
             return this;
         }
 
         public Binder AsSingle()
         {
             Lifetime = Scope.Single;
-            return this;
-        }
-
-        public Binder AsCached()
-        {
-            Lifetime = Scope.Cached;
             return this;
         }
 
@@ -111,10 +103,6 @@ namespace Zenject
 
         public Binder<T> Bind<T>() => Add(new Binder<T>(new[] { typeof(T) }));
 
-        public Binder<T1> Bind<T1, T2>() => Add(new Binder<T1>(new[] { typeof(T1), typeof(T2) }));
-
-        public Binder BindInterfacesTo<T>() => Add(new Binder(typeof(T).GetInterfaces(), typeof(T)));
-
         public Binder BindInterfacesAndSelfTo<T>() => Add(new Binder(typeof(T).GetInterfaces().Append(typeof(T)).ToArray(), typeof(T)));
 
         public T Resolve<T>() => (T)Resolve(typeof(T));
@@ -132,18 +120,7 @@ namespace Zenject
             return Get(list[0], contract);
         }
 
-        public T Instantiate<T>(IEnumerable<object> extraArgs = null) => (T)Instantiate(typeof(T), extraArgs);
-
         public void Inject(object injectable) => InjectMembers(injectable, new List<object>());
-
-        public void InjectGameObject(UnityEngine.GameObject gameObject)
-        {
-            foreach (var component in gameObject.GetComponentsInChildren<UnityEngine.MonoBehaviour>(true))
-            {
-                Inject(component);
-            }
-        }
-
         internal void ResolveNonLazy()
         {
             foreach (var binder in all.Where(b => b.IsNonLazy).ToArray())
@@ -172,20 +149,12 @@ namespace Zenject
             {
                 return binder.Instance;
             }
-            if (binder.Lifetime == Binder.Scope.Cached && binder.Cached != null)
-            {
-                return binder.Cached;
-            }
             if (binder.Lifetime == Binder.Scope.Single && singles.TryGetValue(binder.Concrete, out var single))
             {
                 return single;
             }
             var made = binder.FromHierarchy ? FindInScene(contract) : Instantiate(binder.Concrete, binder.Arguments);
-            if (binder.Lifetime == Binder.Scope.Cached)
-            {
-                binder.Cached = made;
-            }
-            else if (binder.Lifetime == Binder.Scope.Single)
+            if (binder.Lifetime == Binder.Scope.Single)
             {
                 singles[binder.Concrete] = made;
             }

@@ -18,18 +18,13 @@ namespace Tests
     public sealed class TestHost : IDisposable
     {
         private static ToursServer.Server server;
-        private readonly string dataPath;
-
-        private TestHost(string dataPath)
-        {
-            this.dataPath = dataPath;
-        }
+        private static string home;
 
         [System.Runtime.CompilerServices.ModuleInitializer]
         internal static void SetFolders()
         {
             // AppPath is worked out once a process, under these folders.
-            var home = Path.Combine(Path.GetTempPath(), "tour-tests", Environment.ProcessId.ToString());
+            home = Path.Combine(Path.GetTempPath(), "tour-tests", Environment.ProcessId.ToString());
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", Directory.CreateDirectory(Path.Combine(home, "local")).FullName);
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Directory.CreateDirectory(Path.Combine(home, "config")).FullName);
         }
@@ -38,16 +33,14 @@ namespace Tests
 
         public static TestHost Start(bool withServer = true)
         {
-            var dataPath = Path.Combine(Path.GetTempPath(), "tour-tests", Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dataPath);
-            if (Directory.Exists(Domain.Entities.AppPath.Local))
-                Directory.Delete(Domain.Entities.AppPath.Local, true);
-            Environment.SetEnvironmentVariable("UNITY_DATA_PATH", dataPath);
+            // The app's folders stand under the tests' own home alone.
+            Directory.Delete(Path.Combine(home, "local"), true);
+            Directory.CreateDirectory(Path.Combine(home, "local"));
             if (withServer)
                 StartServer();
             else
                 StopServer();
-            var host = new TestHost(dataPath);
+            var host = new TestHost();
             host.Boot();
             return host;
         }
