@@ -40,9 +40,13 @@ namespace Tests
                 var launched = host.Resolve<GetLaunchedTour>();
                 TourLaunchStatus last = null;
                 launched.Observe().Subscribe(s => last = s);
+                UiKit.CamBox.CamBoxState.TransactionState camBox = null;
+                host.Resolve<UiKit.CamBox.CamBoxInteractor>().ObserveState.Subscribe(s => camBox = s as UiKit.CamBox.CamBoxState.TransactionState);
                 host.Find<App.Ui.Navigator.LobbyNavigator>().LaunchTour(Badge(host, 101));
                 Assert.True(host.Until(() => last is TourLaunchStatus.Playing || last is TourLaunchStatus.NothingIsHappening));
                 Assert.Equal(offline.TexturesResolution, Assert.IsType<TourLaunchStatus.Playing>(last).Resolution);
+                // Played from the cache, the camera box clears without a move.
+                Assert.True(host.Until(() => camBox.From == UiKit.CamBox.CamBoxState.CamBoxEnum.Black && camBox.To == UiKit.CamBox.CamBoxState.CamBoxEnum.Clear));
             }
             finally
             {

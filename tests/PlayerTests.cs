@@ -5,6 +5,7 @@ using Core;
 using Domain.Entities;
 using Domain.UseCases.AuthCases;
 using Domain.UseCases.CoreCases;
+using UiKit.CamBox;
 using UiKit.Loading;
 using UiKit.Overlay;
 using UiKit.Toast;
@@ -22,6 +23,7 @@ namespace Tests
     public class PlayerTests
     {
         private TourLaunchStatus status;
+        private readonly System.Collections.Generic.List<string> camBox = new System.Collections.Generic.List<string>();
 
         /// <summary>
         /// Signs in and plays tour 101 (point 1 looks along +z at the stairs overlay; point 2 is 3 m
@@ -32,6 +34,7 @@ namespace Tests
             host.Resolve<Login>().Execute("anna@example.com", "anna-pass", false);
             Assert.True(host.Until(() => host.Resolve<GetCredentials>().Get().TryGetRight(out _)));
             host.Resolve<GetLaunchedTour>().Observe().Subscribe(s => status = s);
+            host.Resolve<CamBoxInteractor>().ObserveState.Subscribe(s => camBox.Add(s is CamBoxState.TransactionState t ? $"{t.From}>{t.To}" : null));
             host.Resolve<LaunchTour>().Execute(tourId, Cfg.TargetCubemapFaceResolution.Value<int>(), host.Resolve<CancelLaunchTour>().Token, null);
             Assert.True(host.Until(() => status is TourLaunchStatus.Playing));
             host.Shows("OverlayView");
@@ -66,11 +69,17 @@ namespace Tests
             var tour = Play(host);
             var loading = false;
             host.Resolve<LoadingPresenter>().State.Subscribe(state => loading |= state.Show);
+            // The camera box clears after the launch without a move.
+            Assert.True(host.Until(() => camBox.Last() == "Black>Clear"));
+            Assert.Equal("Cubemap>Black", camBox[^2]);
             Tap(host, Pointer(host, new Vector3(2, 0, 2.5f)));
             Assert.True(At(host, tour, 2));
-            // Point 2's panorama was not at hand, so the loading indicator showed while it loaded.
+            // Point 2's panorama was not at hand, so the loading indicator showed while it loaded,
+            // and the next pointer update ends the reticle's waiting look.
             Assert.True(loading);
             host.Shows("\"Loading...\"", false);
+            host.Do(Pointer(host, new Vector3(2, 0, 2.5f)));
+            host.Shows("Regular \"o\"");
         }
 
         [Fact]
@@ -85,6 +94,21 @@ namespace Tests
             host.Frames(3);
             host.Do("action LeftButton canceled");
             Assert.NotEqual(heading, tour.RealSpectator.Rotation.eulerAngles.y, 1);
+
+            // In the dollhouse the left button rotates it and the right button pans it.
+            var dollhouse = tour.GetModule<Core.TourModules.DollhouseModule.DollhouseModule>();
+            host.Do("click ButtonsBarView ClickDollhouse");
+            Assert.True(host.Until(() => dollhouse.IsInDollhouse));
+            foreach (var button in new[] { "LeftButton", "RightButton" })
+            {
+                host.Do("mouse 100 1000", $"action {button} started");
+                host.Frames(3);
+                host.Do("mouse 400 1000");
+                host.Frames(3);
+                host.Do($"action {button} canceled");
+            }
+            Assert.NotEqual(0, dollhouse.Rotation.x);
+            Assert.NotEqual(0, dollhouse.PanOffset.x);
         }
 
         [Fact]
@@ -175,12 +199,21 @@ namespace Tests
             Assert.Equal("anna@example.com", (string)server.Invoices[0]["email"]);
             Assert.Equal("Oak", (string)server.Invoices[0]["choices"]["floor"]);
             Assert.Equal(101, (int)server.Invoices[0]["tourId"]);
-            Assert.True(host.Until(() => host.Resolve<ToastPresenter>().State.Value.Toast?.text == Localization.Localized(R.ShadowInvoiceSent)));
+            // Two invoices in a row: two stacked toasts in the player, each gone after its duration.
+            var sent = $"\"{Localization.Localized(R.ShadowInvoiceSent)}\"";
+            host.Do("click ShadowView SendInvoice");
+            Assert.True(host.Until(() => host.Screen().Split(sent).Length == 3));
+            host.Do($"wait {Toast.Long + 1}");
+            host.Shows(sent, false);
 
             TestHost.StopServer();
             host.Do("click ShadowView SendInvoice");
-            Assert.True(host.Until(() => host.Resolve<ToastPresenter>().State.Value.Toast?.text == Localization.Localized(R.ShadowInvoiceFailed)));
+            host.Shows($"\"{Localization.Localized(R.ShadowInvoiceFailed)}\"");
             TestHost.StartServer();
+            host.Do("click TourPlayerNavigator ToLobby");
+            host.Shows("LobbyNavigator");
+            host.Frames(10);
+            host.Shows(sent, false);
         }
 
         [Fact]

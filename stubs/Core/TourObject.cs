@@ -152,6 +152,17 @@ namespace Core
                 module.OnStart(this);
             Arrive(point, rotation);
             processing.OnNext(false);
+            FadeOutOnceHandedOver();
+        }
+
+        /// <summary>
+        /// The view clears the frame after the start, once the tour has been handed over.
+        /// </summary>
+        private async void FadeOutOnceHandedOver()
+        {
+            await UniTask.DelayFrame(1);
+            if (!disposed)
+                GetModule<Regular>().RequestFade(false, FadeSeconds);
         }
 
         internal void Report(Exception e)

@@ -47,7 +47,11 @@ namespace UiKit.Reticle
 
         public static ReticleTVState CreateEmptyState() => new ReticleTVState(null, null, ReticleType.regular);
 
-        public static ReticleTVState ChangePosition(IPosition position, IReticleInfo info, ReticleTVState prev) => new ReticleTVState(position, info, prev.Type);
+        /// <summary>
+        /// A reposition ends the waiting look.
+        /// </summary>
+        public static ReticleTVState ChangePosition(IPosition position, IReticleInfo info, ReticleTVState prev) =>
+            new ReticleTVState(position, info, prev.Type == ReticleType.WaitingForContent ? ReticleType.regular : prev.Type);
 
         public static ReticleTVState ChangeType(ReticleType type, ReticleTVState prev) => new ReticleTVState(prev.Position, prev.Info, type);
 

@@ -56,6 +56,7 @@ namespace App.Ui.Navigator
             uiController.ShowPanel<UiKit.ActionVideoConnected.ActionVideoConnectedView>(this.transform);
             uiController.ShowPanel<Notice.NoticeView>(this.transform);
             uiController.ShowPanel<UiKit.ExitTour.ExitTourView>(this.transform);
+            uiController.ShowPanel<Toast.ToastConnectedView>(this.transform);
 
             // The shadow goes under the buttons bar finish object when it exists, otherwise under
             // the panel canvas.
