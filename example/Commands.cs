@@ -36,6 +36,9 @@ namespace Example
                     var phase = (InputActionPhase) Enum.Parse(typeof(InputActionPhase), words[2], true);
                     object value = words.Length > 4 ? new Vector2(Float(words[3]), Float(words[4])) : 1f;
                     Scene.Actions[words[1]].action.Simulate(phase, value);
+                    // The left button's press is also the immediate-mode GUI's click.
+                    if (words[1] == "LeftButton" && phase == InputActionPhase.Started)
+                        GUI.Click(Input.mousePosition);
                     return "";
                 case "mouse":
                     var position = new Vector2(Float(words[1]), Float(words[2]));
@@ -102,6 +105,8 @@ namespace Example
             output.AppendLine($"Screen {UnityEngine.Screen.width}x{UnityEngine.Screen.height} {(UnityEngine.Screen.fullScreen ? "fullscreen" : "windowed")}");
             foreach (var root in UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null && t.gameObject.activeSelf))
                 Print(root, 0, output);
+            foreach (var label in GUI.Labels)
+                output.AppendLine("GUI " + label);
             return output.ToString();
         }
 

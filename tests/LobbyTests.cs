@@ -185,6 +185,8 @@ namespace Tests
             host.Shows("\"Tours offline: 1\"");
             host.Do("click OpenDownloadManagerView ClickOpen");
             host.Shows("DownloadManagerView");
+            var page = host.Find<UiKit.DownloadManager.DownloadManagerView>().GetComponentInChildren<UnityEngine.UI.GridLayoutGroup>();
+            Assert.True(host.Until(() => page.constraintCount == 3 && ((UnityEngine.RectTransform)page.transform).sizeDelta.x == 1200));
             host.Do("click DownloadManagerView ClickBack");
             host.Shows("SettingsConnectedView");
             host.Do("click OpenDownloadManagerView ClickOpen");

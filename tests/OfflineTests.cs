@@ -132,6 +132,8 @@ namespace Tests
             Assert.All(own.Except(shared), path => Assert.False(File.Exists(path)));
             Assert.True(File.Exists(shared[0]));
             Assert.IsType<Status.Offline>(StatusOf(host, 102));
+            // Its kept meta goes too, so a launch takes the server's.
+            Assert.Null(host.Resolve<ITourMetaRepository>().GetMetaForTour(101));
         }
 
         [Fact]

@@ -1,4 +1,4 @@
-// Stand-in for Unity's player loop (UnityEngine): frames, Unity messages by name, main-thread SynchronizationContext, Time.
+// Stand-in for Unity's player loop (UnityEngine): frames, Unity messages by name (OnGUI after LateUpdate), main-thread SynchronizationContext, Time.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -54,6 +54,7 @@ namespace UnityEngine
                 }
             }
             Messages("LateUpdate");
+            GUI.Frame(() => Messages("OnGUI"));
             foreach (var d in toDestroy.Where(d => d.at <= Time.time).ToArray())
             {
                 toDestroy.Remove(d);
@@ -137,6 +138,7 @@ namespace UnityEngine
             Resources.Reset();
             Input.Reset();
             Screen.Reset();
+            GUI.Frame(() => { });
         }
 
         private static void Pump()

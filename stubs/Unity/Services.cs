@@ -128,13 +128,31 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>
+    /// Immediate mode: a toggle flips when a left click lands in its rect in that frame; the labels
+    /// of the last frame are kept for the screen.
+    /// </summary>
     public static class GUI
     {
-        public static bool Toggle(Rect position, bool value, string text) => value;
-        public static void Label(Rect position, string text)
-        {
-        }
+        private static Vector2? click;
 
+        public static List<string> Labels { get; } = new List<string>();
+
+        /// <summary>
+        /// A left click at a mouse position (y up, as Input's), seen by the next frame's OnGUI.
+        /// </summary>
+        public static void Click(Vector2 mousePosition) => click = new Vector2(mousePosition.x, Screen.height - mousePosition.y);
+
+        public static bool Toggle(Rect position, bool value, string text) => click is Vector2 c && position.Contains(c) ? !value : value;
+
+        public static void Label(Rect position, string text) => Labels.Add(text);
+
+        internal static void Frame(Action onGui)
+        {
+            Labels.Clear();
+            onGui();
+            click = null;
+        }
     }
 
     public class AsyncOperation : YieldInstruction

@@ -13,5 +13,7 @@ namespace Domain.Contracts
         /// Null when none is kept.
         /// </summary>
         TourMeta GetMetaForTour(int tourId);
+
+        void RemoveMetaForTour(int tourId);
     }
 }

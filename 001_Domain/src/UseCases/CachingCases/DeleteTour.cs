@@ -23,17 +23,21 @@ namespace Domain.UseCases.CachingCases
 
     private readonly ITourCacheRecord rec;
 
+    private readonly ITourMetaRepository metaRepository;
+
     private readonly Subject<bool> deleting;
     public DeleteTour(
       IToursRepository tourRepo,
       ICacheLinker linker,
       ICacheDatabase cacheDatabase,
-      ITourCacheRecord rec)
+      ITourCacheRecord rec,
+      ITourMetaRepository metaRepository)
     {
       this.tourRepo = tourRepo;
       this.linker = linker;
       this.cacheDatabase = cacheDatabase;
       this.rec = rec;
+      this.metaRepository = metaRepository;
       deleting = new Subject<bool>();
     }
 
@@ -76,6 +80,7 @@ namespace Domain.UseCases.CachingCases
           }
 
           this.rec.Remove(tourId);
+          metaRepository.RemoveMetaForTour(tourId);
         }
       }
       catch (Exception e)

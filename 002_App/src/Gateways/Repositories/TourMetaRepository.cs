@@ -19,5 +19,7 @@ namespace App.Gateways.Repositories
 
         public TourMeta GetMetaForTour(int tourId)
             => File.Exists(PathOf(tourId)) ? new TourMeta(File.ReadAllText(PathOf(tourId))) : null;
+
+        public void RemoveMetaForTour(int tourId) => File.Delete(PathOf(tourId));
     }
 }
