@@ -1,4 +1,4 @@
-// Stand-in for the tour engine's modules (Core.TourModules.*): movement, model, dollhouse, stereo, audio, overlays, actions and shadows, kept as state.
+// Stand-in for the tour engine's modules (Core.TourModules.*): movement, model, dollhouse, stereo, audio, overlays, actions and shadows, kept as state. Audio plays nothing, there being no device.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -202,7 +202,6 @@ namespace Core.TourModules.AudioModule
             }
         }
 
-        // Plays nothing: there is no audio device here.
         public void SetPlaying(bool value)
         {
         }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UI (UnityEngine.UI, UnityEngine.Events, UnityEngine.EventSystems) and TMPro: components that hold their values.
+// Stand-in for Unity's UI (UnityEngine.UI, UnityEngine.Events, UnityEngine.EventSystems) and TMPro: components that hold their values. Fixed answer by design: UI raycasts hit nothing, there being no renderer.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
