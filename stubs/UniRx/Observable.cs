@@ -35,8 +35,6 @@ namespace UniRx
         public static IObservable<TR> CombineLatest<T1, T2, TR>(this IObservable<T1> left, IObservable<T2> right, Func<T1, T2, TR> selector) =>
             Rx.CombineLatest(left, right, selector);
 
-        public static IObservable<T> AsObservable<T>(this IObservable<T> source) => Rx.AsObservable(source);
-
         public static ReadOnlyReactiveProperty<T> ToSequentialReadOnlyReactiveProperty<T>(this IObservable<T> source) =>
             new ReadOnlyReactiveProperty<T>(source);
     }

@@ -71,8 +71,6 @@ namespace Cysharp.Threading.Tasks
 
         public Awaiter GetAwaiter() => new Awaiter(this);
 
-        public void Forget() => promise?.Forget();
-
         public readonly struct Awaiter : ICriticalNotifyCompletion
         {
             private readonly UniTask<T> task;

@@ -19,14 +19,6 @@ namespace Cysharp.Threading.Tasks
             Delay(TimeSpan.FromMilliseconds(millisecondsDelay), ignoreTimeScale ? DelayType.UnscaledDeltaTime : DelayType.DeltaTime,
                 delayTiming, cancellationToken);
 
-        public static UniTask Delay(TimeSpan delayTimeSpan, bool ignoreTimeScale = false,
-            PlayerLoopTiming delayTiming = PlayerLoopTiming.Update, CancellationToken cancellationToken = default) =>
-            Delay(delayTimeSpan, ignoreTimeScale ? DelayType.UnscaledDeltaTime : DelayType.DeltaTime, delayTiming, cancellationToken);
-
-        public static UniTask Delay(int millisecondsDelay, DelayType delayType,
-            PlayerLoopTiming delayTiming = PlayerLoopTiming.Update, CancellationToken cancellationToken = default) =>
-            Delay(TimeSpan.FromMilliseconds(millisecondsDelay), delayType, delayTiming, cancellationToken);
-
         public static UniTask Delay(TimeSpan delayTimeSpan, DelayType delayType,
             PlayerLoopTiming delayTiming = PlayerLoopTiming.Update, CancellationToken cancellationToken = default)
         {

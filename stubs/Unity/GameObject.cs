@@ -12,10 +12,6 @@ namespace UnityEngine
         internal bool isTemplate;
         private Transform tr;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name) : this(name, false)
         {
         }
@@ -33,7 +29,6 @@ namespace UnityEngine
         }
 
         public Transform transform => tr;
-        public GameObject gameObject => this;
         public bool activeSelf { get; internal set; } = true;
         public bool activeInHierarchy => activeSelf && !destroyed && (tr.parent == null || tr.parent.gameObject.activeInHierarchy);
         public int layer { get; set; }
@@ -154,11 +149,7 @@ namespace UnityEngine
         public Transform transform => go?.transform;
         public override string name { get => go?.name; set => go.name = value; }
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type type) => go.GetComponent(type);
-        public T[] GetComponents<T>() => go.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
     }
 
     public class Behaviour : Component
@@ -206,18 +197,10 @@ namespace UnityEngine
 
     public class YieldInstruction;
 
-    public sealed class WaitForSeconds : YieldInstruction
-    {
-        internal readonly float seconds;
-
-        public WaitForSeconds(float seconds) => this.seconds = seconds;
-    }
-
     public sealed class Coroutine : YieldInstruction
     {
         private readonly MonoBehaviour owner;
         private readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
-        private float waitUntil;
         private AsyncOperation waitFor;
         internal bool done;
 
@@ -233,7 +216,7 @@ namespace UnityEngine
             {
                 return !(done = true);
             }
-            if (Time.time < waitUntil || (waitFor != null && !waitFor.isDone))
+            if (waitFor != null && !waitFor.isDone)
             {
                 return true;
             }
@@ -261,9 +244,6 @@ namespace UnityEngine
                     case IEnumerator nested:
                         stack.Push(nested);
                         continue;
-                    case WaitForSeconds w:
-                        waitUntil = Time.time + w.seconds;
-                        break;
                     case AsyncOperation op:
                         waitFor = op;
                         break;

@@ -64,14 +64,12 @@ namespace UnityEngine.Networking
         }
 
         public Uri uri { get; set; }
-        public string url { get => uri.ToString(); set => uri = new Uri(value, UriKind.Absolute); }
         public string method { get; set; }
         public DownloadHandler downloadHandler { get; set; }
         public UploadHandlerRaw uploadHandler { get; set; }
         public Result result { get; private set; }
         public string error { get; private set; }
         public long responseCode { get; private set; }
-        public bool isDone => result != Result.InProgress;
 
         public static UnityWebRequest Get(string uri) => new UnityWebRequest(uri, "GET", new DownloadHandlerBuffer());
 

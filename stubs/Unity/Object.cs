@@ -33,12 +33,7 @@ namespace UnityEngine
 
         public static implicit operator bool(Object o) => !(o is null) && !o.destroyed;
 
-        public static T Instantiate<T>(T original) where T : Object => Clone(original, null, false);
-
         public static T Instantiate<T>(T original, Transform parent) where T : Object => Clone(original, parent, false);
-
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object =>
-            Clone(original, parent, worldPositionStays);
 
         public static void Destroy(Object obj) => Destroy(obj, 0f);
 

@@ -31,7 +31,6 @@ namespace UnityEngine.InputSystem
         public event Action<CallbackContext> canceled;
 
         public void Enable() => enabled = true;
-        public void Disable() => enabled = false;
 
         public T ReadValue<T>() where T : struct => Convert<T>(value);
 
@@ -43,7 +42,7 @@ namespace UnityEngine.InputSystem
             }
             value = newValue;
             phase = newPhase;
-            var context = new CallbackContext(this, newPhase, newValue);
+            var context = new CallbackContext(this, newPhase);
             switch (newPhase)
             {
                 case InputActionPhase.Started:
@@ -78,16 +77,10 @@ namespace UnityEngine.InputSystem
 
         public readonly struct CallbackContext
         {
-            private readonly object value;
-
-            internal CallbackContext(InputAction action, InputActionPhase phase, object value) => (this.action, this.phase, this.value) = (action, phase, value);
+            internal CallbackContext(InputAction action, InputActionPhase phase) => (this.action, this.phase) = (action, phase);
 
             public InputAction action { get; }
             public InputActionPhase phase { get; }
-            public bool started => phase == InputActionPhase.Started;
-            public bool performed => phase == InputActionPhase.Performed;
-            public bool canceled => phase == InputActionPhase.Canceled;
-            public T ReadValue<T>() where T : struct => Convert<T>(value);
         }
     }
 

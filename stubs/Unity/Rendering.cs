@@ -14,9 +14,6 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public static Camera main =>
-            Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled);
-
         public float fieldOfView { get; set; } = 60f;
         public float nearClipPlane { get; set; } = 0.3f;
         public int pixelWidth => Screen.width;
@@ -49,14 +46,12 @@ namespace UnityEngine
     public class CanvasGroup : Behaviour
     {
         public float alpha { get; set; } = 1f;
-        public bool interactable { get; set; } = true;
     }
 
     public class Renderer : Component
     {
         private Material instance;
 
-        public bool enabled { get; set; } = true;
         public Material sharedMaterial { get; set; }
 
         public Material material
@@ -162,14 +157,9 @@ namespace UnityEngine
     {
         private readonly byte[] data;
 
-        public TextAsset(string text) : this(System.Text.Encoding.UTF8.GetBytes(text ?? ""))
-        {
-        }
-
         internal TextAsset(byte[] data) => this.data = data;
 
         public string text => new System.IO.StreamReader(new System.IO.MemoryStream(data)).ReadToEnd();
-        public byte[] bytes => (byte[])data.Clone();
         public override string ToString() => text;
     }
 
@@ -182,16 +172,12 @@ namespace UnityEngine
     {
         public float time;
         public float value;
-
-        public Keyframe(float time, float value) => (this.time, this.value) = (time, value);
     }
 
     [Serializable]
     public class AnimationCurve
     {
         public Keyframe[] keys = new Keyframe[0];
-
-        public AnimationCurve(params Keyframe[] keys) => this.keys = keys;
 
         public float Evaluate(float time)
         {
@@ -234,7 +220,6 @@ namespace UnityEngine
         public Vector3 normal { get; set; }
         public float distance { get; set; }
         public Collider collider { get; set; }
-        public Transform transform => collider == null ? null : collider.transform;
     }
 
     public struct LayerMask

@@ -8,8 +8,6 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
 
-    public delegate void UnityAction<T0>(T0 arg0);
-
     [Serializable]
     public abstract class UnityEventBase;
 
@@ -20,33 +18,6 @@ namespace UnityEngine.Events
 
         public void AddListener(UnityAction call) => listeners.Add(call);
         public void RemoveListener(UnityAction call) => listeners.Remove(call);
-        public void RemoveAllListeners() => listeners.Clear();
-
-        public void Invoke()
-        {
-            foreach (var l in listeners.ToArray())
-            {
-                l();
-            }
-        }
-    }
-
-    [Serializable]
-    public class UnityEvent<T0> : UnityEventBase
-    {
-        private readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
-
-        public void AddListener(UnityAction<T0> call) => listeners.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => listeners.Remove(call);
-        public void RemoveAllListeners() => listeners.Clear();
-
-        public void Invoke(T0 arg0)
-        {
-            foreach (var l in listeners.ToArray())
-            {
-                l(arg0);
-            }
-        }
     }
 }
 
@@ -88,11 +59,7 @@ namespace UnityEngine.EventSystems
 
 namespace UnityEngine.UI
 {
-    public abstract class Graphic : UIBehaviour
-    {
-        public Color color { get; set; } = Color.white;
-        public RectTransform rectTransform => transform as RectTransform;
-    }
+    public abstract class Graphic : UIBehaviour;
 
     public abstract class MaskableGraphic : Graphic;
 
@@ -108,10 +75,7 @@ namespace UnityEngine.UI
         public Texture texture { get; set; }
     }
 
-    public class Selectable : UIBehaviour
-    {
-        public bool interactable { get; set; } = true;
-    }
+    public class Selectable : UIBehaviour;
 
     public class Button : Selectable
     {
@@ -123,25 +87,7 @@ namespace UnityEngine.UI
 
     public class Slider : Selectable
     {
-        [Serializable]
-        public class SliderEvent : UnityEvent<float>;
-
-        private float current;
-
-        public SliderEvent onValueChanged { get; } = new SliderEvent();
-
-        public float value
-        {
-            get => current;
-            set
-            {
-                if (value != current)
-                {
-                    current = value;
-                    onValueChanged.Invoke(value);
-                }
-            }
-        }
+        public float value { get; set; }
     }
 
     public class LayoutElement : UIBehaviour
@@ -176,25 +122,12 @@ namespace TMPro
 
     public class TMP_InputField : Selectable
     {
-        [Serializable]
-        public class OnChangeEvent : UnityEvent<string>;
-
         private string current = "";
-
-        public OnChangeEvent onValueChanged { get; } = new OnChangeEvent();
 
         public string text
         {
             get => current;
-            set
-            {
-                value ??= "";
-                if (current != value)
-                {
-                    current = value;
-                    onValueChanged.Invoke(value);
-                }
-            }
+            set => current = value ?? "";
         }
     }
 }

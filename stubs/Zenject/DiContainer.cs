@@ -81,12 +81,6 @@ namespace Zenject
         internal Binder(Type[] contracts) : base(contracts, typeof(TContract))
         {
         }
-
-        public Binder To<TConcrete>() where TConcrete : TContract
-        {
-            Concrete = typeof(TConcrete);
-            return this;
-        }
     }
 
     public class DiContainer
