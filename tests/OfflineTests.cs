@@ -8,6 +8,7 @@ using Domain.Entities;
 using Domain.UseCases.AuthCases;
 using Domain.UseCases.CoreCases;
 using UiKit.Block;
+using UiKit.CamBox;
 using UiKit.Folder;
 using UniRx;
 using Xunit;
@@ -40,13 +41,13 @@ namespace Tests
                 var launched = host.Resolve<GetLaunchedTour>();
                 TourLaunchStatus last = null;
                 launched.Observe().Subscribe(s => last = s);
-                UiKit.CamBox.CamBoxState.TransactionState camBox = null;
-                host.Resolve<UiKit.CamBox.CamBoxInteractor>().ObserveState.Subscribe(s => camBox = s as UiKit.CamBox.CamBoxState.TransactionState);
+                CamBoxState.TransactionState camBox = null;
+                host.Resolve<CamBoxInteractor>().ObserveState.Subscribe(s => camBox = s as CamBoxState.TransactionState);
                 host.Find<App.Ui.Navigator.LobbyNavigator>().LaunchTour(Badge(host, 101));
                 Assert.True(host.Until(() => last is TourLaunchStatus.Playing || last is TourLaunchStatus.NothingIsHappening));
                 Assert.Equal(offline.TexturesResolution, Assert.IsType<TourLaunchStatus.Playing>(last).Resolution);
                 // Played from the cache, the camera box clears without a move.
-                Assert.True(host.Until(() => camBox.From == UiKit.CamBox.CamBoxState.CamBoxEnum.Black && camBox.To == UiKit.CamBox.CamBoxState.CamBoxEnum.Clear));
+                Assert.True(host.Until(() => camBox.From == CamBoxState.CamBoxEnum.Black && camBox.To == CamBoxState.CamBoxEnum.Clear));
             }
             finally
             {

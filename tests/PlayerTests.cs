@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Core;
@@ -23,7 +24,7 @@ namespace Tests
     public class PlayerTests
     {
         private TourLaunchStatus status;
-        private readonly System.Collections.Generic.List<string> camBox = new System.Collections.Generic.List<string>();
+        private readonly List<string> camBox = new List<string>();
 
         /// <summary>
         /// Signs in and plays tour 101 (point 1 looks along +z at the stairs overlay; point 2 is 3 m
