@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
@@ -12,7 +13,7 @@ namespace Example
 {
     /// <summary>
     /// The user's hands and eyes, one command a line:
-    /// click Component Method [args], type Object text, action Name started|performed|canceled [x y],
+    /// click Component[#n] Method [args], type Object text, action Name started|performed|canceled [x y],
     /// mouse x y, key KeyCode, wait seconds, screen, quit.
     /// </summary>
     public static class Commands
@@ -68,7 +69,11 @@ namespace Example
 
         private static string Click(string component, string method, string[] args)
         {
-            foreach (var target in Active<MonoBehaviour>().Where(c => c.GetType().Name == component))
+            // Component#n is the n-th active one in the order that screen lists them.
+            var name = component.Split('#');
+            var targets = Roots().SelectMany(InScreenOrder).SelectMany(g => g.GetComponents<MonoBehaviour>())
+                .Where(c => c.isActiveAndEnabled && c.GetType().Name == name[0]);
+            foreach (var target in targets.Skip(name.Length > 1 ? int.Parse(name[1]) - 1 : 0))
             {
                 foreach (var info in target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
                     .Where(m => m.Name == method && m.GetParameters().Length == args.Length && !m.IsGenericMethodDefinition))
@@ -103,12 +108,19 @@ namespace Example
         {
             var output = new StringBuilder();
             output.AppendLine($"Screen {UnityEngine.Screen.width}x{UnityEngine.Screen.height} {(UnityEngine.Screen.fullScreen ? "fullscreen" : "windowed")}");
-            foreach (var root in UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null && t.gameObject.activeSelf))
+            foreach (var root in Roots())
                 Print(root, 0, output);
             foreach (var label in GUI.Labels)
                 output.AppendLine("GUI " + label);
             return output.ToString();
         }
+
+        private static Transform[] Roots() =>
+            UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null && t.gameObject.activeSelf).ToArray();
+
+        private static IEnumerable<GameObject> InScreenOrder(Transform transform) =>
+            Enumerable.Range(0, transform.childCount).Select(transform.GetChild).Where(c => c.gameObject.activeSelf)
+                .SelectMany(InScreenOrder).Prepend(transform.gameObject);
 
         private static void Print(Transform transform, int depth, StringBuilder output)
         {

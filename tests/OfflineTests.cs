@@ -11,6 +11,7 @@ using UiKit.Block;
 using UiKit.CamBox;
 using UiKit.Folder;
 using UniRx;
+using UnityEngine;
 using Xunit;
 using Status = Domain.Entities.TourPersistenceStatus;
 
@@ -59,6 +60,9 @@ namespace Tests
         public void Pause_StopsAndKeepsProgress_ResumeGoesOn_CancelRemovesTheFiles()
         {
             using var host = SignedIn(11);
+            var logs = new List<string>();
+            Application.LogCallback log = (text, _, _) => logs.Add(text);
+            Application.logMessageReceived += log;
             var folder = host.Resolve<IFolderInteractor>();
             var progress = Progress(host, 101);
             folder.DownloadTour(101);
@@ -69,19 +73,21 @@ namespace Tests
             host.Frames(30);
             Assert.Equal(paused.DownloadedBytes, StatusOf(host, 101).DownloadedBytes);
 
+            // Cancelled before any tour's meta was kept.
+            var cancelled = Progress(host, 102);
+            folder.DownloadTour(102);
+            Assert.True(host.Until(() => cancelled.Any(d => d.DownloadedBytes > 0)));
+            folder.CancelAndDeleteTour(102);
+            host.Frames(30);
+            Application.logMessageReceived -= log;
+            Assert.DoesNotContain(logs, l => l.Contains("удаления"));
+            Assert.Equal(0, Assert.IsType<Status.Online>(StatusOf(host, 102)).DownloadedBytes);
+            Assert.Empty(FilesOf(host, 102));
+
             progress.Clear();
             folder.DownloadTour(101);
             Assert.True(host.Until(() => StatusOf(host, 101) is Status.Offline));
             Assert.Contains(progress, d => d.DownloadedBytes == paused.DownloadedBytes);
-
-            progress = Progress(host, 102);
-            folder.DownloadTour(102);
-            Assert.True(host.Until(() => progress.Any(d => d.DownloadedBytes > 0)));
-            folder.CancelAndDeleteTour(102);
-            host.Frames(30);
-            Assert.Equal(0, Assert.IsType<Status.Online>(StatusOf(host, 102)).DownloadedBytes);
-            Assert.Empty(FilesOf(host, 102));
-            Assert.IsType<Status.Offline>(StatusOf(host, 101));
         }
 
         [Fact]

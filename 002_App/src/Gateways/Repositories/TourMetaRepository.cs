@@ -20,6 +20,6 @@ namespace App.Gateways.Repositories
         public TourMeta GetMetaForTour(int tourId)
             => File.Exists(PathOf(tourId)) ? new TourMeta(File.ReadAllText(PathOf(tourId))) : null;
 
-        public void RemoveMetaForTour(int tourId) => File.Delete(PathOf(tourId));
+        public void RemoveMetaForTour(int tourId) { if (File.Exists(PathOf(tourId))) File.Delete(PathOf(tourId)); }
     }
 }
