@@ -91,6 +91,40 @@ namespace Tests
         }
 
         [Fact]
+        public void AMetaTheServerFailsToGive_IsAskedAgain_AMetaThatCantBeKept_EndsInCrash()
+        {
+            using var host = SignedIn(11);
+            var folder = host.Resolve<IFolderInteractor>();
+            var logs = new List<string>();
+            Application.LogCallback log = (text, _, _) => logs.Add(text);
+            Application.logMessageReceived += log;
+            var server = ToursServer.Server.Current;
+            var data = server.DataFolder;
+            // A folder without the metas: the files are served, the meta is not found.
+            server.DataFolder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "tour-tests", "no-meta")).FullName;
+            try
+            {
+                folder.DownloadTour(101);
+                Assert.True(host.Until(() => logs.Any(l => l.StartsWith("Downloading") && l.Contains(" 101 "))));
+            }
+            finally
+            {
+                server.DataFolder = data;
+                Application.logMessageReceived -= log;
+            }
+            Assert.True(host.Until(() => StatusOf(host, 101) is Status.Offline));
+
+            // A folder in the place of the meta's file: the download ends in Crash, its files removed.
+            Directory.CreateDirectory(Path.Combine(AppPath.Local, "meta", "102.json"));
+            folder.DownloadTour(102);
+            Assert.True(host.Until(() => StatusOf(host, 102) is Status.Crash or Status.Online));
+            host.Frames(10);
+            Assert.IsType<Status.Crash>(StatusOf(host, 102));
+            Assert.Empty(FilesOf(host, 102));
+            Assert.All(FilesOf(host, 101), path => Assert.True(File.Exists(path)));
+        }
+
+        [Fact]
         public void DeprecatedTour_Updates_ToTheServersNewFiles()
         {
             using var host = SignedIn(12);

@@ -161,6 +161,9 @@ namespace Tests
             ClickOverlay(host, "tv");
             host.Shows("Playing \"Video\"");
             Assert.EndsWith("101/clip.mp4", host.Find<UnityEngine.Video.VideoPlayer>().url);
+            host.Do("click ActionAudioSlider SetValue 0.5");
+            host.Frames(1);
+            Assert.Equal(0.5f, host.Find<UiKit.Action.Video.ActionAudioSlider>().GetComponent<AudioSource>().volume);
             host.Do("click ActionVideoConnectedView ClickClose");
             host.Shows("Playing \"Video\"", false);
 
@@ -222,6 +225,13 @@ namespace Tests
         {
             using var host = TestHost.Start();
             Play(host);
+            // The exit input's handler, destroyed as on a scene unload, no longer leaves the tour,
+            // neither the one playing nor the next.
+            UnityEngine.Object.Destroy(host.Find<UiKit.TourInput.TourInputExitTour>());
+            host.Frames(2);
+            host.Do("action Exit started", "action Exit canceled");
+            host.Frames(10);
+            Assert.IsType<TourLaunchStatus.Playing>(status);
             host.Shows("ExitTourView");
             host.Do("click ExitTourView ExitButtonUp");
             host.Frames(10);
@@ -232,6 +242,12 @@ namespace Tests
             host.Do("click ExitTourView ExitButtonUp");
             host.Shows("LobbyNavigator");
             Assert.IsType<TourLaunchStatus.NothingIsHappening>(status);
+
+            host.Resolve<LaunchTour>().Execute(101, Cfg.TargetCubemapFaceResolution.Value<int>(), host.Resolve<CancelLaunchTour>().Token, null);
+            Assert.True(host.Until(() => status is TourLaunchStatus.Playing));
+            host.Do("action Exit started", "action Exit canceled");
+            host.Frames(10);
+            Assert.IsType<TourLaunchStatus.Playing>(status);
         }
     }
 }

@@ -19,8 +19,8 @@ namespace Tests
                 Assert.Contains(view, screen);
 
             // The landscape layout: pages of three columns, canvases matched to the width.
+            Assert.True(host.Until(() => Object.FindObjectsOfType<GridLayoutGroup>().Length > 0));
             var grids = Object.FindObjectsOfType<GridLayoutGroup>();
-            Assert.NotEmpty(grids);
             Assert.All(grids, grid => Assert.Equal((3, 1200f), (grid.constraintCount, ((RectTransform)grid.transform).sizeDelta.x)));
             Assert.Equal(6, Object.FindObjectsOfType<CanvasScaler>().Count(scaler => scaler.matchWidthOrHeight == 0));
 

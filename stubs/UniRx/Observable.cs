@@ -35,6 +35,9 @@ namespace UniRx
         public static IObservable<TR> CombineLatest<T1, T2, TR>(this IObservable<T1> left, IObservable<T2> right, Func<T1, T2, TR> selector) =>
             Rx.CombineLatest(left, right, selector);
 
+        public static IObservable<TR> WithLatestFrom<T1, T2, TR>(this IObservable<T1> left, IObservable<T2> right, Func<T1, T2, TR> selector) =>
+            Rx.WithLatestFrom(left, right, selector);
+
         public static ReadOnlyReactiveProperty<T> ToSequentialReadOnlyReactiveProperty<T>(this IObservable<T> source) =>
             new ReadOnlyReactiveProperty<T>(source);
     }

@@ -17,8 +17,7 @@ namespace Domain.Entities
         private static readonly char[] NewLineSybmols = {'\n'};
 
         /// <summary>
-        /// A duplicate key makes ToDictionary throw, and an empty download returns null so Where
-        /// throws.
+        /// A duplicate key makes ToDictionary throw; an empty download gives an empty dictionary.
         /// </summary>
         public static async System.Threading.Tasks.Task<IDictionary<string, string>> Read(string filePath)
         {
@@ -41,13 +40,13 @@ namespace Domain.Entities
 
         private static async System.Threading.Tasks.Task<IEnumerable<string>> LoadRaw(string langFile)
         {
-            var uwr = UnityWebRequest.Get(langFile);
+            using var uwr = UnityWebRequest.Get(langFile);
             await uwr.SendWebRequest();
             // A failed request throws here, before the text is read.
             uwr.ThrowIfError();
             var raw = uwr.downloadHandler.text;
-            // An empty file or missing resource returns null, which the readers do not handle.
-            if (string.IsNullOrEmpty(raw)) return null;
+            // An empty file gives no lines.
+            if (string.IsNullOrEmpty(raw)) return Array.Empty<string>();
             return raw.Split(NewLineSybmols);
         }
 

@@ -66,9 +66,9 @@ namespace UiKit.AnimationView {
             var currentTime = 0f;
 
             // Views are enabled before interpolation so hidden objects become visible while fading
-            // in.
+            // in; the settled ones stay as they are.
             foreach (var view in views) {
-                view?.StartAnimation();
+                if (!ignoreView.Contains(view)) view?.StartAnimation();
             }
 
             while (currentTime < time) {

@@ -56,7 +56,7 @@ namespace UiKit.BadgesComponents
             };
             var stored = s is TourPersistenceStatus.Offline or TourPersistenceStatus.Deprecated;
             launchButton.SetActive(s is TourPersistenceStatus.Online || stored);
-            downloadButton.SetActive((s is TourPersistenceStatus.Online && !paused) || s is TourPersistenceStatus.Crash);
+            downloadButton.SetActive(s is TourPersistenceStatus.Online && !paused);
             deleteButton.SetActive(stored || paused || s is TourPersistenceStatus.Crash);
             cancelButton.SetActive(s is TourPersistenceStatus.Order or TourPersistenceStatus.Downloading);
             pauseButton.SetActive(s is TourPersistenceStatus.Downloading);

@@ -43,7 +43,8 @@ namespace UiKit.CamBox
                     // cubemaps.
                     disposable.Clear();    
                 }
-            });
+            }).AddTo(this);
+            disposable.AddTo(this);
         }
 
         private void SetScale(float scale)

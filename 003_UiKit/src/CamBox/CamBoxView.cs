@@ -81,7 +81,7 @@ namespace UiKit.CamBox
                         timer = 0;
                         break;
                 }
-            });
+            }).AddTo(this);
         }
 
         private void LateUpdate()

@@ -22,7 +22,7 @@ namespace UiKit.ContentSize
         private readonly CompositeDisposable disposable = new CompositeDisposable();
         private float currentWidth;
 
-        private void Start()
+        private void Awake()
         {
             Set(minWidth);
         }

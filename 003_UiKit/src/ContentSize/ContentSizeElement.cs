@@ -28,6 +28,7 @@ namespace UiKit.ContentSize
             rect = gameObject.GetComponent<RectTransform>();
             if (rect == null)
             {
+                enabled = false;
                 Destroy(this);
                 return;
             }

@@ -37,7 +37,7 @@ namespace UiKit.TourInput
                         rig.transform.position = Vector3.zero;
                         rig.transform.rotation = Quaternion.identity;
                     }
-                });
+                }).AddTo(this);
         }
     }
 }

@@ -69,7 +69,7 @@ namespace UiKit.TourInput
 
             if (clockwiseRotation != 0)
             {
-                clockwiseRotationTime += Time.deltaTime;
+                clockwiseRotationTime = Mathf.Clamp01(clockwiseRotationTime + Time.deltaTime);
             }
             else
             {

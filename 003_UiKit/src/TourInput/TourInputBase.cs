@@ -52,7 +52,12 @@ namespace UiKit.TourInput
                     {
                         TourLaunchStatusStopping();
                     }
-                });
+                }).AddTo(this);
+        }
+
+        void OnDestroy()
+        {
+            TourLaunchStatusStopping();
         }
 
         protected virtual void TourLaunchStatusPlaying(TourLaunchStatus.Playing p)

@@ -114,7 +114,7 @@ namespace Domain.UseCases.CachingCases
         }
         else
         {
-          throw new Exception("Не смогли достать мету");
+          ExveptionExtraction(metaEither);
         }
 
         tourRepo.SetTour(badge.CopyWithChangedStatus(new TourPersistenceStatus.Offline(totalSize, resolution)));

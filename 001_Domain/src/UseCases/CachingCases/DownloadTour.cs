@@ -109,13 +109,13 @@ namespace Domain.UseCases.CachingCases
             case DownloadingProcessResponse.Cancel:
               scheduleSystem.Ok();
               break;
-            // An internal error marks the tour Crash and then deletes its cached files. The next
-            // queued item is released only after that.
+            // An internal error deletes the tour's cached files and then marks the tour Crash, as
+            // the delete resets the status first. The next queued item is released only after that.
             case DownloadingProcessResponse.ErrorInternal:
+              deleteTour.Execute(tour.Id);
               tourRepo.SetTour(tour.CopyWithChangedStatus(new TourPersistenceStatus.Crash(
                 "TODO Reason",
                 tour.PersistenceStatus.DownloadedBytes)));
-              deleteTour.Execute(tour.Id);
               scheduleSystem.Ok();
               break;
             // On retry, Ok is not called, so the slot stays with this tour.
@@ -132,7 +132,7 @@ namespace Domain.UseCases.CachingCases
     {
       public int Compare(TourPersistenceStatus x, TourPersistenceStatus y)
       {
-        if (x is TourPersistenceStatus.Downloading) return 1;
+        if (x is TourPersistenceStatus.Downloading) return y is TourPersistenceStatus.Downloading ? 0 : 1;
         if (y is TourPersistenceStatus.Downloading) return -1;
         return 0;
       }

@@ -18,7 +18,7 @@ namespace App.Ui.Notice
         public NoticeInteractor(IDisplayModeRepository displayModeRepository, ExecuteActionUseCase executeActionUseCase)
         {
             executeActionUseCase.ExecuteAsObservable()
-                .CombineLatest(displayModeRepository.DisplayModeAsObservable(), (action, mode) => (action.Item1 is ActionHref && mode == DisplayMode.VrMode))
+                .WithLatestFrom(displayModeRepository.DisplayModeAsObservable(), (action, mode) => (action.Item1 is ActionHref && mode == DisplayMode.VrMode))
                 .Where(value => value == true)
                 .Subscribe(value =>
                 {

@@ -6,7 +6,7 @@ namespace UiKit.Action.Video {
 
         [SerializeField] AudioSource source;
 
-        int Value;
+        float Value;
 
         void Start() {
             // Replaces any Inspector-assigned source with this object's own AudioSource.
@@ -17,7 +17,7 @@ namespace UiKit.Action.Video {
             source.volume = Value;
         }
 
-        public void SetValue(int vol) {
+        public void SetValue(float vol) {
             Value = vol;
         }
 

@@ -73,14 +73,13 @@ namespace UiKit.Action.Video {
             }
             
             if (data == null) return false;
-            // The file is named after the last URL segment, so two addresses ending the same
-            // overwrite one file.
-            var name = url.Segments[url.Segments.Length - 1];
+            // The file is named after the whole address and its last URL segment, so two addresses
+            // ending the same keep their own files.
+            var name = url.AbsoluteUri.GetHashCode().ToString("x8") + "_" + url.Segments[url.Segments.Length - 1];
             var path = SaveVideoFile(name, data);
             if (!string.IsNullOrEmpty(path)) {
-                // Add throws if the address is already present, which can happen when two clicks
-                // for it overlap across the await.
-                videoFilesPath.Add(url, path);
+                // Two clicks for the address that overlap across the await keep the last path.
+                videoFilesPath[url] = path;
                 actionSubject.OnNext((path, actionPosition));
                 return true;
             }
@@ -100,8 +99,8 @@ namespace UiKit.Action.Video {
                 tourObjectSubject.OnNext(playing.TourObject);
             } else {
                 if (status is TourLaunchStatus.NothingIsHappening) {
-                    // Temporary video files are deleted only when the tour goes idle; the first
-                    // failed delete abandons the rest and leaves the map uncleared.
+                    // Temporary video files are deleted only when the tour goes idle; a failed
+                    // delete leaves that file and goes on with the rest.
                     DeleteVideo();
                     tourObjectSubject.OnNext(null);
                 }
@@ -109,12 +108,12 @@ namespace UiKit.Action.Video {
         }
         
         private void DeleteVideo() {
-            try {
-                foreach (var path in videoFilesPath.Values) {
+            foreach (var path in videoFilesPath.Values) {
+                try {
                     File.Delete(path);
-                }
-                videoFilesPath.Clear();
-            } catch (Exception) {}
+                } catch (Exception) {}
+            }
+            videoFilesPath.Clear();
         }
         
         protected string SaveVideoFile(string saveFileName, byte[] vidData)
@@ -125,7 +124,7 @@ namespace UiKit.Action.Video {
            
             try
             {
-                var newFile = new FileStream(audioFilePath, FileMode.Create);
+                using var newFile = new FileStream(audioFilePath, FileMode.Create);
                 newFile.Write(vidData, 0, vidData.Length);
                 newFile.Close();
                 return audioFilePath;

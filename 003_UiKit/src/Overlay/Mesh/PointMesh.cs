@@ -150,7 +150,7 @@ namespace UiKit.Overlay.Mesh
         /// </summary>
         private int[] CreateFaces(Vector3[] coords)
         {
-            var faces = new int[(coords.Length - 2) * 3];
+            var faces = new int[System.Math.Max(coords.Length - 2, 0) * 3];
 
             for(int i = 2; i < coords.Length; i++)
             {
