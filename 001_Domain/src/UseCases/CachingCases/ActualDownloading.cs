@@ -14,7 +14,7 @@ namespace Domain.UseCases.CachingCases
   /// Downloads a tour's files step by step. After every await it checks whether the tour is still
   /// Downloading and stops with a cancel if not.
   /// </summary>
-  public class ActualDownloading : IActialDownloading
+  public class ActualDownloading : IActualDownloading
   {
     private readonly IScheduleSystem scheduleSystem;
     

@@ -17,14 +17,14 @@ namespace Domain.UseCases.CachingCases
 
     private readonly IToursRepository tourRepo;
 
-    private readonly IActialDownloading actualDownloading;
+    private readonly IActualDownloading actualDownloading;
 
     private readonly DeleteTour deleteTour;
 
     public DownloadTour(
       IScheduleSystem scheduleSystem,
       IToursRepository tourRepo,
-      IActialDownloading actualDownloading,
+      IActualDownloading actualDownloading,
       DeleteTour deleteTour)
     {
       this.scheduleSystem = scheduleSystem;

@@ -6,7 +6,7 @@ namespace Domain.Contracts
     /// <summary>
     /// Downloads one tour's files for a resolution and says how it ended.
     /// </summary>
-    public interface IActialDownloading
+    public interface IActualDownloading
     {
         UniTask<DownloadingProcessResponse> Execute(int tourId, int resolution);
     }
