@@ -67,7 +67,7 @@ namespace Domain.UseCases.CachingCases
         var totalSizeEither =
           await server.GetFilesOfTour(tourId, resolution, GetCredentials());
         EnsureTourCacheNotCanceled(tourChangeProperty.Value);
-        var totalSizeFiles = ExveptionExtraction(totalSizeEither);
+        var totalSizeFiles = ExceptionExtraction(totalSizeEither);
 
         var totalSize = totalSizeFiles.TotalSize;
         SetDownloadingStatus(badge, 0, totalSize, resolution);
@@ -114,7 +114,7 @@ namespace Domain.UseCases.CachingCases
         }
         else
         {
-          ExveptionExtraction(metaEither);
+          ExceptionExtraction(metaEither);
         }
 
         tourRepo.SetTour(badge.CopyWithChangedStatus(new TourPersistenceStatus.Offline(totalSize, resolution)));
@@ -218,7 +218,7 @@ namespace Domain.UseCases.CachingCases
     /// <summary>
     /// Rethrows the Left exception, so network and HTTP errors reach the matching catch blocks.
     /// </summary>
-    internal static T ExveptionExtraction<T>(Either<Exception, T> either)
+    internal static T ExceptionExtraction<T>(Either<Exception, T> either)
     {
       switch (either)
       {
