@@ -13,8 +13,8 @@ namespace Domain.Entities
     /// </summary>
     internal static class PairReader
     {
-        private static readonly char[] LanguageFileSplitSybmols = {':'};
-        private static readonly char[] NewLineSybmols = {'\n'};
+        private static readonly char[] LanguageFileSplitSymbols = {':'};
+        private static readonly char[] NewLineSymbols = {'\n'};
 
         /// <summary>
         /// A duplicate key makes ToDictionary throw; an empty download gives an empty dictionary.
@@ -23,7 +23,7 @@ namespace Domain.Entities
         {
             var loadedLines = await LoadRaw(filePath);
             var filtered = loadedLines.Where(line => !string.IsNullOrEmpty(line))
-                .Select(line => line.Split(LanguageFileSplitSybmols, 2))
+                .Select(line => line.Split(LanguageFileSplitSymbols, 2))
                 .Where(array => array.Length == 2);
             return filtered.ToDictionary(array => array[0], array => array[1]);
         }
@@ -33,7 +33,7 @@ namespace Domain.Entities
             var loadedLines = LoadRowFromResources(filePath);
 
             var filtered = loadedLines.Where(line => !string.IsNullOrEmpty(line))
-                .Select(line => line.Split(LanguageFileSplitSybmols, 2))
+                .Select(line => line.Split(LanguageFileSplitSymbols, 2))
                 .Where(array => array.Length == 2);
             return filtered.ToDictionary(array => array[0], array => array[1]);
         }
@@ -47,7 +47,7 @@ namespace Domain.Entities
             var raw = uwr.downloadHandler.text;
             // An empty file gives no lines.
             if (string.IsNullOrEmpty(raw)) return Array.Empty<string>();
-            return raw.Split(NewLineSybmols);
+            return raw.Split(NewLineSymbols);
         }
 
         private static IEnumerable<string> LoadRowFromResources(string filePath)
@@ -56,7 +56,7 @@ namespace Domain.Entities
             // Resources.Load returns null when the asset is missing.
             var raw = loadedLanguageFile != null ? loadedLanguageFile.text : null;
             if (string.IsNullOrEmpty(raw)) return null;
-            return raw.Split(NewLineSybmols);
+            return raw.Split(NewLineSymbols);
         }
         
     }
