@@ -30,7 +30,7 @@ namespace Domain.Entities
         
         public static IDictionary<string, string> ReadFromResources(string filePath)
         {
-            var loadedLines = LoadRowFromResources(filePath);
+            var loadedLines = LoadRawFromResources(filePath);
 
             var filtered = loadedLines.Where(line => !string.IsNullOrEmpty(line))
                 .Select(line => line.Split(LanguageFileSplitSymbols, 2))
@@ -50,7 +50,7 @@ namespace Domain.Entities
             return raw.Split(NewLineSymbols);
         }
 
-        private static IEnumerable<string> LoadRowFromResources(string filePath)
+        private static IEnumerable<string> LoadRawFromResources(string filePath)
         {
             var loadedLanguageFile = UnityEngine.Resources.Load<TextAsset>(filePath);
             // Resources.Load returns null when the asset is missing.
