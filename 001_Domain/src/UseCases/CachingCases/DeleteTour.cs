@@ -21,7 +21,7 @@ namespace Domain.UseCases.CachingCases
 
     private readonly ICacheDatabase cacheDatabase;
 
-    private readonly ITourCacheRecord rec;
+    private readonly ITourCacheRecord tourRecord;
 
     private readonly ITourMetaRepository metaRepository;
 
@@ -30,13 +30,13 @@ namespace Domain.UseCases.CachingCases
       IToursRepository tourRepo,
       ICacheLinker linker,
       ICacheDatabase cacheDatabase,
-      ITourCacheRecord rec,
+      ITourCacheRecord tourRecord,
       ITourMetaRepository metaRepository)
     {
       this.tourRepo = tourRepo;
       this.linker = linker;
       this.cacheDatabase = cacheDatabase;
-      this.rec = rec;
+      this.tourRecord = tourRecord;
       this.metaRepository = metaRepository;
       deleting = new Subject<bool>();
     }
@@ -79,7 +79,7 @@ namespace Domain.UseCases.CachingCases
             }
           }
 
-          this.rec.Remove(tourId);
+          this.tourRecord.Remove(tourId);
           metaRepository.RemoveMetaForTour(tourId);
         }
       }
