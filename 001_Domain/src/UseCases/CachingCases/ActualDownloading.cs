@@ -64,15 +64,15 @@ namespace Domain.UseCases.CachingCases
         // at 0 of 0 bytes.
         if (badge.PersistenceStatus is not TourPersistenceStatus.Downloading)
           SetDownloadingStatus(badge, 0, 0, resolution);
-        var totalSizeEither =
+        var filesEither =
           await server.GetFilesOfTour(tourId, resolution, GetCredentials());
         EnsureTourCacheNotCanceled(tourChangeProperty.Value);
-        var totalSizeFiles = ExceptionExtraction(totalSizeEither);
+        var tourFiles = ExceptionExtraction(filesEither);
 
-        var totalSize = totalSizeFiles.TotalSize;
+        var totalSize = tourFiles.TotalSize;
         SetDownloadingStatus(badge, 0, totalSize, resolution);
 
-        var diff = await persistence.EvaluateDiff(tourId, totalSizeFiles);
+        var diff = await persistence.EvaluateDiff(tourId, tourFiles);
         EnsureTourCacheNotCanceled(tourChangeProperty.Value);
         
         var toDownloadSize = diff.Download.Sum(file => file.Size);
