@@ -46,7 +46,7 @@ namespace App.Presentation
         {
             // Shows the lobby first so a status that arrives straight away switches away from a
             // known screen.
-            ToLobbyImmediatly();
+            ToLobbyImmediately();
             
             getLaunchedTour.Observe()
                 .Subscribe(HandleTourStatus);
@@ -60,7 +60,7 @@ namespace App.Presentation
                 });
         }
 
-        private void ToLobbyImmediatly()
+        private void ToLobbyImmediately()
         {
             buttonsBarPresenter.Dispatch(new ButtonsBarIntent.ToLobby());
             uiController.SwitchToScreen<LobbyNavigator>();
@@ -79,7 +79,7 @@ namespace App.Presentation
             // Keeps the loading screen up for 3000 ms before the lobby. A status arriving in that
             // time does not cancel the switch.
             await UniTask.Delay(3000);
-            ToLobbyImmediatly();
+            ToLobbyImmediately();
         }
         
         private void ToPlayer(TourMetaData meta, ITourObject tourObject)
