@@ -95,7 +95,7 @@ namespace App.Presentation
 
         private void ShowErrorToast(string error)
         {
-            var toast = Toast.ErrorToast(error, 2f);
+            var toast = Toast.ErrorToast(error, Toast.Short);
             toastPresenter.Dispatch(new ToastIntent.ShowToast(toast));
         }
 
