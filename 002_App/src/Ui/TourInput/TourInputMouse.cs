@@ -18,7 +18,7 @@ namespace App.Ui.TourInput
         [SerializeField] private InputActionReference mousePositionReference;
         [SerializeField] private InputActionReference mouseWheelReference;
 
-        [Inject] private IDisplayModeRepository changeModeInteractor;
+        [Inject] private IDisplayModeRepository displayModeRepository;
 
         [SerializeField] private TourInputHold leftMouse;
         [SerializeField] private TourInputHold rightMouse;
@@ -27,7 +27,7 @@ namespace App.Ui.TourInput
         {
             // The subscription is not disposed, so it lives as long as the repository's
             // observable.
-            changeModeInteractor.DisplayModeAsObservable().Subscribe(ChangeMode);
+            displayModeRepository.DisplayModeAsObservable().Subscribe(ChangeMode);
         }
 
         private void ChangeMode(DisplayMode displayMode)
