@@ -21,11 +21,11 @@ namespace App.Ui.TourInput
         }
         private void WheelMouse()
         {
-            Vector2 wheelReference = ReadInputAction.ReadVector2Value(mouseWheelReference);
+            Vector2 wheel = ReadInputAction.ReadVector2Value(mouseWheelReference);
             // Each non-zero wheel tick zooms by a fixed step of 10 in its direction, whatever the
             // scroll amount.
-            if (Mathf.Abs(wheelReference.y) > float.Epsilon)
-                dollModule.Zoom.OnNext(10f * Mathf.Sign(wheelReference.y));
+            if (Mathf.Abs(wheel.y) > float.Epsilon)
+                dollModule.Zoom.OnNext(10f * Mathf.Sign(wheel.y));
         }
     }
 }
