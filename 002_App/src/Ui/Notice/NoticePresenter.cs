@@ -26,14 +26,14 @@ namespace App.Ui.Notice
             interactor.TextAsObservable().Subscribe(ChangeState);
         }
 
-        private void ChangeState(string obj)
+        private void ChangeState(string text)
         {
-            SetState(NoticeState.ChangeText(obj));
+            SetState(NoticeState.ChangeText(text));
         }
         
-        private void ChangeTextIntent(NoticeIntent.NoticeText obj)
+        private void ChangeTextIntent(NoticeIntent.NoticeText intent)
         {
-            interactor.ChangeText(obj.Text); 
+            interactor.ChangeText(intent.Text); 
         }
     }
 }
