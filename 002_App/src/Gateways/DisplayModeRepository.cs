@@ -42,17 +42,17 @@ namespace App.Gateways
         /// Async void; a Headset request changes the mode only if XR starts. On failure the mode
         /// stays Monitor.
         /// </summary>
-        public async void Set(DisplayMode set)
+        public async void Set(DisplayMode mode)
         {
-            if (Get() == set)
+            if (Get() == mode)
                 return;
 
-            if (set == DisplayMode.TvMode)
+            if (mode == DisplayMode.TvMode)
             {
                 StopXR();
                 displayMode.OnNext(DisplayMode.TvMode);
             }
-            else if (set == DisplayMode.VrMode)
+            else if (mode == DisplayMode.VrMode)
             {
                 if (await StartXR())
                     displayMode.OnNext(DisplayMode.VrMode);
