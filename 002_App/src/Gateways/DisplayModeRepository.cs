@@ -69,8 +69,7 @@ namespace App.Gateways
                 return;
             }
 
-            var res = await StartXR();
-            if (!res)
+            if (!await StartXR())
             {
                 hasHeadset.OnNext(false);
                 return;

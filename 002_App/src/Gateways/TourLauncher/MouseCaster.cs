@@ -11,7 +11,7 @@ namespace App.Gateways.TourLauncher
             var ray = cam.ScreenPointToRay(Input.mousePosition);
             
             // Casts up to 1500 units from the mouse each frame.
-            var hit = Physics.Raycast(ray, 1500);
+            Physics.Raycast(ray, 1500);
         }
     }
 }
