@@ -53,7 +53,7 @@ namespace App.Presentation
             
             // Only stores the request here; the launch starts when the status reaches
             // NothingIsHappening, so a running tour is stopped first.
-            actionTourInteractor.LauchTourAsObservable()
+            actionTourInteractor.LaunchTourAsObservable()
                 .Subscribe(launch =>
                 {
                     launchTourIntent = launch;

@@ -16,10 +16,10 @@ namespace UiKit.Action {
     public class ActionTourInteractor : IActionTourInteractor {
         private readonly StopLaunchedTour stopLaunchedTour;
         private Core.ITourObject tourObject;
-        private readonly Subject<LaunchIntent> lauchTourSubject = new Subject<LaunchIntent>();
+        private readonly Subject<LaunchIntent> launchTourSubject = new Subject<LaunchIntent>();
 
-        public IObservable<LaunchIntent> LauchTourAsObservable() {
-            return lauchTourSubject;
+        public IObservable<LaunchIntent> LaunchTourAsObservable() {
+            return launchTourSubject;
         }
         
         public ActionTourInteractor(ExecuteActionUseCase executeActionUseCase, StopLaunchedTour stopLaunchedTour, GetLaunchedTour getLaunchedTour) {
@@ -53,7 +53,7 @@ namespace UiKit.Action {
 
             // The intent is published before the running tour is stopped, so listeners receive the
             // target while the current tour still exists.
-            lauchTourSubject.OnNext(new LaunchIntent(action.id, startPoint));
+            launchTourSubject.OnNext(new LaunchIntent(action.id, startPoint));
             stopLaunchedTour.Execute();
         }
     }

@@ -8,6 +8,6 @@ namespace UiKit.Action
     /// </summary>
     public interface IActionTourInteractor : IInteractor
     {
-        IObservable<LaunchIntent> LauchTourAsObservable();
+        IObservable<LaunchIntent> LaunchTourAsObservable();
     }
 }
