@@ -27,7 +27,7 @@ namespace UiKit.Action.Video {
         
         private readonly string[] format = { "mp4", "ogv", "vp8", "webm", "mov", "dv", "m4v", "mpg", "mpeg", "avi", "asf", "wmf" };
 
-        public IObservable<(string url, Vector3 positon)> ActionVideoAsObservable() {
+        public IObservable<(string url, Vector3 position)> ActionVideoAsObservable() {
             return actionSubject;
         }
         

@@ -35,8 +35,8 @@ namespace UiKit.Action.Video {
             SetState(ActionVideoState.CreateState((string) null, Vector3.zero, State.Value));
         }
         
-        private void ChangeVideo((string url, Vector3 positon) action) {
-            SetState(ActionVideoState.CreateState(action.url, action.positon, State.Value));
+        private void ChangeVideo((string url, Vector3 position) action) {
+            SetState(ActionVideoState.CreateState(action.url, action.position, State.Value));
         }
         
         private void ChangeMode(DisplayMode displayMode) {

@@ -13,7 +13,7 @@ namespace UiKit.Action.Video
         /// <summary>
         /// A null url means no video.
         /// </summary>
-        IObservable<(string url, Vector3 positon)> ActionVideoAsObservable();
+        IObservable<(string url, Vector3 position)> ActionVideoAsObservable();
 
         IObservable<ITourObject> TourObjectAsObservable();
     }
