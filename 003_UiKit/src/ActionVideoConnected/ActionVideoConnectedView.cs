@@ -72,7 +72,7 @@ namespace UiKit.ActionVideoConnected
                 if (view.CanPlay(state.DisplayMode))
                 {
                     view.Play();
-                    view.ToWindowScreeen();
+                    view.ToWindowScreen();
                 }
                 else
                 {

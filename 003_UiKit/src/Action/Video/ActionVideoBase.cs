@@ -24,7 +24,7 @@ namespace UiKit.Action.Video {
             
         }
 
-        public virtual void ToWindowScreeen() {
+        public virtual void ToWindowScreen() {
             var size = ScaleResolution(videoPlayer.texture.width, videoPlayer.texture.height, maxVideoSize.x, maxVideoSize.y, false);
             var rect = image.GetComponent<RectTransform>();
             rect.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, size.x);
