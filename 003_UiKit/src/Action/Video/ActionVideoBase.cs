@@ -5,7 +5,7 @@ using UnityEngine.Video;
 
 namespace UiKit.Action.Video {
     public class ActionVideoBase : MonoBehaviour {
-        [SerializeField] private bool playTvMmode;
+        [SerializeField] private bool playTvMode;
         [SerializeField] private bool playVrMode;
         [SerializeField] protected VideoPlayer videoPlayer;
         [SerializeField] protected UnityEngine.UI.RawImage image;
