@@ -15,7 +15,7 @@ namespace UiKit.Overlay.OverlayTooltip.UI
     public class OverlayTooltipUIView : BaseView
     {
         [SerializeField] private HasCanvasGroup parentUI;
-        [SerializeField] private RectTransform aligmentUI;
+        [SerializeField] private RectTransform alignmentUI;
         [SerializeField] private TMPro.TextMeshProUGUI textUI;
         [SerializeField] private InputActionReference mousePositionReference;
         
@@ -111,11 +111,11 @@ namespace UiKit.Overlay.OverlayTooltip.UI
                 // pointer position.
                 if(IsPointLeft(mousePositionReference.ReadVector2Value()))
                 {
-                    SetRight(aligmentUI);
+                    SetRight(alignmentUI);
                 }
                 else
                 {
-                    SetLeft(aligmentUI);
+                    SetLeft(alignmentUI);
                 }
                 textUI.text = state.TextUI;
             }

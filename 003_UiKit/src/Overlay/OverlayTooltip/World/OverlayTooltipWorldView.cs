@@ -16,7 +16,7 @@ namespace UiKit.Overlay.OverlayTooltip.World
 	public class OverlayTooltipWorldView : BaseView
 	{
 		[SerializeField] private HasCanvasGroup parentWorld;
-		[SerializeField] private RectTransform aligmentWorld;
+		[SerializeField] private RectTransform alignmentWorld;
 		[SerializeField] private TMPro.TextMeshProUGUI textWorld;
 		
 		private readonly CompositeDisposable disposable = new CompositeDisposable();
@@ -115,11 +115,11 @@ namespace UiKit.Overlay.OverlayTooltip.World
 					// screen centre.
 					if(IsPointLeft(cameraMarker.Camera.WorldToScreenPoint(state.PositionWorld)))
 					{
-						SetRight(aligmentWorld);
+						SetRight(alignmentWorld);
 					}
 					else
 					{
-						SetLeft(aligmentWorld);
+						SetLeft(alignmentWorld);
 					}
 					textWorld.text = state.TextWorld;
 				}
