@@ -12,7 +12,7 @@ namespace UiKit.BadgesComponents
     /// </summary>
     public class BadgesController :  UIBehaviour, IPageViewDataSource
     {
-        private const int COUNT_BADGS_PER_PAGE = 6;
+        private const int COUNT_BADGES_PER_PAGE = 6;
 
         [SerializeField]
         [Tooltip("Ссылка на управляемый PageView")]
@@ -100,7 +100,7 @@ namespace UiKit.BadgesComponents
         
         private Transform GetParentForItem(int index)
         {
-            // 6 matches COUNT_BADGS_PER_PAGE; item 7 goes to page 1.
+            // 6 matches COUNT_BADGES_PER_PAGE; item 7 goes to page 1.
             return pages[index / 6].transform;
         }
 
@@ -159,7 +159,7 @@ namespace UiKit.BadgesComponents
             pageView.Clear();
             
             // Example: 13 badges give ceil(13/6) = 3 pages; 0 badges give 0 pages and no refresh.
-            PagesCount = Mathf.CeilToInt(length / (float)COUNT_BADGS_PER_PAGE);
+            PagesCount = Mathf.CeilToInt(length / (float)COUNT_BADGES_PER_PAGE);
             if (PagesCount < 1)
             {
                 return;

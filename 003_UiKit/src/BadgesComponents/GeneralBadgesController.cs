@@ -14,7 +14,7 @@ namespace UiKit.BadgesComponents
     /// </summary>
     public class GeneralBadgesController :  UIBehaviour, IPageViewDataSource
     {
-        private const int COUNT_BADGS_PER_PAGE = 6;
+        private const int COUNT_BADGES_PER_PAGE = 6;
 
         [SerializeField]
         private PageViewExtended pageView;
@@ -140,7 +140,7 @@ namespace UiKit.BadgesComponents
         
         private Transform GetParentForItem(int index)
         {
-            // 6 matches COUNT_BADGS_PER_PAGE; pages must already exist for the index.
+            // 6 matches COUNT_BADGES_PER_PAGE; pages must already exist for the index.
             return subjectPages.Value[index / 6].transform;
         }
 
@@ -193,7 +193,7 @@ namespace UiKit.BadgesComponents
             pageView.Clear();
             
             // Example: 7 payloads give 2 pages; an empty array gives 0 and skips the refresh.
-            PagesCount = Mathf.CeilToInt(length / (float)COUNT_BADGS_PER_PAGE);
+            PagesCount = Mathf.CeilToInt(length / (float)COUNT_BADGES_PER_PAGE);
             if (PagesCount < 1)
             {
                 return;
