@@ -101,7 +101,7 @@ namespace UiKit.BadgesComponents
         private Transform GetParentForItem(int index)
         {
             // 6 matches COUNT_BADGES_PER_PAGE; item 7 goes to page 1.
-            return pages[index / 6].transform;
+            return pages[index / COUNT_BADGES_PER_PAGE].transform;
         }
 
         private void CreateBadges(BadgesCreator badgesCreator, int length)

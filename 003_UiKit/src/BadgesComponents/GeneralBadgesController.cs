@@ -141,7 +141,7 @@ namespace UiKit.BadgesComponents
         private Transform GetParentForItem(int index)
         {
             // 6 matches COUNT_BADGES_PER_PAGE; pages must already exist for the index.
-            return subjectPages.Value[index / 6].transform;
+            return subjectPages.Value[index / COUNT_BADGES_PER_PAGE].transform;
         }
 
         private void CreateBadges(IBindPayload[] data)
