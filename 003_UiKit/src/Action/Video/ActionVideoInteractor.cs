@@ -120,14 +120,14 @@ namespace UiKit.Action.Video {
         {
             // Files go under the application cache folder; FileMode.Create replaces any earlier
             // file of that name.
-            var audioFilePath = Path.Combine(AppPath.Cache, saveFileName);
+            var videoFilePath = Path.Combine(AppPath.Cache, saveFileName);
            
             try
             {
-                using var newFile = new FileStream(audioFilePath, FileMode.Create);
+                using var newFile = new FileStream(videoFilePath, FileMode.Create);
                 newFile.Write(vidData, 0, vidData.Length);
                 newFile.Close();
-                return audioFilePath;
+                return videoFilePath;
             }
             catch (Exception ex)
             {
