@@ -11,11 +11,11 @@ namespace UiKit.Action.Video {
     /// from the previous one.
     /// </summary>
     public class ActionVideoPresenter : Presenter<ActionVideoState, ActionVideoIntent, IActionVideoInteractor> {
-        public ActionVideoPresenter(IActionVideoInteractor interactor, IDisplayModeRepository changeModeInteractor) : base(interactor) {
-            changeModeInteractor.DisplayModeAsObservable().Subscribe(ChangeMode);
+        public ActionVideoPresenter(IActionVideoInteractor interactor, IDisplayModeRepository displayModeRepository) : base(interactor) {
+            displayModeRepository.DisplayModeAsObservable().Subscribe(ChangeMode);
             // Applies the current mode at once, since the mode stream may not emit until it
             // changes.
-            ChangeMode(changeModeInteractor.Get());
+            ChangeMode(displayModeRepository.Get());
         }
         
         protected override void Bind() {
