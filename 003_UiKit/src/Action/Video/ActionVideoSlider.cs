@@ -17,7 +17,7 @@ namespace UiKit.Action.Video {
         [SerializeField] private Sprite muteSprite;
         [SerializeField] private Sprite usualSprite;
         [SerializeField] private Slider slider;
-        private int maxValue = 100;
+        private int restoreValue = 100;
         
         private const int delay = 300;
         private bool needExit;
@@ -26,9 +26,9 @@ namespace UiKit.Action.Video {
         public void ChangeValueSlider(float value) {
             // A zero value is never kept as the restore level, so unmuting returns to 100 instead
             // of silence.
-            maxValue = (int) value;
-            if (maxValue == 0) {
-                maxValue = 100;
+            restoreValue = (int) value;
+            if (restoreValue == 0) {
+                restoreValue = 100;
             }
             image.sprite = (int) slider.value == 0 ? muteSprite : usualSprite;
         }
@@ -74,9 +74,9 @@ namespace UiKit.Action.Video {
             if (Value > 0) {
                 var current = Value;
                 Value = 0;
-                maxValue = current;
+                restoreValue = current;
             } else {
-                Value = maxValue;
+                Value = restoreValue;
             }
         }
     }
