@@ -32,11 +32,11 @@ namespace UiKit.Toast
             {
                 // Subscriptions clear only on NothingIsHappening, not on Stopping, so late errors
                 // during shutdown still show.
-                HandleStoppingTourStatus();
+                HandleNothingIsHappeningTourStatus();
             }
         }
 
-        private void HandleStoppingTourStatus()
+        private void HandleNothingIsHappeningTourStatus()
         {
             disposable.Clear();
         }
