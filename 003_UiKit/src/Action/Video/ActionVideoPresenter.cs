@@ -32,7 +32,7 @@ namespace UiKit.Action.Video {
         
         private void ClosePopup(ActionVideoIntent.Close intent) {
             // Closing clears the video address and position only, keeping tour and mode.
-            SetState(ActionVideoState.CreateState((string) null, Vector3.zero, State.Value));
+            SetState(ActionVideoState.CreateState(null, Vector3.zero, State.Value));
         }
         
         private void ChangeVideo((string url, Vector3 position) action) {
