@@ -20,14 +20,12 @@ namespace UiKit.Toast
 
         public void ErrorToast(string message)
         {
-            var toast = Toast.ErrorToast(message, Toast.Short);
-            toastSubject.OnNext(toast);
+            toastSubject.OnNext(Toast.ErrorToast(message, Toast.Short));
         }
 
         public void InfoToast(string message)
         {
-            var toast = Toast.InfoToast(message, Toast.Long);
-            toastSubject.OnNext(toast);
+            toastSubject.OnNext(Toast.InfoToast(message, Toast.Long));
         }
     }
 }
