@@ -26,14 +26,14 @@ namespace UiKit.Toast
                 .Subscribe(ShowToast);
         }
 
-        private void ShowToast(global::UiKit.Toast.Toast obj)
+        private void ShowToast(global::UiKit.Toast.Toast toast)
         {
-            SetState(new ToastState(obj));
+            SetState(new ToastState(toast));
         }
 
-        private void ShowToast(ToastIntent.ShowToast obj)
+        private void ShowToast(ToastIntent.ShowToast intent)
         {
-            SetState(new ToastState(obj.Toast));
+            SetState(new ToastState(intent.Toast));
         }
     }
 }

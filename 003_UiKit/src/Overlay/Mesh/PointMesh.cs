@@ -71,10 +71,10 @@ namespace UiKit.Overlay.Mesh
         /// </summary>
         public void RemoveChangeClick()
         {
-            var obj = this.meshCollider.gameObject.GetComponent<IReticleChangeClick>();
-            if(obj != null)
+            var clickHandler = this.meshCollider.gameObject.GetComponent<IReticleChangeClick>();
+            if(clickHandler != null)
             {
-                var mono = obj as MonoBehaviour;
+                var mono = clickHandler as MonoBehaviour;
                 if(mono != null)
                 {
                     Destroy(mono);

@@ -29,32 +29,32 @@ namespace UiKit.Overlay.OverlayTooltip.UI
                 .Subscribe(HideUITooltip);
         }
         
-        private void HideUITooltip(OverlayTooltipUIIntent.HideUITooltip obj)
+        private void HideUITooltip(OverlayTooltipUIIntent.HideUITooltip intent)
         {
-            interactor.HideUITooltip(obj.Text);
+            interactor.HideUITooltip(intent.Text);
         }
 
-        private void ShowUITooltip(OverlayTooltipUIIntent.ShowUITooltip obj)
+        private void ShowUITooltip(OverlayTooltipUIIntent.ShowUITooltip intent)
         {
-            interactor.ShowUITooltip(obj.Text);
+            interactor.ShowUITooltip(intent.Text);
         }
 
-        private void ChangeUITooltip(UIStatus obj)
+        private void ChangeUITooltip(UIStatus status)
         {
             // A hide whose text differs from the shown one is ignored, so leaving an old element
             // does not remove a newer tooltip.
-            if (!obj.IsShow)
+            if (!status.IsShow)
             {
-                if (string.IsNullOrEmpty(obj.Text) || State.Value.TextUI == obj.Text)
+                if (string.IsNullOrEmpty(status.Text) || State.Value.TextUI == status.Text)
                 {
                     SetState(OverlayTooltipUIState.CreateEmptyState());
                     return;
                 }
             }
             // Identical shows are skipped to avoid needless renders.
-            if (obj.IsShow && State.Value.TextUI != obj.Text)
+            if (status.IsShow && State.Value.TextUI != status.Text)
             {
-                SetState(OverlayTooltipUIState.ChangeUIState(obj.Text));
+                SetState(OverlayTooltipUIState.ChangeUIState(status.Text));
             }
         }
     }

@@ -30,37 +30,37 @@ namespace UiKit.Overlay.OverlayTooltip.World
                 .Subscribe(HideWorldTooltip);
         }
         
-        private void ChangeWorldTooltip(WorldStatus obj)
+        private void ChangeWorldTooltip(WorldStatus status)
         {
             // A hide only clears when its text is null or empty or matches the shown text, so a
             // late hide from an element the pointer left earlier cannot remove a newer tooltip.
-            if (!obj.IsShow)
+            if (!status.IsShow)
             {
-                if (string.IsNullOrEmpty(obj.Text) || State.Value.TextWorld == obj.Text)
+                if (string.IsNullOrEmpty(status.Text) || State.Value.TextWorld == status.Text)
                 {
                     SetState(OverlayTooltipWorldState.CreateEmptyState());
                     return;
                 }
             }
-            if (obj.IsShow)
+            if (status.IsShow)
             {
                 // Skips identical updates so the view does not re-render or re-align for repeated
                 // show calls.
-                if (State.Value.TextWorld != obj.Text || State.Value.PositionWorld != obj.Position || State.Value.Normal != obj.Normal)
+                if (State.Value.TextWorld != status.Text || State.Value.PositionWorld != status.Position || State.Value.Normal != status.Normal)
                 {
-                    SetState(OverlayTooltipWorldState.ChangeStateWorld(obj.Text, obj.Position, obj.Normal));
+                    SetState(OverlayTooltipWorldState.ChangeStateWorld(status.Text, status.Position, status.Normal));
                 }
             }
         }
         
-        private void HideWorldTooltip(OverlayTooltipWorldIntent.HideWorldTooltip obj)
+        private void HideWorldTooltip(OverlayTooltipWorldIntent.HideWorldTooltip intent)
         {
-            interactor.HideWorldTooltip(obj.Text);
+            interactor.HideWorldTooltip(intent.Text);
         }
         
-        private void ShowWorldTooltip(OverlayTooltipWorldIntent.ShowWorldTooltip obj)
+        private void ShowWorldTooltip(OverlayTooltipWorldIntent.ShowWorldTooltip intent)
         {
-            interactor.ShowWorldTooltip(obj.Text, obj.Position, obj.Normal);
+            interactor.ShowWorldTooltip(intent.Text, intent.Position, intent.Normal);
         }
     }
 }
