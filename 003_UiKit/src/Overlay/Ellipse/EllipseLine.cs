@@ -42,11 +42,11 @@ namespace UiKit.Overlay.Ellipse
             var points = new Vector3[resolution + 3];
             points[0] = GetPosition(0);
             points[resolution + 2] = GetPosition(0);
-            for (int currentElipseStep = 1; currentElipseStep <= resolution + 1; currentElipseStep++)
+            for (int currentEllipseStep = 1; currentEllipseStep <= resolution + 1; currentEllipseStep++)
             {
                 // Step resolution reaches 2π and step resolution + 1 goes one step past,
                 // overlapping the start.
-                points[currentElipseStep] = GetPosition((float)currentElipseStep / (float)resolution  * 2 * Mathf.PI);
+                points[currentEllipseStep] = GetPosition((float)currentEllipseStep / (float)resolution  * 2 * Mathf.PI);
             }
             self_lineRenderer.SetPositions(points);
 
