@@ -42,9 +42,9 @@ namespace UiKit.BadgesComponents
         public void BindTourStatusBadge(TourBadge badge)
         {
             tour = badge;
-            var s = badge.PersistenceStatus;
-            var paused = s is TourPersistenceStatus.Online online && online.DownloadedBytes > 0;
-            status.text = s switch
+            var persistenceStatus = badge.PersistenceStatus;
+            var paused = persistenceStatus is TourPersistenceStatus.Online online && online.DownloadedBytes > 0;
+            status.text = persistenceStatus switch
             {
                 TourPersistenceStatus.Online o when paused => R.StatusPaused.Localized(Percent(o.DownloadedBytes, o.TourSizeInBytes)),
                 TourPersistenceStatus.Order => R.StatusQueued.Localized(),
@@ -54,14 +54,14 @@ namespace UiKit.BadgesComponents
                 TourPersistenceStatus.Crash => R.StatusCrash.Localized(),
                 _ => R.StatusOnline.Localized()
             };
-            var stored = s is TourPersistenceStatus.Offline or TourPersistenceStatus.Deprecated;
-            launchButton.SetActive(s is TourPersistenceStatus.Online || stored);
-            downloadButton.SetActive(s is TourPersistenceStatus.Online && !paused);
-            deleteButton.SetActive(stored || paused || s is TourPersistenceStatus.Crash);
-            cancelButton.SetActive(s is TourPersistenceStatus.Order or TourPersistenceStatus.Downloading);
-            pauseButton.SetActive(s is TourPersistenceStatus.Downloading);
+            var stored = persistenceStatus is TourPersistenceStatus.Offline or TourPersistenceStatus.Deprecated;
+            launchButton.SetActive(persistenceStatus is TourPersistenceStatus.Online || stored);
+            downloadButton.SetActive(persistenceStatus is TourPersistenceStatus.Online && !paused);
+            deleteButton.SetActive(stored || paused || persistenceStatus is TourPersistenceStatus.Crash);
+            cancelButton.SetActive(persistenceStatus is TourPersistenceStatus.Order or TourPersistenceStatus.Downloading);
+            pauseButton.SetActive(persistenceStatus is TourPersistenceStatus.Downloading);
             resumeButton.SetActive(paused);
-            updateButton.SetActive(s is TourPersistenceStatus.Deprecated);
+            updateButton.SetActive(persistenceStatus is TourPersistenceStatus.Deprecated);
         }
 
         public void ClickLaunch()
