@@ -7,7 +7,7 @@ namespace UiKit.Toast
     /// </summary>
     public class Toast
     {
-        public float durationInSeconds = 2f;
+        public float durationInSeconds = Short;
 
         public const float Short = 2f;
         public const float Long = 5f;
