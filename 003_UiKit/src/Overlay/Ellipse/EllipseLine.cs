@@ -46,7 +46,7 @@ namespace UiKit.Overlay.Ellipse
             {
                 // Step resolution reaches 2π and step resolution + 1 goes one step past,
                 // overlapping the start.
-                points[currentEllipseStep] = GetPosition((float)currentEllipseStep / (float)resolution  * 2 * Mathf.PI);
+                points[currentEllipseStep] = GetPosition((float)currentEllipseStep / resolution  * 2 * Mathf.PI);
             }
             self_lineRenderer.SetPositions(points);
 
