@@ -23,7 +23,7 @@ namespace UiKit.Base
         /// Extra items are never destroyed or removed, and items already in the list are not
         /// reactivated.
         /// </summary>
-        public static void CreatePrefabs<T>(List<T> list, T prefab, Transform patent, int needCount) where T : MonoBehaviour
+        public static void CreatePrefabs<T>(List<T> list, T prefab, Transform parent, int needCount) where T : MonoBehaviour
         {
             var addCount = needCount - list.Count;
             // если нужно создать больше объектов
@@ -31,7 +31,7 @@ namespace UiKit.Base
             {
                 for (var i = 0; i < addCount; i++)
                 {
-                    var obj = Instantiate(prefab, patent);
+                    var obj = Instantiate(prefab, parent);
                     list.Add(obj);
                 }
             }
