@@ -50,7 +50,7 @@ namespace UiKit.TourInput
             // drops back under 0.6 in magnitude.
             if (clockwiseRotation == 0)
             {
-                if (x < -0.6f)
+                if (x < -TouchpadClickThreshold)
                 {
                     clockwiseRotation = -1;
                 }

@@ -42,7 +42,7 @@ namespace UiKit.TourInput
 
             // Each direction flag makes a press fire once; the step repeats only after the axis
             // drops back under 0.6.
-            if (move.x < -0.6f)
+            if (move.x < -TouchpadClickThreshold)
             {
                 if (!left)
                 {
@@ -66,7 +66,7 @@ namespace UiKit.TourInput
             else
                 right = false;
 
-            if (move.y < -0.6f)
+            if (move.y < -TouchpadClickThreshold)
             {
                 if (!back)
                 {
