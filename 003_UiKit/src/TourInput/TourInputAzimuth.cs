@@ -17,9 +17,9 @@ namespace UiKit.TourInput
         private InputActionReference actionRotationTour;
         private bool shouldCalculateAzimuth;
 
-        protected override void TourLaunchStatusPlaying(TourLaunchStatus.Playing p)
+        protected override void TourLaunchStatusPlaying(TourLaunchStatus.Playing playing)
         {
-            base.TourLaunchStatusPlaying(p);
+            base.TourLaunchStatusPlaying(playing);
             // The flag is read only when a tour starts playing, so a configuration change takes
             // effect on the next launch.
             shouldCalculateAzimuth = Configuration.Value<bool>(Cfg.UseAzimuth);

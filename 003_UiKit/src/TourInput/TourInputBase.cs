@@ -60,9 +60,9 @@ namespace UiKit.TourInput
             TourLaunchStatusStopping();
         }
 
-        protected virtual void TourLaunchStatusPlaying(TourLaunchStatus.Playing p)
+        protected virtual void TourLaunchStatusPlaying(TourLaunchStatus.Playing playing)
         {
-            tourObject = p.TourObject;
+            tourObject = playing.TourObject;
             // The regular module is required, while the dollhouse module is optional and stays
             // null when the tour lacks it.
             regularModule = tourObject.GetModule<RegularModule>();

@@ -21,7 +21,7 @@ namespace UiKit.TourInput
         /// <summary>
         /// The base is not called here, so tourObject and the modules stay null in this handler.
         /// </summary>
-        protected override void TourLaunchStatusPlaying(TourLaunchStatus.Playing p)
+        protected override void TourLaunchStatusPlaying(TourLaunchStatus.Playing playing)
         {
             actionExitTour.action.started += ActionExitStarted;
             actionExitTour.action.canceled += ActionExitCanceled;

@@ -119,9 +119,9 @@ namespace UiKit.TourInput
             permission == Permission.highlightingOnly ||
             permission == Permission.rotationAndHighlighting;
 
-        protected override void TourLaunchStatusPlaying(Domain.Entities.TourLaunchStatus.Playing p)
+        protected override void TourLaunchStatusPlaying(Domain.Entities.TourLaunchStatus.Playing playing)
         {
-            base.TourLaunchStatusPlaying(p);
+            base.TourLaunchStatusPlaying(playing);
             
             actionRotationTour.action.started += ActionStartHold;
             actionRotationTour.action.performed += ActionPerformedHold;

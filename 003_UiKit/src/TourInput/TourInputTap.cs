@@ -22,9 +22,9 @@ namespace UiKit.TourInput
         private readonly CameraMarker cameraMarker;
         private Vector2 movePosition;
 
-        protected override void TourLaunchStatusPlaying(Domain.Entities.TourLaunchStatus.Playing p)
+        protected override void TourLaunchStatusPlaying(Domain.Entities.TourLaunchStatus.Playing playing)
         {
-            base.TourLaunchStatusPlaying(p);
+            base.TourLaunchStatusPlaying(playing);
             
             actionMoveTour.action.started += ActionStartMoveTour;
             actionMoveTour.action.performed += ActionMoveTour;

@@ -28,9 +28,9 @@ namespace App.Ui.TourInput
         [Inject] private ReticleTVPresenter reticlePresenter;
         [Inject] private HighlightingPresenter highlightingPresenter;
 
-        protected override void TourLaunchStatusPlaying(TourLaunchStatus.Playing p)
+        protected override void TourLaunchStatusPlaying(TourLaunchStatus.Playing playing)
         {
-            base.TourLaunchStatusPlaying(p);
+            base.TourLaunchStatusPlaying(playing);
 
             // Skipping a transition switches the reticle to its waiting look until the next mouse
             // update repositions it.
