@@ -36,12 +36,12 @@ namespace UiKit.TourInput
             actionExitTour.action.canceled -= ActionExitCanceled;
         }
 
-        private void ActionExitCanceled(InputAction.CallbackContext obj)
+        private void ActionExitCanceled(InputAction.CallbackContext context)
         {
             exitTourPresenter.Dispatch(new ExitTourIntent.ExitButtonUp());
         }
 
-        private void ActionExitStarted(InputAction.CallbackContext obj)
+        private void ActionExitStarted(InputAction.CallbackContext context)
         {
             exitTourPresenter.Dispatch(new ExitTourIntent.ExitButtonDown());
         }

@@ -144,7 +144,7 @@ namespace UiKit.TourInput
         /// <summary>
         /// async void: exceptions thrown after the await are not seen by the input system.
         /// </summary>
-        private async void ActionStartHold(InputAction.CallbackContext obj)
+        private async void ActionStartHold(InputAction.CallbackContext context)
         {
             
             // Waits one frame so the touch position reads the new press rather than the previous
@@ -228,7 +228,7 @@ namespace UiKit.TourInput
         /// <summary>
         /// Called on each performed event; Update also calls it every frame while highlighting.
         /// </summary>
-        private void ActionPerformedHold(InputAction.CallbackContext obj)
+        private void ActionPerformedHold(InputAction.CallbackContext context)
         {
             UpdateHighlighting();
         }
@@ -345,7 +345,7 @@ namespace UiKit.TourInput
             StopHighlighting();
         }
 
-        private void ActionCanceledHold(InputAction.CallbackContext obj)
+        private void ActionCanceledHold(InputAction.CallbackContext context)
         {
             CanceledHold();
         }

@@ -38,14 +38,14 @@ namespace UiKit.TourInput
             actionMoveTour.action.performed -= ActionMoveTour;
         }
 
-        private async void ActionStartMoveTour(InputAction.CallbackContext obj)
+        private async void ActionStartMoveTour(InputAction.CallbackContext context)
         {
             // Waits a frame so the press position read is current, as in the hold handler.
             await UniTask.DelayFrame(1, PlayerLoopTiming.PreLateUpdate);
             movePosition = touchPosition.ReadVector2Value();
         }
 
-        private void ActionMoveTour(InputAction.CallbackContext obj)
+        private void ActionMoveTour(InputAction.CallbackContext context)
         {
             if (tourObject is null)
             {
