@@ -47,7 +47,7 @@ namespace UiKit.Base
             }
         }
 
-        #region IGraphic
+        #region IHasAnimation
 
         public float Value
         {
