@@ -62,7 +62,6 @@ namespace UiKit.AnimationView {
                 return;
             }
 
-            var time = maxTime;
             var currentTime = 0f;
 
             // Views are enabled before interpolation so hidden objects become visible while fading
@@ -71,13 +70,13 @@ namespace UiKit.AnimationView {
                 if (!ignoreView.Contains(view)) view?.StartAnimation();
             }
 
-            while (currentTime < time) {
+            while (currentTime < maxTime) {
                 foreach (var view in views) {
                     if(view == null || ignoreView.Contains(view)) continue;
                    
                     // Progress is elapsed over maxTime, e.g. 0.15 of 0.3 gives 0.5; the loop stops
                     // before reaching 1, so the final pass below sets the exact end value.
-                    view.Value = Mathf.Lerp(startAlpha, finishAlpha, currentTime / time);
+                    view.Value = Mathf.Lerp(startAlpha, finishAlpha, currentTime / maxTime);
                 }
 
                 currentTime += Time.deltaTime;
