@@ -37,7 +37,7 @@ namespace App.Gateways.TourLauncher
 
         #endregion
         
-        #region Constructor parameterers
+        #region Constructor parameters
         
         private readonly CacheSupportAssetAccessor assetAccessor;
 
